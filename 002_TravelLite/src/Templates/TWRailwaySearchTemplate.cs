@@ -1,0 +1,282 @@
+namespace TravelLite.Templates
+{
+    using Fluid;
+    using Fluid.Controls;
+    using System;
+    using System.Drawing;
+    using System.Windows.Forms;
+    using TravelLite.ListBoxes;
+    using TravelLite.MPages;
+    using TravelLite.Themes;
+    using TravelLiteLib.AppCode;
+    using TravelLiteLib.ValueObject;
+
+    /// <summary>
+    /// One template is used for every row of the search form. ItemKey picks the layout: a label row
+    /// ("lable"), search buttons, a clear button or a sync button.
+    /// </summary>
+    public class TWRailwaySearchTemplate : FluidTemplate
+    {
+        private FluidLabel label;
+        private FluidLabel lblpoint;
+        private FluidLabel lblSelectData;
+        private FluidButton btnSearch;
+        private FluidButton btnClear;
+        private FluidButton btnSync;
+        private FluidButton btnSearchOoffline;
+
+        public TWRailwaySearchTemplate()
+        {
+        }
+
+        protected override void InitControl()
+        {
+            base.InitControl();
+            Font font = new Font(FontFamily.GenericSansSerif, 8f, FontStyle.Bold);
+            base.Bounds = new Rectangle(0, 0, 240, 40);
+            FluidLabel label1 = new FluidLabel("", 15, 0, 75, 40);
+            label1.LineAlignment = StringAlignment.Center;
+            label1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.label = label1;
+            label1.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
+            base.Controls.Add(label1);
+            FluidLabel label2 = new FluidLabel("", label1.Right + 5, 0, 150, 40);
+            label2.LineAlignment = StringAlignment.Center;
+            label2.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.lblSelectData = label2;
+            label2.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
+            base.Controls.Add(label2);
+            FluidLabel label3 = new FluidLabel("", 0xc8, 0, 0x24, 0x2a);
+            label3.Alignment = StringAlignment.Far;
+            label3.LineAlignment = StringAlignment.Center;
+            label3.ForeColor = Theme.Current.ListSecondaryForeColor;
+            label3.Font = new Font(FontFamily.GenericSansSerif, 7f, FontStyle.Bold);
+            label3.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right;
+            label3.Text = ">";
+            this.lblpoint = label3;
+            base.Controls.Add(label3);
+            // Centers the two 107-wide buttons with their 5-pixel gap (107 + 5 + 107 = 219). With
+            // the 240 width this gives x = 10.
+            int Xpoint = (base.Width - 219) / 2;
+            FluidButton btnSearch1 = new FluidButton("Search", Xpoint, 5, 0x6b, 30);
+            btnSearch1.Alignment = StringAlignment.Center;
+            btnSearch1.LineAlignment = StringAlignment.Center;
+            btnSearch1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            btnSearch1.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
+            // All buttons start hidden; OnBindValue shows only the ones the bound row needs.
+            btnSearch1.Visible = false;
+            btnSearch1.BackColor = Theme.Current.ButtomSeemore;
+            btnSearch1.Click += new EventHandler(this.bItemSearch_Click);
+            btnSearch1.ForeColor = Color.White;
+            this.btnSearch = btnSearch1;
+            base.Controls.Add(btnSearch1);
+            FluidButton fluidButton = new FluidButton("離線查詢", btnSearch1.Right + 5, 5, 0x6b, 30);
+            fluidButton.Alignment = StringAlignment.Center;
+            fluidButton.LineAlignment = StringAlignment.Center;
+            fluidButton.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            fluidButton.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
+            fluidButton.Visible = false;
+            fluidButton.BackColor = Theme.Current.ButtomSeemore;
+            fluidButton.Click += new EventHandler(this.bItemSearchOff_Click);
+            fluidButton.ForeColor = Color.White;
+            this.btnSearchOoffline = fluidButton;
+            base.Controls.Add(fluidButton);
+            // Clear and sync share the same bounds; a row only ever shows one of them.
+            FluidButton fluidButton1 = new FluidButton("Clear", 5, 5, 230, 30);
+            fluidButton1.Alignment = StringAlignment.Center;
+            fluidButton1.LineAlignment = StringAlignment.Center;
+            fluidButton1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            fluidButton1.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
+            fluidButton1.Visible = false;
+            fluidButton1.BackColor = Theme.Current.ButtomSeemore;
+            fluidButton1.Click += new EventHandler(this.bItemClear_Click);
+            fluidButton1.ForeColor = Color.White;
+            this.btnClear = fluidButton1;
+            base.Controls.Add(fluidButton1);
+            FluidButton fluidButton2 = new FluidButton("同步車站資料", 5, 5, 230, 30);
+            fluidButton2.Alignment = StringAlignment.Center;
+            fluidButton2.LineAlignment = StringAlignment.Center;
+            fluidButton2.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            fluidButton2.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
+            fluidButton2.Visible = false;
+            fluidButton2.BackColor = Theme.Current.ButtomSeemore;
+            fluidButton2.Click += new EventHandler(this.bItemSync_Click);
+            fluidButton2.ForeColor = Color.White;
+            this.btnSync = fluidButton2;
+            base.Controls.Add(fluidButton2);
+        }
+
+        private void bItemSync_Click(object sender, EventArgs e)
+        {
+            // The handler is checked for null because raising an event with no subscribers would
+            // throw.
+            if (this.ClickSyncOfflineTimeTable != null)
+            {
+                this.ClickSyncOfflineTimeTable(this, EventArgs.Empty);
+            }
+        }
+
+        private void bItemSearchOff_Click(object sender, EventArgs e)
+        {
+            if (this.ClickSearchOffline != null)
+            {
+                this.ClickSearchOffline(this, EventArgs.Empty);
+            }
+        }
+
+        private void bItemClear_Click(object sender, EventArgs e)
+        {
+            if (this.ClickClear != null)
+            {
+                this.ClickClear(this, EventArgs.Empty);
+            }
+        }
+
+        private void bItemSearch_Click(object sender, EventArgs e)
+        {
+            if (this.ClickSearch != null)
+            {
+                this.ClickSearch(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Hides everything so a recycled row shows no controls left from its previous item.
+        /// </summary>
+        private void InitTemplateControl()
+        {
+            this.label.Visible = false;
+            this.lblpoint.Visible = false;
+            this.btnClear.Visible = false;
+            this.btnSearch.Visible = false;
+            this.lblSelectData.Visible = false;
+            this.btnSync.Visible = false;
+            this.btnSearchOoffline.Visible = false;
+        }
+
+        private void InitMenuTemplateControl()
+        {
+            this.label.Visible = true;
+            this.lblpoint.Visible = true;
+            this.lblSelectData.Visible = true;
+        }
+
+        private void InitButtonSearchTemplateControl()
+        {
+            this.btnSearch.Visible = true;
+            this.btnSearchOoffline.Visible = true;
+        }
+
+        private void InitButtonClearTemplateControl()
+        {
+            this.btnClear.Visible = true;
+        }
+
+        private void InitButtonSysncTemplateControl()
+        {
+            this.btnSync.Visible = true;
+        }
+
+        protected override void OnBindValue(object value)
+        {
+            if (value is KeyValueItem)
+            {
+                KeyValueItem item = value as KeyValueItem;
+                // Controls are hidden first; each branch below then makes visible only what its
+                // row uses.
+                this.InitTemplateControl();
+                if (item.ItemKey == "lable")
+                {
+                    this.InitMenuTemplateControl();
+                    this.label.Text = item.ItemValue.ToString();
+                    if (item.ItemValue3 != null)
+                    {
+                        // ItemValue2 names the field and ItemValue3 holds its chosen value. The
+                        // value type has to match the field, or the cast below yields null and
+                        // reading it throws.
+                        if (item.ItemValue2 == "StartStation" || item.ItemValue2 == "EndStation")
+                        {
+                            this.lblSelectData.Text = (item.ItemValue3 as StationItem).Name;
+                        }
+                        else if (item.ItemValue2 == "TrainType")
+                        {
+                            this.lblSelectData.Text = (item.ItemValue3 as KeyValueItem).ItemValue;
+                        }
+                        if (item.ItemValue2 == "SearchDate")
+                        {
+                            this.lblSelectData.Text = ((DateTime)item.ItemValue3).ToString("yyyy/MM/dd");
+                        }
+                        if (item.ItemValue2 == "SearchTime")
+                        {
+                            // This text is expected as two four-digit times joined by "|", the
+                            // same form the default below produces.
+                            this.lblSelectData.Text = (item.ItemValue3 as string).ToString();
+                        }
+                    }
+                    else
+                    {
+                        this.lblSelectData.Text = string.Empty;
+                        // SearchDate and SearchTime show a default when nothing has been chosen
+                        // yet; other fields stay blank.
+                        if (item.ItemValue2 == "SearchDate")
+                        {
+                            this.lblSelectData.Text = DateTime.Now.ToString("yyyy/MM/dd");
+                            return;
+                        }
+                        if (item.ItemValue2 == "SearchTime")
+                        {
+                            // The default window is from the current hour to three hours later,
+                            // both on the hour: at 14:25 it is "1400|1700".
+                            string itemValue3 = DateTime.Now.ToString("HH") + "00";
+                            string itemValue4 = (DateTime.Now.AddHours(3)).ToString("HH") + "00";
+                            // If three hours later falls on the next day, the end is capped at
+                            // 2359 so the window stays within today. For example, at 22:10 it is
+                            // "2200|2359".
+                            if (System.DateTime.Now.AddHours(3).ToString("yyyyMMdd") != System.DateTime.Now.ToString("yyyyMMdd"))
+                                itemValue4 = "2359";
+
+
+                            this.lblSelectData.Text = itemValue3 + "|" + itemValue4;
+                            return;
+                        }
+                        this.lblSelectData.Text = string.Empty;
+                    }
+                }
+                else if (item.ItemKey == "buttonSearch")
+                {
+                    this.InitButtonSearchTemplateControl();
+                    this.btnSearch.Text = item.ItemValue.ToString();
+                }
+                else if (item.ItemKey == "buttonClear")
+                {
+                    this.InitButtonClearTemplateControl();
+                    this.btnClear.Text = item.ItemValue.ToString();
+                }
+                else if (item.ItemKey == "buttonSync")
+                {
+                    this.InitButtonSysncTemplateControl();
+                    this.btnSync.Text = item.ItemValue.ToString();
+                }
+                else
+                {
+                    // An unknown key leaves every control hidden with blank data text.
+                    this.lblSelectData.Text = string.Empty;
+                }
+            }
+            else
+            {
+                this.InitTemplateControl();
+                this.label.Text = string.Empty;
+                this.lblSelectData.Text = string.Empty;
+            }
+        }
+
+        public event EventHandler ClickSyncOfflineTimeTable;
+
+        public event EventHandler ClickSearchOffline;
+
+        public event EventHandler ClickSearch;
+
+        public event EventHandler ClickClear;
+    }
+}

@@ -1,0 +1,133 @@
+namespace TravelLite.Templates
+{
+    using Fluid;
+    using Fluid.Controls;
+    using System.Drawing;
+    using System.Windows.Forms;
+    using TravelLite.Themes;
+    using TravelLiteLib.ValueObject;
+
+    /// <summary>
+    /// Fare row template; index 0 is the title row and every other index is a fare row.
+    /// </summary>
+    public class TWRailwayTrainTicketFeeTemplate : FluidTemplate
+    {
+        private FluidLabel lblLabelTitle;
+        private FluidLabel lblLabelTrainType;
+        private FluidLabel lblLabelTickeType;
+        private FluidLabel lblLabelNewPrice;
+
+        public TWRailwayTrainTicketFeeTemplate()
+        {
+        }
+
+        protected override void InitControl()
+        {
+            base.InitControl();
+            Font font = new Font(FontFamily.GenericSansSerif, 8f, FontStyle.Bold);
+            base.Bounds = new Rectangle(0, 0, 240, 40);
+            FluidLabel label1 = new FluidLabel("", 0, 3, 230, 40);
+            label1.LineAlignment = StringAlignment.Center;
+            label1.Alignment = StringAlignment.Center;
+            label1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.lblLabelTitle = label1;
+            label1.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
+            base.Controls.Add(label1);
+            FluidLabel label2 = new FluidLabel("", 10, 3, 115, 40);
+            label2.LineAlignment = StringAlignment.Center;
+            label2.Alignment = StringAlignment.Near;
+            label2.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.lblLabelTrainType = label2;
+            label2.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
+            base.Controls.Add(label2);
+            FluidLabel label3 = new FluidLabel("", label2.Right + 5, 3, 40, 40);
+            label3.LineAlignment = StringAlignment.Center;
+            label3.Alignment = StringAlignment.Near;
+            label3.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.lblLabelTickeType = label3;
+            label3.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
+            base.Controls.Add(label3);
+            FluidLabel label4 = new FluidLabel("", label3.Right + 5, 3, 75, 40);
+            label4.LineAlignment = StringAlignment.Center;
+            label4.Alignment = StringAlignment.Near;
+            label4.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            label4.ForeColor = Color.Red;
+            this.lblLabelNewPrice = label4;
+            label4.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
+            base.Controls.Add(label4);
+        }
+
+        private void InitTemplateControl()
+        {
+            this.lblLabelTitle.Visible = false;
+            this.lblLabelTrainType.Visible = false;
+            this.lblLabelTickeType.Visible = false;
+            this.lblLabelNewPrice.Visible = false;
+        }
+
+        private void InitTickPricTemplateControl()
+        {
+            this.lblLabelTrainType.Visible = true;
+            this.lblLabelTickeType.Visible = true;
+            this.lblLabelNewPrice.Visible = true;
+        }
+
+        private void InitTitleTemplateControl()
+        {
+            this.lblLabelTitle.Visible = true;
+        }
+
+        protected override void OnBindValue(object value)
+        {
+            if (value is TrainPriceExcel)
+            {
+                TrainPriceExcel item = value as TrainPriceExcel;
+                this.InitTemplateControl();
+                // A fare item at index 0 shows nothing, because that slot belongs to the title.
+                if (base.ItemIndex != 0)
+                {
+                    this.InitTickPricTemplateControl();
+                    this.lblLabelTrainType.Text = item.TrainType;
+                    this.lblLabelTickeType.Text = this.getTickType(item.TickeType);
+                    this.lblLabelNewPrice.Text = item.NewPrice + " 元";
+                }
+            }
+            else
+            {
+                this.lblLabelTrainType.Text = string.Empty;
+                this.lblLabelTickeType.Text = string.Empty;
+                this.lblLabelNewPrice.Text = string.Empty;
+            }
+            // Checked separately from the fare branch so the title label is cleared on every bind
+            // and a recycled row never keeps stale text.
+            if (value is KeyValueItem)
+            {
+                if (base.ItemIndex == 0)
+                {
+                    this.InitTitleTemplateControl();
+                    this.lblLabelTitle.Text = (value as KeyValueItem).ItemValue.ToString();
+                }
+                else
+                {
+                    this.lblLabelTitle.Text = string.Empty;
+                }
+            }
+            else
+            {
+                this.lblLabelTitle.Text = string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Only "Go" maps to one-way; every other value, null included, shows return.
+        /// </summary>
+        private string getTickType(string sValue)
+        {
+            if (sValue == "Go")
+            {
+                return "單程";
+            }
+            return "去回";
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+
+namespace TravelLiteLib.AppCode
+{
+	public class NotifyList : BindingList<object>
+	{
+		private bool modified;
+
+		public bool Modified
+		{
+			get { return this.modified; }
+			// Assigning true raises ModifyChanged every time, even if the list was already
+			// modified; assigning false is silent.
+			set
+			{
+				this.modified = value;
+				if (this.modified)
+					OnModified();
+			}
+		}
+
+
+		private void OnModified()
+		{
+			if (this.ModifyChanged != null)
+				this.ModifyChanged(this, EventArgs.Empty);
+		}
+
+
+		public event EventHandler ModifyChanged;
+
+		protected override void OnListChanged(ListChangedEventArgs e)
+		{
+			base.OnListChanged(e);
+
+			switch (e.ListChangedType)
+			{
+				case ListChangedType.ItemAdded:
+					// Only added items get their List set. Removal or Reset leaves List pointing
+					// at this list.
+					PrepareItem(this[e.NewIndex]);
+					break;
+			}
+
+			// Every change type, including Reset, marks the list as modified.
+			this.Modified = true;
+		}
+
+		private void PrepareItem(object item)
+		{
+			NotifyItemBase nif = item as NotifyItemBase;
+			if (nif != null)
+				nif.List = this;
+		}
+	}
+}

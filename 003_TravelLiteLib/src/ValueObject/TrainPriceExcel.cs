@@ -1,0 +1,89 @@
+namespace TravelLiteLib.ValueObject
+{
+    /// <summary>
+    /// One fare row pairing old and new prices with their effective dates; all values are kept as
+    /// text unparsed.
+    /// </summary>
+    public class TrainPriceExcel
+    {
+		/// <summary>
+		/// 票別
+		/// </summary>
+        private string _TickeType;
+        /// <summary>
+        /// 票別
+        /// </summary>
+        public string TickeType
+        {
+            get { return _TickeType; }
+            set { _TickeType = value; }
+        }
+
+		/// <summary>
+		/// 車種
+		/// </summary>
+        private string _TrainType;
+        /// <summary>
+        /// 車種
+        /// </summary>
+        public string TrainType
+        {
+            get { return _TrainType; }
+            set { _TrainType = value; }
+        }
+
+		/// <summary>
+		/// 舊票價
+		/// </summary>
+        private string _OldPrice;
+        /// <summary>
+        /// 舊票價
+        /// </summary>
+        public string OldPrice
+        {
+            get { return _OldPrice; }
+            set { _OldPrice = value; }
+        }
+
+		/// <summary>
+		/// 新票價
+		/// </summary>
+        private string _NewPrice;
+        /// <summary>
+        /// 新票價
+        /// </summary>
+        public string NewPrice
+        {
+            get { return _NewPrice; }
+            set { _NewPrice = value; }
+        }
+
+		/// <summary>
+		/// 舊票價生效日
+		/// </summary>
+        private string _OldData;
+        /// <summary>
+        /// 舊票價生效日
+        /// </summary>
+        public string OldData
+        {
+            // Holds the old price's effective date despite the spelling of the name.
+            get { return _OldData; }
+            set { _OldData = value; }
+        }
+
+		/// <summary>
+		/// 新票價生效日
+		/// </summary>
+        private string _NewDate;
+        /// <summary>
+        /// 新票價生效日
+        /// </summary>
+        public string NewDate
+        {
+            get { return _NewDate; }
+            set { _NewDate = value; }
+        }
+
+    }
+}

@@ -1,0 +1,73 @@
+using System.IO;
+
+using PasswordSafe.Xml;
+
+namespace PasswordSafe.Classes
+{
+    public static class DataReader
+    {
+        private const string FileName = @"\My Documents\passwords.pws";
+
+        public static bool DataBaseExits()
+        {
+            return File.Exists(FileName);
+        }
+
+        public static byte[] ReadData()
+        {
+            var filename = FileName;
+            if (File.Exists(filename))
+            {
+                using (var fs = new FileStream(filename, FileMode.Open))
+                {
+                    var br = new BinaryReader(fs);
+                    var data = br.ReadBytes((int) fs.Length);
+                    return data;
+                }
+            }
+            else
+            {
+                return null;
+            }
+        }
+
+        private static void Move(string sourceName, string destName)
+        {
+            // File.Move throws if the destination exists, so any older backup is deleted first.
+            if (File.Exists(destName))
+                File.Delete(destName);
+
+            File.Move(sourceName, destName);
+        }
+
+        public static void WriteData(byte[] data)
+        {
+            var filename = FileName;
+            var bakName = GetAltName(filename);
+            // The existing file is moved aside before writing, so it must already exist when this
+            // runs.
+            Move(filename, bakName);
+
+            using (var fs = new FileStream(FileName, FileMode.Create))
+            {
+                var bw = new BinaryWriter(fs);
+                bw.Write(data);
+            }
+        }
+
+        private static string GetAltName(string filename)
+        {
+            var str = Path.GetFileNameWithoutExtension(filename);
+            return str + ".bak";
+        }
+
+        public static void CreateDatabase()
+        {
+            var testData = PasswordSafe.Properties.Resources.Categories;
+            using (var writer = File.CreateText(FileName))
+            {
+                writer.WriteLine(testData);
+            }
+        }
+    }
+}
