@@ -7,7 +7,6 @@ using TravelLite.Templates;
 using TravelLiteLib.AppCode;
 using TravelLiteLib.ValueObject;
 using System.Runtime;
-using TravelLiteLib.Configuration;
 using TravelLite.ListBoxes;
 using TravelLite.UIControl;
 using TravelLite.MPages;

@@ -5,7 +5,7 @@ namespace TravelLite
 {
     internal static class Program
     {
-        [MTAThread]
+        [STAThread]
         private static void Main()
         {
             Application.Run(new MainForm());

@@ -33,7 +33,7 @@ namespace TravelLite.AppCode
         /// </summary>
         public static System.Drawing.Image getImage(string fileName)
         {
-            string imgFile = mobileAppPath + @"\" + ImgCacheTemp + @"\" + fileName;
+            string imgFile = Path.Combine(Path.Combine(mobileAppPath, ImgCacheTemp), fileName);
             System.Drawing.Image mobileImage;
 
             if (File.Exists(imgFile))

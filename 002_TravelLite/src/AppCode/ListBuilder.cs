@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using TravelLiteLib.DAO;
 using TravelLiteLib.ValueObject;
+using TravelLiteLib.AppCode;
 using System.Collections.Generic;
 
 namespace TravelLite.AppCode
@@ -71,7 +72,7 @@ namespace TravelLite.AppCode
             try
             {
                 this.DownloadSyncTrainOfflineData();
-                string directoryName = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+                string directoryName = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
                 string path = System.IO.Path.Combine(directoryName, "sourcefile1.txt");
                 string path1 = System.IO.Path.Combine(directoryName, "sourcefile2.txt");
                 string path2 = System.IO.Path.Combine(directoryName, "sourcefile3.txt");
@@ -116,7 +117,7 @@ namespace TravelLite.AppCode
             string str = (string)MobileUtility.ObjectBinaryFormate.ChangeBytesToObject(serializationData);
             string str2 = (string)MobileUtility.ObjectBinaryFormate.ChangeBytesToObject(buffer2);
             string str3 = (string)MobileUtility.ObjectBinaryFormate.ChangeBytesToObject(buffer3);
-            string directoryName = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string directoryName = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             string path = System.IO.Path.Combine(directoryName, "sourcefile1.txt");
             string str6 = System.IO.Path.Combine(directoryName, "sourcefile2.txt");
             string str7 = System.IO.Path.Combine(directoryName, "sourcefile3.txt");

@@ -2,7 +2,6 @@ using System;
 using Fluid.Controls;
 using TravelLite.Templates;
 using TravelLiteLib.AppCode;
-using TravelLiteLib.Provider;
 using TravelLiteLib.ValueObject;
 
 namespace TravelLite.ListBoxes

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 
 using System.Windows.Forms;
 
-using Fluid.Core;
 
-using TravelLite.Common;
 using TravelLite.Templates;
 
 using TravelLiteLib.AppCode;

@@ -6,7 +6,6 @@ namespace TravelLite.ListBoxes
     using TravelLite.MPages;
     using TravelLite.Templates;
     using TravelLiteLib.AppCode;
-    using TravelLiteLib.Domain.Services;
     using TravelLiteLib.ValueObject;
 
     /// <summary>

@@ -234,7 +234,7 @@ namespace TravelLite.MPages
 		// 進行同步程序
 		private void InitBWEventSyncTimeTableOffline()
 		{
-			mBWEventSyncTimeTableOffline = new BackgroundWorker(MainForm.Instance);
+			mBWEventSyncTimeTableOffline = new BackgroundWorker();
 			mBWEventSyncTimeTableOffline.RunWorkerCompleted += new RunWorkerCompletedEventHandler(mBWEventSyncTimeTableOffline_RunWorkerCompleted);
 			mBWEventSyncTimeTableOffline.DoWork += new DoWorkEventHandler(mBWEventSyncTimeTableOffline_DoWork);
 			mBWEventSyncTimeTableOffline.WorkerReportsProgress = true;
@@ -292,7 +292,7 @@ namespace TravelLite.MPages
 				string[]  strFilePath = new string[3];
 				
 				// 取得目前檔案路徑
-				_FileName = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+				_FileName = System.Reflection.Assembly.GetExecutingAssembly().Location;
 				_CurDir = Path.GetDirectoryName(_FileName);
 				
 				// 格式 : sourcefile1.txt 列車車次 (如區間車7131,7132'自強號172等) 
@@ -402,7 +402,7 @@ namespace TravelLite.MPages
 
 		private void InitBWEventStaionTimeTableOffline()
 		{
-			mBWEventStaionTimeTableOffline = new BackgroundWorker(MainForm.Instance);
+			mBWEventStaionTimeTableOffline = new BackgroundWorker();
 			mBWEventStaionTimeTableOffline.RunWorkerCompleted += new RunWorkerCompletedEventHandler(mBWEventStaionTimeTableOffline_RunWorkerCompleted);
 			mBWEventStaionTimeTableOffline.DoWork += new DoWorkEventHandler(mBWEventStaionTimeTableOffline_DoWork);
 			mBWEventStaionTimeTableOffline.WorkerReportsProgress = true;
@@ -495,7 +495,7 @@ namespace TravelLite.MPages
 			// Unlike the other workers, this one is created once and then reused.
 			if (mBWEventInserTimeTableToDB == null)
 			{
-				mBWEventInserTimeTableToDB = new BackgroundWorker(MainForm.Instance);
+				mBWEventInserTimeTableToDB = new BackgroundWorker();
 				mBWEventInserTimeTableToDB.RunWorkerCompleted += new RunWorkerCompletedEventHandler(mBWEventInserTimeTableToDB_RunWorkerCompleted);
 				mBWEventInserTimeTableToDB.DoWork += new DoWorkEventHandler(mBWEventInserTimeTableToDB_DoWork);
 				mBWEventInserTimeTableToDB.WorkerReportsProgress = true;
@@ -530,7 +530,7 @@ namespace TravelLite.MPages
 		// 執行火車票價查詢
 		private void InitBWEventTrainTickPrice()
 		{
-			mBWEventTrainTickPrice = new BackgroundWorker(MainForm.Instance);
+			mBWEventTrainTickPrice = new BackgroundWorker();
 			mBWEventTrainTickPrice.RunWorkerCompleted += new RunWorkerCompletedEventHandler(mBWEventTrainTickPrice_RunWorkerCompleted);
 			mBWEventTrainTickPrice.DoWork += new DoWorkEventHandler(mBWEventTrainTickPrice_DoWork);
 			mBWEventTrainTickPrice.WorkerReportsProgress = true;
@@ -735,7 +735,7 @@ namespace TravelLite.MPages
 		// 執行台鐵查詢單一車次時刻表
 		private void InitBWEventTrainNoTimeTable()
 		{
-			mBWEventTrainNoTimeTable = new BackgroundWorker(MainForm.Instance);
+			mBWEventTrainNoTimeTable = new BackgroundWorker();
 			mBWEventTrainNoTimeTable.RunWorkerCompleted += new RunWorkerCompletedEventHandler(mBWEventTrainNoTimeTable_RunWorkerCompleted);
 			mBWEventTrainNoTimeTable.DoWork += new DoWorkEventHandler(mBWEventTrainNoTimeTable_DoWork);
 			mBWEventTrainNoTimeTable.WorkerReportsProgress = true;
@@ -793,7 +793,7 @@ namespace TravelLite.MPages
 
 		private void InitBWEventStaionTimeTable()
 		{
-			mBWEventStaionTimeTable = new BackgroundWorker(MainForm.Instance);
+			mBWEventStaionTimeTable = new BackgroundWorker();
 			mBWEventStaionTimeTable.RunWorkerCompleted += new RunWorkerCompletedEventHandler(mBWEventStaionTimeTable_RunWorkerCompleted);
 			mBWEventStaionTimeTable.DoWork += new DoWorkEventHandler(mBWEventStaionTimeTable_DoWork);
 			mBWEventStaionTimeTable.WorkerReportsProgress = true;
@@ -870,7 +870,7 @@ namespace TravelLite.MPages
 
 		private void InitBWEventStationGroup()
 		{
-			mBWEventStationGroup = new BackgroundWorker(MainForm.Instance);
+			mBWEventStationGroup = new BackgroundWorker();
 			mBWEventStationGroup.RunWorkerCompleted += new RunWorkerCompletedEventHandler(mBWEventStationGroup_RunWorkerCompleted);
 			mBWEventStationGroup.DoWork += new DoWorkEventHandler(mBWEventStationGroup_DoWork);
 			mBWEventStationGroup.WorkerReportsProgress = true;
@@ -1055,7 +1055,7 @@ namespace TravelLite.MPages
 			}
 
 			// 如果是線上
-			if (_train.QueryDataType == Train.DataType.OnLine)
+			if (_train.QueryDataType == Train.DataType.Onlne)
 			{
 				// 查詢 SQLite For Train Time Table
 				int nCountTrainTimeTable = ListBuilder.Instance.queryTWRailwayTrainNoTimeTableCountByDB(_train.Number, _train.ParmURL);

@@ -1,13 +1,11 @@
 using Fluid;
 using Fluid.Controls;
-using Fluid.Popups;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using TravelLite.AppCode;
 using TravelLite.ListBoxes;
 using TravelLiteLib.ValueObject;
-using TravelLiteLib.WebServices;
 
 namespace TravelLite.MPages
 {
@@ -96,7 +94,7 @@ namespace TravelLite.MPages
         /// </summary>
         private void InitBWEventStationGroup()
         {
-            mBWEventStationGroup = new BackgroundWorker(MainForm.Instance);
+            mBWEventStationGroup = new BackgroundWorker();
             mBWEventStationGroup.RunWorkerCompleted += new RunWorkerCompletedEventHandler(mBWEventStationGroup_RunWorkerCompleted);
             mBWEventStationGroup.DoWork += new DoWorkEventHandler(mBWEventStationGroup_DoWork);
             mBWEventStationGroup.WorkerReportsProgress = true;
@@ -153,7 +151,7 @@ namespace TravelLite.MPages
         /// </summary>
         private void InitBWEventTrainTickPrice()
         {
-            mBWEventTrainTickPrice = new BackgroundWorker(MainForm.Instance);
+            mBWEventTrainTickPrice = new BackgroundWorker();
             mBWEventTrainTickPrice.RunWorkerCompleted += new RunWorkerCompletedEventHandler(mBWEventTrainTickPrice_RunWorkerCompleted);
             mBWEventTrainTickPrice.DoWork += new DoWorkEventHandler(mBWEventTrainTickPrice_DoWork);
             mBWEventTrainTickPrice.WorkerReportsProgress = true;

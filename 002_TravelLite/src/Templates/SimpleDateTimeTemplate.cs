@@ -4,11 +4,8 @@ using System.Windows.Forms;
 
 using Fluid.Controls;
 using Fluid;
-using Fluid.Styles;
-using Fluid.Core;
 
 using TravelLiteLib.AppCode;
-using TravelLite.Common;
 using TravelLite.Themes;
 using TravelLiteLib.ValueObject;
 

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Fluid.Controls;
 using TravelLite.Themes;
 using TravelLiteLib.ValueObject;
-using TravelLiteLib.ViewModel.TWRailwayTickFee;
 using TravelLiteLib.AppCode;
 
 namespace TravelLite.Templates

@@ -52,7 +52,7 @@ namespace TravelLite.Templates
                 this.label2.Text = train.StartTime + "-" + train.EndTime;
                 // Service icons are only meaningful for web-service data; for other sources all
                 // six are hidden.
-                if (train.QueryDataType == TravelLiteLib.ValueObject.Train.DataType.WebService)
+                if (train.QueryDataType == TravelLiteLib.ValueObject.Train.DataType.Onlne)
                 {
                     this.imgAddtrain.Visible = true;
                     this.imgBike.Visible = true;

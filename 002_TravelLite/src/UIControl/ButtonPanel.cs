@@ -11,7 +11,6 @@ namespace TravelLite.UIControl
     using TravelLite.MPages;
     using TravelLite.Themes;
     using TravelLiteLib.AppCode;
-    using TravelLiteLib.Domain.Services;
     using TravelLiteLib.ValueObject;
 
     /// <summary>

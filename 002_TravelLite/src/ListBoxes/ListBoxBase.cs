@@ -2,19 +2,16 @@ using System.Windows.Forms;
 using Fluid.Controls;
 using System.Drawing;
 using TravelLite.Themes;
-using TravelLiteLib.Interface;
 using TravelLiteLib.AppCode;
-using TravelLiteLib.Provider;
 using TravelLite.Templates;
 using TravelLiteLib.ValueObject;
-using TravelLiteLib.MBTNAppCode;
-using TravelLiteLib.Providers.TWRailway;
 
 namespace TravelLite.ListBoxes
 {
-    public class TWRailwayGroupStationListBoxBase : FluidListBox
+    public class ListBoxBase : FluidListBox
     {
         Theme theme;
+        int[] notSelectedItem = new int[0];
 
         protected override void InitControl()
         {
@@ -37,10 +34,25 @@ namespace TravelLite.ListBoxes
             get { return theme; }
         }
 
+        /// <summary>
+        /// Rows (buttons, notes, headers) that never get selected colours and whose tap selects
+        /// nothing.
+        /// </summary>
+        public int[] NotSelectedItem
+        {
+            get { return notSelectedItem; }
+            set { notSelectedItem = value; }
+        }
+
+        bool IsNotSelectedItem(int index)
+        {
+            return System.Array.IndexOf(notSelectedItem, index) != -1;
+        }
+
         protected override void OnPaintItem(ListBoxItemPaintEventArgs e)
         {
-            // Items at indices 1 and 2 never get selected colours; those positions are fixed.
-            if (e.IsSelected && e.ItemIndex!=1 && e.ItemIndex!=2)
+            // Items listed in NotSelectedItem never get selected colours.
+            if (e.IsSelected && !IsNotSelectedItem(e.ItemIndex))
             {
                 e.BackColor = theme.ListSelectedBackColor;
                 e.ForeColor = theme.ListSelectedForeColor;
@@ -58,7 +70,7 @@ namespace TravelLite.ListBoxes
                 e.PaintDefault();
                 e.Handled = true;
             }
-            else if (e.IsSelected && e.ItemIndex != 1 && e.ItemIndex != 2)
+            else if (e.IsSelected && !IsNotSelectedItem(e.ItemIndex))
             {
                 //listbox裡有兩筆item(圖片及btnUnit)  故要顯示有boder這樣子才會覺得是同一個item
                 e.BorderColor = e.BorderColor;
@@ -70,6 +82,17 @@ namespace TravelLite.ListBoxes
             }
             base.OnPaintItem(e);
 
+        }
+
+        protected override void OnItemClick(int index)
+        {
+            // A tap on a row of NotSelectedItem clears the selection, so NavigateForward finds
+            // nothing to open.
+            if (IsNotSelectedItem(index))
+            {
+                this.SelectedItemIndex = -1;
+            }
+            base.OnItemClick(index);
         }
 
         public virtual void AddItem()
