@@ -16,12 +16,6 @@ namespace Fluid.Controls
         protected virtual void OnItemUpdate(object value) { }
         public void Bind(int index) { }
     }
-    public class GroupHeader
-    {
-        public GroupHeader() { }
-        public GroupHeader(string title) { }
-        public string Title { get; set; }
-    }
     public class ListBoxItemPaintEventArgs : EventArgs
     {
         public bool IsSelected { get { return false; } }
@@ -102,15 +96,5 @@ namespace Fluid.Controls
         public void GoBack(int index) { }
         protected virtual void OnNavigateBack() { }
         protected virtual void BeforeNavigate(int targetIndex, bool back) { }
-    }
-}
-namespace Fluid.Classes
-{
-    public class NotifyList : System.ComponentModel.BindingList<object>
-    {
-        public bool Modified { get; set; }
-    }
-    public class NotifyItemBase
-    {
     }
 }
