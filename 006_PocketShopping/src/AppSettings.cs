@@ -31,10 +31,9 @@ namespace PocketShopping
         static AppSettings()
         {
             //get the path of the settingsFile
-            m_settingsPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Replace("file:\\", "") + Path.DirectorySeparatorChar;
-            // The file sits beside the executable: the code base folder with the "file:\" prefix
-            // removed, plus Settings.xml.
-            m_settingsPath += "Settings.xml";
+            m_settingsPath = AppDomain.CurrentDomain.BaseDirectory;
+            // The file sits beside the executable: the program folder plus Settings.xml.
+            m_settingsPath = Path.Combine(m_settingsPath, "Settings.xml");
 
             m_settings = new NameValueCollection();
             

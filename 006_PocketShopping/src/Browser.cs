@@ -2,8 +2,6 @@ using System;
 using Fluid;
 using Fluid.Controls;
 using System.Drawing;
-using StedySoft.Data;
-using MobileUtil;
 
 namespace PocketShopping
 {

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using Fluid.Classes;
 using PocketShopping.Templates;
-using ShoppingList;
+using static PocketShopping.ShoppingList;
 using Fluid.Controls;
 using System.ComponentModel;
 using System.Windows.Forms;

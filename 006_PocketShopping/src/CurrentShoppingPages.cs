@@ -4,7 +4,7 @@ using System.Text;
 using Fluid.Controls;
 using System.Drawing;
 using System.Windows.Forms;
-using ShoppingList;
+using static PocketShopping.ShoppingList;
 using LocalizeUtil;
 
 namespace PocketShopping

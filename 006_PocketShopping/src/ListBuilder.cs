@@ -96,7 +96,7 @@ namespace PocketShopping
                 }
                 listBoxShops.Add(shop);
             }
-            if (this.ShoppingList.Mode == ShoppingList.ModeType.Edit)
+            if (this.ShoppingList.Mode == ShoppingList.ModeType.SelectingProducts)
             {
                 allShops = new ShoppingList.Shop();
                 allShops.Name = LangManager.GetString("AllProducts");
@@ -122,7 +122,7 @@ namespace PocketShopping
             {
                 listBoxShops.RemoveAt(0);
             }
-            if (this.ShoppingList.Mode == ShoppingList.ModeType.Edit)
+            if (this.ShoppingList.Mode == ShoppingList.ModeType.SelectingProducts)
             {
                 allShops = new ShoppingList.Shop();
                 allShops.Name = LangManager.GetString("AllProducts");

@@ -26,7 +26,7 @@ namespace PocketShopping
 	public class MainForm : System.Windows.Forms.Form
 	{
 		/// <summary>
-		/// Values are passed straight to SHGetSpecialFolderPath as CSIDL folder ids.
+		/// Values are CSIDL folder ids, the same numbers Environment.SpecialFolder uses.
 		/// </summary>
 		public enum SpecialFolder
 		{
@@ -34,20 +34,10 @@ namespace PocketShopping
 			AppData = 35,
 			ProgramFiles = 38,
 		};
-		[System.Runtime.InteropServices.DllImportAttribute("coredll", EntryPoint = "SHGetSpecialFolderPath")]
-		internal static extern
-			Int32 SHGetSpecialFolderPath(IntPtr hwndOwner, System.Text.StringBuilder lpszPath, Int32 nFolder, Int32 fCreate);
-
 		public static string GetSpecialFolderPath(SpecialFolder folder)
 		{
-			StringBuilder pth = new StringBuilder(256);
-			// SHGetSpecialFolderPath returns nonzero on success. fCreate is 0, so a missing folder
-			// is not created. An empty string signals failure to the caller.
-			if (!Convert.ToBoolean(SHGetSpecialFolderPath(IntPtr.Zero, pth, (int)folder, 0)))
-			{
-				return "";
-			}
-			return pth.ToString();
+			// An empty string signals failure to the caller.
+			return Environment.GetFolderPath((Environment.SpecialFolder)folder);
 		}
 		
 		public static bool _isVGA()
@@ -77,22 +67,21 @@ namespace PocketShopping
 			string rsrc = "PocketShopping.Resources." + resource +
 		(_isVGA() ? "_vga" : "_qvga") +
 				".png";
-			using (System.IO.MemoryStream stream =
-				(System.IO.MemoryStream)(Assembly.GetExecutingAssembly().
-				GetManifestResourceStream(rsrc)))
+			using (System.IO.Stream resourceStream = Assembly.GetExecutingAssembly().
+				GetManifestResourceStream(rsrc))
+			using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
 			{
 				// Missing resources are not cached, so each call for one repeats the manifest
 				// lookup and returns null.
-				if (stream == null) return null;
+				if (resourceStream == null) return null;
+				resourceStream.CopyTo(stream);
 
 				if (m_imageCache == null)
 					m_imageCache = new Dictionary<string, byte[]>();
 
-				// GetBuffer returns the stream's backing array, which stays usable after the using
-				// block disposes the stream. The same array is cached and returned, so callers
-				// share it and must not modify it.
-				m_imageCache.Add(resource, stream.GetBuffer());
-				return stream.GetBuffer();
+				// The same array is cached and returned, so callers share it and must not modify it.
+				m_imageCache.Add(resource, stream.ToArray());
+				return m_imageCache[resource];
 			}
 		}
 
@@ -175,17 +164,16 @@ namespace PocketShopping
 
 			if (this.AppDataFolder == "")
 			{
-				this.AppDataFolder = "\\My Documents";
+				this.AppDataFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 			}
 
-			// CodeBase comes back as a file: URI, and stripping the prefix leaves a plain
-			// directory. Relative data folders are resolved against it.
-			string codebase = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Replace(@"file:\", "");
+			// Relative data folders are resolved against the program folder.
+			string codebase = AppDomain.CurrentDomain.BaseDirectory;
 
 			// The setting may hold a relative path. It is resolved against the program folder
 			// below, but stored unresolved. SetValue writes the default back so the key exists
 			// after the first run.
-			this.configFolder = AppSettings.GetValue("DataFolder", this.AppDataFolder + @"\ShoppingList");
+			this.configFolder = AppSettings.GetValue("DataFolder", Path.Combine(this.AppDataFolder, "ShoppingList"));
 			AppSettings.SetValue("DataFolder", this.configFolder);
 			if(!Path.IsPathRooted(this.configFolder))
 			{
@@ -407,7 +395,7 @@ namespace PocketShopping
 			dlg.OkText = LangManager.GetString("Yes");
 			dlg.CancelText = LangManager.GetString("No");
 
-			dlg.Result += new EventHandler<DialogEventArgs>(this.OnNewShopping_Result);
+			dlg.Result += new EventHandler<Fluid.Classes.DialogEventArgs>(this.OnNewShopping_Result);
 			dlg.ShowModal(ShowTransition.SlideLeft);
 		}
 		private void OnNewShopping(object sender, EventArgs e)
@@ -418,7 +406,7 @@ namespace PocketShopping
 		/// The dialog is disposed first. The reset covers only the current shop, or the whole list
 		/// when no shop is open.
 		/// </summary>
-		private void OnNewShopping_Result(object sender, DialogEventArgs e)
+		private void OnNewShopping_Result(object sender, Fluid.Classes.DialogEventArgs e)
 		{
 			MessageDialog dlg = sender as MessageDialog;
 			if (dlg != null) dlg.Dispose();
@@ -531,7 +519,7 @@ namespace PocketShopping
 		{
 			// Read before the dialog so the folder chosen there can be compared against it. The
 			// comparison uses the raw stored values, before any relative path is made absolute.
-			string oldConfigFolder = AppSettings.GetValue("DataFolder", this.AppDataFolder + @"\ShoppingList");
+			string oldConfigFolder = AppSettings.GetValue("DataFolder", Path.Combine(this.AppDataFolder, "ShoppingList"));
 
 			frmConfig config = new frmConfig();
 			this.focusedForm = config;
@@ -541,9 +529,9 @@ namespace PocketShopping
 				Cursor.Current = Cursors.WaitCursor;
 				try
 				{
-					string codebase = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Replace(@"file:\", "");
+					string codebase = AppDomain.CurrentDomain.BaseDirectory;
 
-					this.configFolder = AppSettings.GetValue("DataFolder", this.AppDataFolder + @"\ShoppingList");
+					this.configFolder = AppSettings.GetValue("DataFolder", Path.Combine(this.AppDataFolder, "ShoppingList"));
 					AppSettings.SetValue("DataFolder", this.configFolder);
 					// Case-insensitive, so "\Data" and "\data" count as the same folder.
 					bool changedFolder = oldConfigFolder.ToLower() != this.configFolder.ToLower();
@@ -1000,11 +988,11 @@ namespace PocketShopping
 			dlg.OkText = LangManager.GetString("Yes");
 			dlg.CancelText = LangManager.GetString("No");
 
-			dlg.Result += new EventHandler<DialogEventArgs>(this.Delete_Result);
+			dlg.Result += new EventHandler<Fluid.Classes.DialogEventArgs>(this.Delete_Result);
 			dlg.ShowModal(ShowTransition.SlideLeft);
 		}
 
-		private void Delete_Result(object sender, DialogEventArgs e)
+		private void Delete_Result(object sender, Fluid.Classes.DialogEventArgs e)
 		{
 			MessageDialog dlg = sender as MessageDialog;
 			if (dlg != null) dlg.Dispose();

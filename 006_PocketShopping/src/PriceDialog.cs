@@ -181,8 +181,8 @@ namespace PocketShopping
       minusBtn.ValueChanged += new EventHandler<ValueChangedEventArgs>(plusBtn_ValueChanged);
       minusBtn.Click += new EventHandler(plusBtn_Click);
 
-      Image propertiesBtnImage = MainForm._getImageDataFromResource("edit");
-      propertiesBtn = new FluidButton(propertiesBtnImage);
+      propertiesBtn = new FluidButton();
+      propertiesBtn.ImageData = MainForm._getImageDataFromResource("edit");
       propertiesBtn.Bounds = new Rectangle(195, 100, 37, 32);
       propertiesBtn.Anchor = AnchorStyles.Top | AnchorStyles.Right;
       propertiesBtn.BackColor = Theme.Current.TabHeaderButtonBackColor;

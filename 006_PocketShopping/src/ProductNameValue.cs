@@ -1,5 +1,5 @@
 using System;
-using ShoppingList;
+using static PocketShopping.ShoppingList;
 
 namespace PocketShopping
 {

@@ -6,9 +6,9 @@ namespace PocketShopping
     static class Program
     {
         /// <summary>
-        /// Compact Framework applications run with a multithreaded apartment entry point.
+        /// Windows Forms on the desktop runs with a single-threaded apartment entry point.
         /// </summary>
-        [MTAThread]
+        [STAThread]
         static void Main()
         {
             Application.Run(new MainForm());

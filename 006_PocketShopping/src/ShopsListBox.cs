@@ -1,7 +1,7 @@
 using System;
 using Fluid.Controls;
 using Fluid.Classes;
-using ShoppingList;
+using static PocketShopping.ShoppingList;
 using System.ComponentModel;
 using PocketShopping.Templates;
 

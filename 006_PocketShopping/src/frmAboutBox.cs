@@ -26,7 +26,7 @@ namespace PocketShopping
 		public frmAboutBox()
 		{
 			InitializeComponent();
-			localizedForm.Localize();
+			localizedForm.Localize(this);
 		}
 	
 		private void frmAboutBox_Load(object sender, System.EventArgs e)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using LocalizeUtil;
 using Microsoft.WindowsMobile.PocketOutlook;
@@ -262,7 +263,7 @@ namespace PocketShopping
         protected void OnImportShoppingListFile()
         {
             FileDialog fileDialog = new FileDialog();
-            fileDialog.Mode = FileDialog.DialogMode.Open;
+            fileDialog.Mode = FileDialog.DialogMode.OpenFile;
             fileDialog.Filters.Add("*.xml");
 
             if (fileDialog.ShowDialog() == DialogResult.OK)
@@ -294,16 +295,15 @@ namespace PocketShopping
         protected void OnExportShoppingListFile()
         {
             FileDialog fileDialog = new FileDialog();
-            fileDialog.Mode = FileDialog.DialogMode.Save;
+            fileDialog.Mode = FileDialog.DialogMode.SaveFile;
             fileDialog.Text = this.Text;
             fileDialog.Filters.Add("*.xml");
             fileDialog.DefaultExtension = "xml";
             // The short date depends on the device culture and may contain '/', which is a path
             // separator here. It is replaced so a date like "m/d/yyyy" yields
             // ShoppingList_m-d-yyyy.xml inside the config folder.
-            fileDialog.SelectedFile = string.Format("{0}\\ShoppingList_{1}.xml", 
-                MainForm.Instance.ConfigFolder, 
-                DateTime.Now.ToString("d").Replace('/', '-'));
+            fileDialog.SelectedFile = Path.Combine(MainForm.Instance.ConfigFolder, 
+                string.Format("ShoppingList_{0}.xml", DateTime.Now.ToString("d").Replace('/', '-')));
 
             if (fileDialog.ShowDialog() == DialogResult.OK)
             {
@@ -329,7 +329,7 @@ namespace PocketShopping
         protected void OnImportTextFile(bool bCSVFormat)
         {
             FileDialog fileDialog = new FileDialog();
-            fileDialog.Mode = FileDialog.DialogMode.Open;
+            fileDialog.Mode = FileDialog.DialogMode.OpenFile;
             fileDialog.Text = this.Text;
             if (bCSVFormat)
             {
@@ -366,7 +366,7 @@ namespace PocketShopping
         protected void OnExportTextFile(bool bCSVFormat)
         {
             FileDialog fileDialog = new FileDialog();
-            fileDialog.Mode = FileDialog.DialogMode.Save;
+            fileDialog.Mode = FileDialog.DialogMode.SaveFile;
             fileDialog.Text = this.Text;
             if (bCSVFormat)
             {

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using SenseSDK.Util;
-using ShoppingList;
+using static PocketShopping.ShoppingList;
 using Mswp = Microsoft.WindowsMobile.PocketOutlook;
 using Fluid;
 using System.Resources;

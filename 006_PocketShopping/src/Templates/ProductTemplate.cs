@@ -248,7 +248,7 @@ namespace PocketShopping.Templates
 				// a previously bound bought product.
 				if (!editMode)
 				{
-					if (ListBuilder.Instance.ShoppingList.Mode == ShoppingList.ModeType.Buy)
+					if (ListBuilder.Instance.ShoppingList.Mode == ShoppingList.ModeType.SelectingProducts)
 					{
 						chkBtn_checked.Visible = product.Buy;
 						chkBtn_unchecked.Visible = !product.Buy;
@@ -404,7 +404,7 @@ namespace PocketShopping.Templates
 					return product.Selected;
 				else
 				{
-					if (ListBuilder.Instance.ShoppingList.Mode == ShoppingList.ModeType.Buy)
+					if (ListBuilder.Instance.ShoppingList.Mode == ShoppingList.ModeType.SelectingProducts)
 						return product.Buy;
 					else if (ListBuilder.Instance.ShoppingList.Mode == ShoppingList.ModeType.Shopping)
 						return product.Bought;
@@ -422,7 +422,7 @@ namespace PocketShopping.Templates
 					chkBtn_unchecked.Visible = !product.Selected;
 					MainForm.Instance.UpdateEditButtons();
 				}
-				else if (ListBuilder.Instance.ShoppingList.Mode == ShoppingList.ModeType.Buy)
+				else if (ListBuilder.Instance.ShoppingList.Mode == ShoppingList.ModeType.SelectingProducts)
 				{
 					product.Buy = value;
 					// Taking a product off the buy list also clears Bought.
@@ -498,11 +498,11 @@ namespace PocketShopping.Templates
 			dlg.Message = string.Format(LangManager.GetString("MsgBox_Delete"), product.Name).Replace('|', '\n');
 			dlg.OkText = LangManager.GetString("Yes");
 			dlg.CancelText = LangManager.GetString("No");
-			dlg.Result += new EventHandler<DialogEventArgs>(deleteBtn_Result);
+			dlg.Result += new EventHandler<Fluid.Classes.DialogEventArgs>(deleteBtn_Result);
 			dlg.ShowModal(ShowTransition.Slide);
 		}
 
-		private void deleteBtn_Result(object sender, DialogEventArgs e)
+		private void deleteBtn_Result(object sender, Fluid.Classes.DialogEventArgs e)
 		{
 			// The dialog is disposed on both Yes and No.
 			MessageDialog dlg = sender as MessageDialog;

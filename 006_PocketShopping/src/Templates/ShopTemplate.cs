@@ -5,7 +5,7 @@ using System.Drawing;
 using Fluid;
 using Fluid.Classes;
 using Fluid.Controls;
-using ShoppingList;
+using static PocketShopping.ShoppingList;
 
 namespace PocketShopping.Templates
 {
@@ -203,12 +203,12 @@ namespace PocketShopping.Templates
 			dialog.Message = string.Format(LocalizeUtil.LangManager.GetString("MsgBox_Delete"), shop.Name).Replace('|', '\n');
 			dialog.OkText = LocalizeUtil.LangManager.GetString("Yes");
 			dialog.CancelText = LocalizeUtil.LangManager.GetString("No");
-			dialog.Result += new EventHandler<DialogEventArgs>(deleteBtn_Result);
+			dialog.Result += new EventHandler<Fluid.Classes.DialogEventArgs>(deleteBtn_Result);
 			dialog.ShowModal(ShowTransition.Popup);
 
 		}
 
-		void deleteBtn_Result(object sender, DialogEventArgs e)
+		void deleteBtn_Result(object sender, Fluid.Classes.DialogEventArgs e)
 		{
 			// The dialog is disposed before the result is checked, so it is released on both Yes
 			// and No.

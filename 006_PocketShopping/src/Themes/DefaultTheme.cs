@@ -21,14 +21,14 @@ namespace PocketShopping.Themes
             this.ButtonsGradianted = true;
             // Black blended with SlateGray at alpha 200. The same blend is used for the button-bar
             // button colour below.
-            this.TabHeaderButtonBackColor = ColorConverter.AlphaBlendColor(Color.Black, Color.SlateGray, 200);
-            this.ButtonsButtonBackColor = ColorConverter.AlphaBlendColor(Color.Black, Color.SlateGray, 200);
+            this.TabHeaderButtonBackColor = Fluid.Drawing.GdiPlus.ColorConverter.AlphaBlendColor(Color.Black, Color.SlateGray, 200);
+            this.ButtonsButtonBackColor = Fluid.Drawing.GdiPlus.ColorConverter.AlphaBlendColor(Color.Black, Color.SlateGray, 200);
             this.TabHeaderButtonForeColor = Color.White;
             this.ListBorderColor = Color.Silver;
             this.ScrollbarBorderColor = Color.Silver;
             this.ScrollbarColor = Color.Black;
             this.ListSecondaryForeColor = Color.SteelBlue;
-            this.ListSecondarySelectedForeColor = ColorConverter.AlphaBlendColor(Color.Black, Color.DarkOrange, 160);            
+            this.ListSecondarySelectedForeColor = Fluid.Drawing.GdiPlus.ColorConverter.AlphaBlendColor(Color.Black, Color.DarkOrange, 160);            
             this.GrayTextColor = Color.Gray;
 
             this.ItemButtonColor = Color.SlateGray;
