@@ -46,10 +46,10 @@ namespace TravelLiteLib
                 // collection, so edits to the file are not seen until restart.
                 if (_defaultThemeConfig == null)
                 {
-                    // CodeBase gives the assembly location, so the Skin folder is resolved next to
+                    // Location gives the assembly file, so the Skin folder is resolved next to
                     // the executing assembly rather than the working directory.
-                    string appEntry = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
-                    string setPath = System.IO.Path.Combine(appEntry, "Skin\\DefaultTheme.xml");
+                    string appEntry = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
+                    string setPath = System.IO.Path.Combine(System.IO.Path.Combine(appEntry, "Skin"), "DefaultTheme.xml");
                     _defaultThemeConfig = MobileConfiguration.GetConfigFile(setPath);
                 }
                 return _defaultThemeConfig;
@@ -133,9 +133,22 @@ namespace TravelLiteLib
                 string appEntry = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
 
                 string tSqlitConn = MobileConfiguration.Settings["SqlitConn"];
-                // Example: a setting of "rail.db" with the assembly in "\Program Files\App" gives
-                // "URI=file:\Program Files\App\Data\rail.db".
-                string returnUrl = "URI=file:" + appEntry + "\\Data\\" + tSqlitConn;
+                // Example: a setting of "rail.db" with the assembly in "/opt/App" gives
+                // "URI=file:/opt/App/Data/rail.db".
+                string dbFile = System.IO.Path.Combine(System.IO.Path.Combine(appEntry, "Data"), tSqlitConn);
+                string returnUrl = "URI=file:" + dbFile;
+
+                // 第一次開啟: 資料庫檔不存在時依 Data/TravelLite.sql 建立資料表
+                if (!System.IO.File.Exists(dbFile))
+                {
+                    System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(dbFile));
+                    using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(returnUrl))
+                    using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand(System.IO.File.ReadAllText(System.IO.Path.Combine(System.IO.Path.Combine(appEntry, "Data"), "TravelLite.sql")), conn))
+                    {
+                        conn.Open();
+                        cmd.ExecuteNonQuery();
+                    }
+                }
                 return returnUrl;
             }
         }
