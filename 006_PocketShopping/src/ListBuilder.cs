@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using LocalizeUtil;
 using Fluid;
 using Fluid.Controls;
-using Fluid.Graphics;
 
 namespace PocketShopping
 {

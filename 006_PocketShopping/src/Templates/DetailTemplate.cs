@@ -4,7 +4,6 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using Fluid;
 using Fluid.Controls;
-using Fluid.Graphics;
 
 namespace PocketShopping.Templates
 {
