@@ -175,6 +175,7 @@ namespace PocketShopping
 			// after the first run.
 			this.configFolder = AppSettings.GetValue("DataFolder", Path.Combine(this.AppDataFolder, "ShoppingList"));
 			AppSettings.SetValue("DataFolder", this.configFolder);
+			AppSettings.Save();
 			if(!Path.IsPathRooted(this.configFolder))
 			{
 				this.configFolder = Path.Combine(codebase, this.configFolder);

@@ -710,6 +710,9 @@ namespace PocketShopping
                                 XmlNodeList productNodes = categoryListNode.SelectNodes("product");
 
                                 AddCategory(category);
+                                // A category already in the list was updated in place; its
+                                // products are merged into that one.
+                                category = FindCategory(category.Name);
 
                                 if (productNodes != null)
                                     foreach (XmlNode node in productNodes)
