@@ -9,10 +9,19 @@ namespace MobileUtility
 {
     public static class MobileConfiguration
     {
-        /// <summary>The appSettings of the running program's config file (&lt;exe&gt;.config).</summary>
+        private static NameValueCollection settings;
+
+        /// <summary>The appSettings of the running program's config file (&lt;exe&gt;.config), read once.</summary>
         public static NameValueCollection Settings
         {
-            get { return ConfigurationManager.AppSettings; }
+            get
+            {
+                if (settings == null)
+                {
+                    settings = new NameValueCollection(ConfigurationManager.AppSettings);
+                }
+                return settings;
+            }
         }
 
         /// <summary>Reads the /configuration/appSettings/add key/value pairs of an XML file.</summary>
