@@ -78,7 +78,7 @@ namespace PasswordSafe
 
       void delPasswordButton_Click(object sender, EventArgs e)
       {
-         passwordToRemove = passwordsListBox.SelectedPassword;
+         passwordToRemove = selectedPassword;
          if (passwordToRemove != null)
          {
             MessageDialog dlg = new MessageDialog();

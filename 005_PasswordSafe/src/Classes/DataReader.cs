@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 
 using PasswordSafe.Xml;
@@ -6,7 +7,7 @@ namespace PasswordSafe.Classes
 {
     public static class DataReader
     {
-        private const string FileName = @"\My Documents\passwords.pws";
+        private static string FileName = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "passwords.pws");
 
         public static bool DataBaseExits()
         {
@@ -44,9 +45,9 @@ namespace PasswordSafe.Classes
         {
             var filename = FileName;
             var bakName = GetAltName(filename);
-            // The existing file is moved aside before writing, so it must already exist when this
-            // runs.
-            Move(filename, bakName);
+            // The existing file is moved aside before writing; the first save has none.
+            if (File.Exists(filename))
+                Move(filename, bakName);
 
             using (var fs = new FileStream(FileName, FileMode.Create))
             {
@@ -57,8 +58,7 @@ namespace PasswordSafe.Classes
 
         private static string GetAltName(string filename)
         {
-            var str = Path.GetFileNameWithoutExtension(filename);
-            return str + ".bak";
+            return Path.ChangeExtension(filename, ".bak");
         }
 
         public static void CreateDatabase()
