@@ -20,7 +20,7 @@ namespace Next2Me
         /// one is built.
         /// </summary>
         private static Pages m_Instance;
-        public static Pages Instance { get { return Pages.m_Instance; } }
+        public static Pages Instance { get { return m_Instance; } }
 
         private Position m_CurrentPosition = Position.Invalid;
 

@@ -1,5 +1,5 @@
 using System.Drawing;
-using Fluid.Drawing.GdiPlus;
+using ColorConverter = Fluid.Drawing.GdiPlus.ColorConverter;
 
 namespace Next2Me
 {
