@@ -7,8 +7,8 @@ namespace Fluid.Controls
     /// <summary>
     /// The only WinForms control of Fluid: it owns the top-level Fluid controls (panels shown with
     /// FluidPanel.Show*), paints them double buffered, and routes the pointer to the control under
-    /// it and the keys to the control in focus. The last host created is the current one, which
-    /// FluidPanel.Show* shows panels on.
+    /// it and the keys to the control in focus, then to its parents while none sets Handled. The
+    /// last host created is the current one, which FluidPanel.Show* shows panels on.
     /// </summary>
     public class FluidHost : Control
     {
@@ -201,15 +201,17 @@ namespace Fluid.Controls
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
-            if (focused != null && focused.Host == this)
-                focused.OnKeyDown(e);
+            if (focused == null || focused.Host != this) return;
+            for (FluidControl c = focused; c != null && !e.Handled; c = c.Parent)
+                c.OnKeyDown(e);
         }
 
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
             base.OnKeyPress(e);
-            if (focused != null && focused.Host == this)
-                focused.OnKeyPress(e);
+            if (focused == null || focused.Host != this) return;
+            for (FluidControl c = focused; c != null && !e.Handled; c = c.Parent)
+                c.OnKeyPress(e);
         }
 
         protected override void Dispose(bool disposing)

@@ -1,0 +1,26 @@
+using System;
+using System.Drawing;
+
+namespace Fluid.Controls
+{
+    /// <summary>
+    /// Fluid's own images (blank placeholders of the original art).
+    /// </summary>
+    internal static class Resource
+    {
+        private static Image searchImage;
+
+        /// <summary>
+        /// The 'search' icon of the progress dialog.
+        /// </summary>
+        public static Image search
+        {
+            get
+            {
+                if (searchImage == null)
+                    searchImage = new Bitmap(24, 24);
+                return searchImage;
+            }
+        }
+    }
+}
