@@ -131,6 +131,10 @@ public abstract class TravelDataTestBase : IDisposable
 
     protected long Count(string sql)
     {
+        if (Dao.conn.State != System.Data.ConnectionState.Open)
+        {
+            Dao.conn.Open();
+        }
         using (System.Data.IDbCommand cmd = Dao.conn.CreateCommand())
         {
             cmd.CommandText = sql;
