@@ -67,8 +67,8 @@ namespace SenseSDK.Util
 			this.senseListCtrl.MouseDown += new System.Windows.Forms.MouseEventHandler(this.OnListMouseDown);
 			this.senseListCtrl.MouseUp += new System.Windows.Forms.MouseEventHandler(this.OnListMouseUp);
 
-#if PocketPC
-			// menu pocket pc
+			// menu; the desktop has no title-bar ok, so the menu carries one.
+			this.mainMenu.MenuItems.Add(StedySoft.SenseSDK.Localization.SenseStrings.Ok, delegate { this.DialogResult = DialogResult.OK; });
 			this.mainMenu.MenuItems.Add(this.menuItemUp);
 			this.mainMenu.MenuItems.Add(this.menuItemMenu);
 			//up menu
@@ -82,7 +82,6 @@ namespace SenseSDK.Util
 			this.menuItemNewFolder.Click += new EventHandler(this.OnNewFolder);
 			this.menuItemCancel.Text = "Cancel";
 			this.menuItemCancel.Click += new EventHandler(this.OnCancel);
-#endif
 
 
 			//

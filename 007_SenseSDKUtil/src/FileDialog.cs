@@ -30,7 +30,7 @@ namespace SenseSDK.Util
 		private int _sipOffset;
 		private InputPanel sip;
 
-		private string m_currentFolder = "\\";
+		private string m_currentFolder = "/";
 		private DialogMode m_mode;
 		private bool m_multiSelect;
 		private List<string> m_selectedFiles = new List<string>();
@@ -199,13 +199,11 @@ namespace SenseSDK.Util
 		/// </summary>
 		public new DialogResult ShowDialog()
 		{
-#if PocketPC
 			if (m_mode == DialogMode.OpenFile)
 			{
 				mainMenu.MenuItems.Remove(menuItemMenu);
 				mainMenu.MenuItems.Add(menuItemCancel);
 			}
-#endif
 			UpdateFolder(m_currentFolder);
 			return base.ShowDialog();
 		}
