@@ -14,7 +14,7 @@ namespace Next2Me
     /// marks placed to scale, and the toolbar to call, add, mail, text, show details or open the
     /// article.
     /// </summary>
-    class MapViewPanel : FluidPanel, ICommandContainer
+    class MapViewPanel : FluidPanel
     {
         private const int HEADER_HEIGHT = 24;
         private const int TOOLBAR_HEIGHT = 34;

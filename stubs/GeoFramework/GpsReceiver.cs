@@ -1,7 +1,8 @@
 // Replaces the GPS device (and the GSM cell-ID positioning of the phone radio): a stand-in
 // receiver that reads its fix from the appSettings key "GpsFix" of the program's .config file,
 // "latitude;longitude;GPS" or "latitude;longitude;GSM", and reports it once from a worker thread
-// as a device driver would. An empty or unreadable setting means no fix is ever reported.
+// as a device driver would. An empty or unreadable setting means no fix is ever reported. The
+// file is read anew at every Start, so an edited setting counts from the next start.
 using System;
 using System.Configuration;
 using System.Globalization;
@@ -38,7 +39,11 @@ namespace GeoFramework
         /// </summary>
         public void Start()
         {
-            string setting = ConfigurationManager.AppSettings[SettingKey];
+            string setting = null;
+            ExeConfigurationFileMap map = new ExeConfigurationFileMap();
+            map.ExeConfigFilename = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+            KeyValueConfigurationElement element = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).AppSettings.Settings[SettingKey];
+            if (element != null) setting = element.Value;
             PositionEventArgs fix = Parse(setting);
             Console.WriteLine("GPS receiver: setting {0}=\"{1}\", {2}", SettingKey, setting, fix == null ? "no fix" : (fix.IsCellFix ? "GSM cell fix" : "GPS fix"));
             if (fix == null)
