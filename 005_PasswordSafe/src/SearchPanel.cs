@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Windows.Forms;
 using Fluid.Controls;
 using PasswordSafe.Classes;
 
@@ -30,6 +31,7 @@ namespace PasswordSafe
          this.Bounds = new Rectangle(0, 0, 240, 32);
 
          textBox = new FluidTextBox("", 4, 4, 172, 24);
+         textBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
          textBox.BackColor = Color.White;
          textBox.ShowBorder = true;
          textBox.AllowEdit = true;
@@ -37,6 +39,7 @@ namespace PasswordSafe
          Controls.Add(textBox);
 
          closeBtn = new FluidButton("Close", 180, 4, 56, 24);
+         closeBtn.Anchor = AnchorStyles.Top | AnchorStyles.Right;
          closeBtn.Click += new EventHandler(closeBtn_Click);
          Controls.Add(closeBtn);
       }
@@ -59,6 +62,8 @@ namespace PasswordSafe
 
       public override void Show(ShowTransition transition)
       {
+         FluidHost host = FluidHost.Current;
+         if (host != null) Width = host.ClientSize.Width;
          base.Show(transition);
          textBox.Focus();
       }

@@ -106,7 +106,7 @@ namespace PasswordSafe.Templates
          label.Text = cat != null ? cat.Title : "";
          countLabel.Text = cat != null ? (cat.ReadOnly ? "read-only " : "") + cat.Passwords.Count : "";
 
-         int stretch = editMode ? buttonStretch : 0;
+         int stretch = buttonStretch;
          int w = this.Width;
          minusBtn.Visible = stretch > 0;
          minusBtn.Bounds = new Rectangle(4, 4, 24 * stretch / 100, 24);
