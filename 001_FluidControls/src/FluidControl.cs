@@ -87,12 +87,6 @@ namespace Fluid.Controls
 
         public int Bottom { get { return bounds.Bottom; } }
 
-        public Size Size
-        {
-            get { return bounds.Size; }
-            set { Bounds = new Rectangle(bounds.Location, value); }
-        }
-
         /// <summary>
         /// Bounds in screen coordinates (the host's position on screen plus the offsets of every
         /// parent).
@@ -322,7 +316,7 @@ namespace Fluid.Controls
         /// <summary>
         /// True if this control is <paramref name="ancestor"/> or lies inside it.
         /// </summary>
-        public bool IsInside(FluidControl ancestor)
+        internal bool IsInside(FluidControl ancestor)
         {
             for (FluidControl c = this; c != null; c = c.parent)
                 if (c == ancestor) return true;

@@ -90,7 +90,7 @@ namespace Fluid.Controls
             if (h != null && Parent == null)
                 Bounds = new Rectangle((h.ClientSize.Width - width) / 2, (h.ClientSize.Height - height) / 2, width, height);
             else
-                Size = new Size(width, height);
+                Bounds = new Rectangle(Left, Top, width, height);
             Layout(textHeight);
             base.Show(transition);
         }
