@@ -34,7 +34,8 @@ namespace Fluid.Controls
             current = this;
             try
             {
-                using (System.Drawing.Graphics g = CreateGraphics())
+                // The screen's resolution, asked without creating the host's window.
+                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromHwnd(IntPtr.Zero))
                     FluidControl.ScaleFactor = new SizeF(g.DpiX / 96f, g.DpiY / 96f);
             }
             catch (Exception)
