@@ -70,6 +70,9 @@ namespace Fluid.Controls
                 template = value;
                 if (template != null)
                 {
+                    // The list paints the template row by row itself; hidden, the template's own
+                    // changes while it is re-bound for painting ask for no further repaint.
+                    template.Visible = false;
                     template.Parent = this;
                     template.Bounds = new Rectangle(0, 0, Width > 0 ? Width : template.Width, template.Height);
                 }
@@ -541,6 +544,25 @@ namespace Fluid.Controls
             int count = ItemCount;
             int first = scrollY / rh;
             int last = Math.Min(count - 1, (scrollY + cb.Height - 1) / rh);
+            // Re-binding the template changes its children; inside BeginInit that asks for no
+            // repaint of what is being painted now.
+            if (template != null)
+                template.BeginInit();
+            try
+            {
+                PaintRows(g, cb, first, last);
+            }
+            finally
+            {
+                if (template != null)
+                    template.EndInit();
+            }
+            PaintScrollBar(g, cb, count * rh);
+        }
+
+        private void PaintRows(System.Drawing.Graphics g, Rectangle cb, int first, int last)
+        {
+            int rh = RowHeight;
             Color fore = EffectiveForeColor;
             Color headerBack = Fluid.Drawing.GdiPlus.ColorConverter.AlphaBlendColor(Color.Black,
                 BackColor.IsEmpty || BackColor == Color.Transparent ? Color.White : BackColor, 40);
@@ -569,7 +591,6 @@ namespace Fluid.Controls
                 OnPaintItem(args);
                 g.Restore(state);
             }
-            PaintScrollBar(g, cb, count * rh);
         }
 
         private void PaintScrollBar(System.Drawing.Graphics g, Rectangle cb, int contentHeight)
