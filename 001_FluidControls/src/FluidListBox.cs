@@ -22,6 +22,11 @@ namespace Fluid.Controls
         private int selectedIndex = -1;
         private int scrollY;
         private bool enableInsertDeleteAnimation;
+        // Insert/delete animation: rows from animIndex on are moved by animShift pixels, and the
+        // inserted row animGrowRow is that much shorter.
+        private int animIndex = -1;
+        private int animGrowRow = -1;
+        private int animShift;
         private bool enableDoubleBuffer;
         private Bitmap dBuffer;
         private bool scrollBarAlwaysVisible;
@@ -112,7 +117,8 @@ namespace Fluid.Controls
         }
 
         /// <summary>
-        /// Kept for callers: rows show their final place at once when items are added or removed.
+        /// An added row grows into its place and the rows under a removed one close the gap,
+        /// instead of jumping there at once.
         /// </summary>
         public bool EnableInsertDeleteAnimation
         {
@@ -381,12 +387,14 @@ namespace Fluid.Controls
                 case ListChangedType.ItemAdded:
                     if (selectedIndex >= e.NewIndex)
                         selectedIndex++;
+                    StartRowAnimation(e.NewIndex, true);
                     break;
                 case ListChangedType.ItemDeleted:
                     if (selectedIndex == e.NewIndex)
                         selectedIndex = -1;
                     else if (selectedIndex > e.NewIndex)
                         selectedIndex--;
+                    StartRowAnimation(e.NewIndex, false);
                     break;
                 case ListChangedType.ItemMoved:
                     if (selectedIndex == e.OldIndex)
@@ -396,6 +404,32 @@ namespace Fluid.Controls
             if (selectedIndex >= ItemCount)
                 selectedIndex = -1;
             ClampScroll();
+            Invalidate();
+        }
+
+        /// <summary>
+        /// Starts the insert/delete animation of row index when it is enabled and the list is
+        /// shown (on the host's thread only; elsewhere the rows just take their place).
+        /// </summary>
+        private void StartRowAnimation(int index, bool insert)
+        {
+            FluidHost h = Host;
+            if (!enableInsertDeleteAnimation || h == null || !h.IsHandleCreated || h.InvokeRequired)
+                return;
+            int rh = RowHeight;
+            animGrowRow = insert ? index : -1;
+            animIndex = insert ? index + 1 : index;
+            Animation.LogAnimation(insert ? -rh : rh, 0, 200, animation_Scene);
+        }
+
+        private void animation_Scene(object sender, AnimationEventArgs e)
+        {
+            animShift = e.Value;
+            if (e.Value == 0)
+            {
+                animIndex = -1;
+                animGrowRow = -1;
+            }
             Invalidate();
         }
 
@@ -542,8 +576,9 @@ namespace Fluid.Controls
             ClampScroll();
             int rh = RowHeight;
             int count = ItemCount;
-            int first = scrollY / rh;
-            int last = Math.Min(count - 1, (scrollY + cb.Height - 1) / rh);
+            // One row more on each side for rows moved by the insert/delete animation.
+            int first = Math.Max(0, scrollY / rh - 1);
+            int last = Math.Min(count - 1, (scrollY + cb.Height - 1) / rh + 1);
             // Re-binding the template changes its children; inside BeginInit that asks for no
             // repaint of what is being painted now.
             if (template != null)
@@ -569,6 +604,12 @@ namespace Fluid.Controls
             for (int i = first; i <= last && i < dataSource.Count; i++)
             {
                 Rectangle row = new Rectangle(cb.X, cb.Y + i * rh - scrollY, cb.Width, rh);
+                if (animIndex >= 0 && i >= animIndex)
+                    row.Y += animShift;
+                if (i == animGrowRow)
+                    row.Height += animShift;
+                if (row.Height <= 0 || !row.IntersectsWith(cb))
+                    continue;
                 object item = dataSource[i];
                 if (template != null)
                     template.BindItem(i, item);

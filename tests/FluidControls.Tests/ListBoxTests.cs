@@ -204,6 +204,32 @@ public class ListBoxTests
     }
 
     [Fact]
+    public void InsertAnimationGrowsTheNewRowIntoPlace()
+    {
+        using (TestHost host = new TestHost())
+        {
+            NotifyList items = TestList.Items(3);
+            TestList list = Show(host, items);
+            list.EnableInsertDeleteAnimation = true;
+            host.Refresh();
+
+            list.Painted.Clear();
+            items.Insert(1, "New");
+            host.Update();
+            // First frame: the new row has no height yet.
+            Assert.Equal(new object[] { "Item 0", "Item 1", "Item 2" }, list.Painted.ToArray());
+            for (int i = 0; i < 40; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            list.Painted.Clear();
+            host.Refresh();
+            Assert.Equal(new object[] { "Item 0", "New", "Item 1", "Item 2" }, list.Painted.ToArray());
+        }
+    }
+
+    [Fact]
     public void GroupHeaderPaintsAsHeaderAndSelectedRowWithItsColours()
     {
         NotifyList items = new NotifyList();
