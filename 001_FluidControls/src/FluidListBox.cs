@@ -238,6 +238,14 @@ namespace Fluid.Controls
             return !(item is GroupHeader);
         }
 
+        /// <summary>
+        /// True if row index is painted with (and gets the pointer through) the template.
+        /// </summary>
+        private bool HasTemplate(int index)
+        {
+            return template != null && index >= 0 && index < ItemCount && !(dataSource[index] is GroupHeader);
+        }
+
         protected virtual void OnSelectedIndexChanged(int oldValue, int newValue)
         {
             if (SelectedIndexChanged != null)
@@ -305,11 +313,12 @@ namespace Fluid.Controls
         }
 
         /// <summary>
-        /// The template bound to row index (null for a missing row or without template).
+        /// The template bound to row index (null for a missing or GroupHeader row or without
+        /// template).
         /// </summary>
         public FluidTemplate GetTemplate(int index)
         {
-            if (template == null || index < 0 || index >= ItemCount) return null;
+            if (!HasTemplate(index)) return null;
             BindForInput(index);
             return template;
         }
@@ -461,7 +470,7 @@ namespace Fluid.Controls
             downScrollY = scrollY;
             dragging = false;
             pressedRow = RowAt(p.Y);
-            if (pressedRow >= 0 && template != null)
+            if (HasTemplate(pressedRow))
             {
                 BindForInput(pressedRow);
                 template.OnDown(template.ToClient(p));
@@ -475,7 +484,7 @@ namespace Fluid.Controls
         {
             base.OnGesture(e);
             dragging = true;
-            if (pressedRow >= 0 && template != null)
+            if (HasTemplate(pressedRow))
             {
                 template.OnGesture(e);
                 template.OnRelease(new PointEventArgs(-1, -1, Gesture.None));
@@ -496,7 +505,7 @@ namespace Fluid.Controls
         public override void OnUp(PointEventArgs p)
         {
             base.OnUp(p);
-            if (pressedRow >= 0 && template != null)
+            if (HasTemplate(pressedRow))
             {
                 BindForInput(pressedRow);
                 template.OnUp(template.ToClient(p));
@@ -506,7 +515,7 @@ namespace Fluid.Controls
         public override void OnRelease(PointEventArgs p)
         {
             base.OnRelease(p);
-            if (pressedRow >= 0 && template != null)
+            if (HasTemplate(pressedRow))
                 template.OnRelease(template.ToClient(p));
             pressedRow = -1;
             if (dragging)
@@ -528,7 +537,7 @@ namespace Fluid.Controls
             if (row < 0 || row >= ItemCount)
                 return base.OnClick(p);
             bool handled = false;
-            if (template != null)
+            if (HasTemplate(row))
             {
                 BindForInput(row);
                 handled = template.OnClick(template.ToClient(p));
@@ -611,12 +620,14 @@ namespace Fluid.Controls
                 if (row.Height <= 0 || !row.IntersectsWith(cb))
                     continue;
                 object item = dataSource[i];
-                if (template != null)
+                // A GroupHeader row is the list's own header; the template is not bound to it.
+                bool header = item is GroupHeader;
+                if (template != null && !header)
                     template.BindItem(i, item);
                 bool selected = i == selectedIndex;
                 Color back = BackColor;
                 Color rowFore = fore;
-                if (item is GroupHeader)
+                if (header)
                 {
                     back = headerBack;
                 }
@@ -625,8 +636,8 @@ namespace Fluid.Controls
                     back = SystemColors.Highlight;
                     rowFore = SystemColors.HighlightText;
                 }
-                ListBoxItemPaintEventArgs args = new ListBoxItemPaintEventArgs(g, row, i, item, selected, template,
-                    back, rowFore, borderColor);
+                ListBoxItemPaintEventArgs args = new ListBoxItemPaintEventArgs(g, row, i, item, selected,
+                    header ? null : template, EffectiveFont, back, rowFore, borderColor);
                 System.Drawing.Drawing2D.GraphicsState state = g.Save();
                 g.IntersectClip(Rectangle.Intersect(row, cb));
                 OnPaintItem(args);

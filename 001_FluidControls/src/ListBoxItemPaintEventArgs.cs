@@ -16,9 +16,10 @@ namespace Fluid.Controls
         private readonly object item;
         private readonly bool isSelected;
         private readonly FluidTemplate template;
+        private readonly Font font;
 
         internal ListBoxItemPaintEventArgs(System.Drawing.Graphics graphics, Rectangle bounds, int itemIndex,
-            object item, bool isSelected, FluidTemplate template, Color backColor, Color foreColor, Color borderColor)
+            object item, bool isSelected, FluidTemplate template, Font font, Color backColor, Color foreColor, Color borderColor)
         {
             this.graphics = graphics;
             this.bounds = bounds;
@@ -26,6 +27,7 @@ namespace Fluid.Controls
             this.item = item;
             this.isSelected = isSelected;
             this.template = template;
+            this.font = font;
             BackColor = backColor;
             ForeColor = foreColor;
             BorderColor = borderColor;
@@ -60,7 +62,8 @@ namespace Fluid.Controls
         }
 
         /// <summary>
-        /// The list's template, already bound to this row (null when the list has none).
+        /// The list's template, already bound to this row (null for a GroupHeader row or when the
+        /// list has none).
         /// </summary>
         public FluidTemplate Template
         {
@@ -87,7 +90,6 @@ namespace Fluid.Controls
                 PaintHeaderBackground();
                 if (!string.IsNullOrEmpty(header.Title))
                 {
-                    Font font = template != null ? template.EffectiveFont : SystemFonts.DefaultFont;
                     using (Font bold = new Font(font, FontStyle.Bold))
                     using (SolidBrush b = new SolidBrush(ForeColor.IsEmpty ? Color.Black : ForeColor))
                     using (StringFormat f = new StringFormat(StringFormatFlags.NoWrap))

@@ -32,6 +32,13 @@ public class RowTemplate : FluidTemplate
         Name.Text = value as string;
         Button.Visible = value is string;
     }
+
+    protected override void OnItemUpdate(object value)
+    {
+        // Like PocketShopping's CategoryTemplate, which cannot take a GroupHeader here.
+        if (value is GroupHeader)
+            throw new InvalidOperationException("template bound to a header row");
+    }
 }
 
 /// <summary>List box as the apps write theirs: themed OnPaintItem, OnItemClick override.</summary>
@@ -53,7 +60,7 @@ public class TestList : FluidListBox
 
     protected override void OnPaintItem(ListBoxItemPaintEventArgs e)
     {
-        Painted.Add(e.Template.Item);
+        Painted.Add(e.Template != null ? e.Template.Item : e.Item);
         if (e.Item is GroupHeader)
         {
             e.BackColor = Color.Blue;
