@@ -126,8 +126,7 @@ namespace PocketShopping
             else
             {
                 // иначе только тот магазин который выбран
-                form.Shops = new List<Shop>();
-                form.Shops.Add(ListBuilder.Instance.CurrentShop);
+                form.Shops = new List<Shop> { ListBuilder.Instance.CurrentShop };
             }
 
             if (form.ShowDialog() == DialogResult.OK)

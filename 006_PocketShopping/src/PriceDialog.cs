@@ -560,6 +560,9 @@ namespace PocketShopping
     protected void TextBox_Click(object control, EventArgs e)
     {
       SelectTextBox(control as FluidButton);
+      // The desktop has no soft input panel button, so a tap on a value box raises the panel,
+      // which opens the numeric pad.
+      if (!this.numericPad.Visible) sip.Enabled = true;
     }
 
     protected void sip_EnabledChanged(object sender, EventArgs e)
