@@ -50,6 +50,20 @@ namespace PasswordSafe.Templates
          }
       }
 
+      /// <summary>
+      /// A tap on a value makes its row the selected one, so it is edited there.
+      /// </summary>
+      public override bool OnClick(PointEventArgs p)
+      {
+         FluidListBox list = this.Parent as FluidListBox;
+         if (list != null && Item is PasswordField && list.SelectedItemIndex != ItemIndex)
+         {
+            list.SelectedItemIndex = ItemIndex;
+            Bind(ItemIndex);
+         }
+         return base.OnClick(p);
+      }
+
       void tb_Bind(object sender, EventArgs e)
       {
          if (ItemIndex != SelectedItemIndex) Bind(SelectedItemIndex);
