@@ -20,8 +20,6 @@ namespace PasswordSafe
          pages.ShowMaximized(ShowTransition.None);
       }
 
-      public Pages Pages { get { return pages; } }
-
       private void menuSearch_Click(object sender, EventArgs e)
       {
          pages.ShowSearchPanel();
