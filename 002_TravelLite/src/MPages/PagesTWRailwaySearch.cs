@@ -697,8 +697,7 @@ namespace TravelLite.MPages
 			string hr = strHr.Substring(0, 2);
 			string min = strHr.Substring(2, 2);
 
-			// The hour is written into whichever row (start or end) was selected on the time-range
-			// page.
+			// The hour is written into the row (start or end) whose hour button opened the picker.
 			int index = this.timeRangeListBox.SelectedItemIndex;
 
 			((KeyValueItem)this.timeRangeListBox.DataSource[index]).ItemValue2 = hr;
@@ -711,6 +710,9 @@ namespace TravelLite.MPages
 
 		private void timeRangeListBox_ClickHr(object sender, EventArgs e)
 		{
+			// The sender is the row (start or end) whose hour button was tapped; the hour picker
+			// writes into that row.
+			this.timeRangeListBox.SelectedItemIndex = (int)sender;
 			// Index 8 is the hour picker.
 			this.GoBack(8);
 		}
