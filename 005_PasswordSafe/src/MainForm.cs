@@ -18,6 +18,7 @@ namespace PasswordSafe
          // (Program, PasswordFrame) before the pages are made.
          pages = new Pages();
          pages.ShowMaximized(ShowTransition.None);
+         pages.Focus();
       }
 
       private void menuSearch_Click(object sender, EventArgs e)
