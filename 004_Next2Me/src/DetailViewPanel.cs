@@ -14,8 +14,8 @@ namespace Next2Me
     {
         private const int HEADER_HEIGHT = 24;
         private const int ROW_HEIGHT = 20;
-        private const int SUMMARY_HEIGHT = 60;
-        private const int LABEL_WIDTH = 80;
+        private const int SUMMARY_HEIGHT = 54;
+        private const int LABEL_WIDTH = 90;
 
         private MapViewHeader m_Header;
         private FluidLabel[] m_FieldLabels;
@@ -52,7 +52,7 @@ namespace Next2Me
                 m_FieldLabels[i].Font = new Font(FontFamily.GenericSansSerif, 8.0f, FontStyle.Bold);
                 m_FieldLabels[i].ForeColor = Theme.ListSecondaryForeColor;
 
-                m_ValueLabels[i] = new FluidLabel("", 4 + LABEL_WIDTH, 0, 150, ROW_HEIGHT);
+                m_ValueLabels[i] = new FluidLabel("", 4 + LABEL_WIDTH, 0, 142, ROW_HEIGHT);
                 m_ValueLabels[i].Anchor = AnchorStyles.None;
                 m_ValueLabels[i].LineAlignment = StringAlignment.Near;
                 m_ValueLabels[i].Font = new Font(FontFamily.GenericSansSerif, 8.0f, FontStyle.Regular);

@@ -131,7 +131,11 @@ namespace Next2Me
 
             m_OwnMark.Bounds = new Rectangle(own.X - mark / 2, own.Y - mark / 2, mark, mark);
             m_ItemMark.Bounds = new Rectangle(item.X - mark / 2, item.Y - mark / 2, mark, mark);
-            m_OwnLabel.Bounds = new Rectangle(own.X + mark / 2 + 2, own.Y - mark / 2, this.ScaleX(40), this.ScaleY(14));
+            // The label goes on the side of the mark that has room.
+            int labelWidth = this.ScaleX(40);
+            int labelLeft = own.X < centerX ? own.X + mark / 2 + 2 : own.X - mark / 2 - 2 - labelWidth;
+            m_OwnLabel.Alignment = own.X < centerX ? StringAlignment.Near : StringAlignment.Far;
+            m_OwnLabel.Bounds = new Rectangle(labelLeft, own.Y - mark / 2, labelWidth, this.ScaleY(14));
             m_Map.Invalidate();
         }
 

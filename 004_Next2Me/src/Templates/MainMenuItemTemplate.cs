@@ -45,7 +45,7 @@ namespace Next2Me.Templates
 
             m_SearchTextBox = new FluidTextBox("", 6, 4, 190, 24);
             m_SearchTextBox.LineAlignment = StringAlignment.Center;
-            m_SearchTextBox.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right;
+            m_SearchTextBox.Anchor = AnchorStyles.None;
             m_SearchTextBox.Font = new Font(FontFamily.GenericSansSerif, 9.0f, FontStyle.Regular);
             m_SearchTextBox.ShowBorder = true;
             m_SearchTextBox.AllowEdit = true;
@@ -66,7 +66,9 @@ namespace Next2Me.Templates
         protected override void OnBindValue(object value)
         {
             bool isSearch = value is SearchItem;
-            m_SearchTextBox.Visible = isSearch;
+            // Hiding the text box would take the focus from it while other rows are painted, so
+            // it is given no room instead.
+            m_SearchTextBox.Bounds = isSearch ? new Rectangle(this.ScaleX(6), this.ScaleY(4), this.Width - this.ScaleX(50), this.ScaleY(24)) : Rectangle.Empty;
             m_SearchButton.Visible = isSearch;
             m_TitleLabel.Visible = !isSearch;
             m_IconButton.Visible = value is MainMenuItem;
@@ -95,7 +97,7 @@ namespace Next2Me.Templates
 
         private void OnSearchTextChanged(object sender, EventArgs e)
         {
-            if (this.Item is SearchItem) m_SearchText = m_SearchTextBox.Text;
+            m_SearchText = m_SearchTextBox.Text;
         }
 
         private void OnSearchButtonClick(object sender, EventArgs e)
@@ -106,7 +108,8 @@ namespace Next2Me.Templates
         public override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
-            if (e.KeyCode == Keys.Enter && this.Item is SearchItem)
+            // The template may be bound to another row by now; the focused box is the search row's.
+            if (e.KeyCode == Keys.Enter && m_SearchTextBox.Focused)
             {
                 Search();
                 e.Handled = true;
