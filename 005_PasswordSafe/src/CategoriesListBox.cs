@@ -48,7 +48,7 @@ namespace PasswordSafe
       {
          if (!editMode)
          {
-            PasswordCategory cat = categories[this.SelectedItemIndex] as PasswordCategory;
+            PasswordCategory cat = GetItem(this.SelectedItemIndex) as PasswordCategory;
             SelectedCategory = cat;
             if (cat != null && CategorySelected != null) CategorySelected(this, EventArgs.Empty);
          }

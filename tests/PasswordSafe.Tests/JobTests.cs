@@ -124,6 +124,18 @@ namespace PasswordSafe.Tests
       }
 
       [Fact]
+      public void RightKeyWithNoCategorySelected_StaysOnCategories_ThenOpensTheSelectedOne()
+      {
+         Start("secret");
+         Call("OnKeyDown", new KeyEventArgs(Keys.Right));
+         Assert.Equal(0, pages.SelectedIndex);
+         Call("OnKeyDown", new KeyEventArgs(Keys.Down));
+         Call("OnKeyDown", new KeyEventArgs(Keys.Right));
+         Assert.Equal(1, pages.SelectedIndex);
+         Assert.Equal("Web Sites", pages.Pages[1].Title);
+      }
+
+      [Fact]
       public void Job3_NewEntry_ShowsInTheList_OpenedAgainHasItsValues()
       {
          Start("secret");
