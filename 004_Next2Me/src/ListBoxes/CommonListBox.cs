@@ -23,7 +23,7 @@ namespace Next2Me.ListBoxes
         protected override void OnItemClick(int index)
         {
             base.OnItemClick(index);
-            if (this.Enabled && GetItem(index) is SearchItem)
+            if (GetItem(index) is SearchItem)
             {
                 m_Template.Bind(index);
                 m_Template.Focus();
@@ -35,9 +35,7 @@ namespace Next2Me.ListBoxes
             if (this.SelectedItem is SearchItem && !m_Template.IsSearchFocused)
             {
                 m_Template.Bind(this.SelectedItemIndex);
-                m_Template.Focus();
                 m_Template.InsertKey(e);
-                e.Handled = true;
             }
             base.OnKeyPress(e);
         }

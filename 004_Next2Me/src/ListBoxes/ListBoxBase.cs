@@ -45,7 +45,7 @@ namespace Next2Me.ListBoxes
         protected override void OnItemClick(int index)
         {
             base.OnItemClick(index);
-            if (!this.Enabled || GetItem(index) is GroupHeader) return;
+            if (GetItem(index) is GroupHeader) return;
             if (ItemSelected != null) ItemSelected(this, EventArgs.Empty);
         }
 
