@@ -1,6 +1,9 @@
 // Stand-in for the enums and the SIP class of StedySoft.SenseSDK, an outside Windows Mobile UI
 // library (binary only, not to be had here).
 using System;
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("PocketShopping.Tests")]
 
 namespace StedySoft.SenseSDK
 {
