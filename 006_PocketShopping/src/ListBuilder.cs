@@ -591,7 +591,6 @@ namespace PocketShopping
             if (currentCategory != null && currentProducts != null)
             {
                 this.ShoppingList.AddProduct(product);
-                currentProducts.Add(product);
                 if (currentShop != null && !IsAllShops(currentShop))
                 {
                     currentShop.AddProduct(product);
@@ -603,6 +602,9 @@ namespace PocketShopping
                         shop.AddProduct(product);
                     }
                 }
+                // Added to the page last: the change it signals updates the totals, which must
+                // already count the product in its shops.
+                currentProducts.Add(product);
             }
         }
 

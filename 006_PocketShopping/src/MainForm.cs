@@ -264,24 +264,15 @@ namespace PocketShopping
 			}
 		}
 		/// <summary>
-		/// Re-localizes only the menus that are not currently attached to the form.
+		/// Re-localizes the three menus, the attached one included.
 		/// </summary>
 		protected void OnLanguageChanged(object sender, EventArgs ev)
 		{
 			if ((m_langManager.Current != null))
 			{
-				if (this.Menu != this.mainMenu)
-				{
-					this.localizedForm.Localize(this.mainMenu);
-				}
-				if (this.Menu != this.mainMenuShopping)
-				{
-					this.localizedForm.Localize(this.mainMenuShopping);
-				}
-				if (this.Menu != this.mainMenuEditMode)
-				{
-					this.localizedForm.Localize(this.mainMenuEditMode);
-				}
+				this.localizedForm.Localize(this.mainMenu);
+				this.localizedForm.Localize(this.mainMenuShopping);
+				this.localizedForm.Localize(this.mainMenuEditMode);
 			}
 		}
 
