@@ -185,6 +185,20 @@ namespace PasswordSafe.Tests
       }
 
       [Fact]
+      public void DeleteOnTheNewEntryPage_DeletesTheNewEntry_NotTheOneSelectedInTheList()
+      {
+         Start("secret");
+         PasswordData kept = NewEntry(Category("Web Sites"), "Kept", "u", "p");
+         TapRow(Page<CategoriesListBox>(0), 0);
+         TapRow(Page<PasswordsListBox>(1), 0);
+         Tap(pages.BackButton);
+         Tap(pages.Pages[1].Buttons[0]);
+         Tap(pages.Pages[2].Buttons[0]);
+         Tap(host.FluidControls.OfType<MessageDialog>().Single().Controls.OfType<FluidButton>().Single(b => b.Text == "OK"));
+         Assert.Equal(new[] { kept }, Category("Web Sites").Passwords);
+      }
+
+      [Fact]
       public void Job5_EditMode_DeleteACategory()
       {
          Start("secret");
