@@ -13,7 +13,7 @@ namespace StedySoft.SenseSDK
     public class SensePanelTextboxItem : SensePanelBase
     {
         private SenseTexboxLayoutStyle layout = SenseTexboxLayoutStyle.Right;
-        private int labelWidth = 25;
+        private int labelWidth;   // 0: as wide as the caption
         private string labelText = "";
         private string text = "";
         private bool readOnly, multiline, acceptsReturn, acceptsTab, hideSelection = true, wordWrap = true;
@@ -44,6 +44,11 @@ namespace StedySoft.SenseSDK
         public HorizontalAlignment TextAlign { get { return textAlign; } set { textAlign = value; Changed(); } }
         public bool WordWrap { get { return wordWrap; } set { wordWrap = value; Changed(); } }
         public int Height { set { height = value; Changed(); } }
+
+        private int LabelSpace
+        {
+            get { return labelWidth > 0 ? labelWidth : TextRenderer.MeasureText(labelText, list.Font).Width + 4; }
+        }
 
         private bool LabelOnTop
         {
@@ -92,13 +97,13 @@ namespace StedySoft.SenseSDK
 
         internal override void Paint(Graphics g, Rectangle r)
         {
-            DrawLabel(g, r, labelText, labelWidth, LabelOnTop);
+            DrawLabel(g, r, labelText, LabelSpace, LabelOnTop);
         }
 
         internal override void Place(Rectangle r)
         {
             if (editor != null)
-                editor.Bounds = EditorBounds(r, labelText, labelWidth, LabelOnTop);
+                editor.Bounds = EditorBounds(r, labelText, LabelSpace, LabelOnTop);
         }
     }
 
