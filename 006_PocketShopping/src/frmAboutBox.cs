@@ -41,15 +41,9 @@ namespace PocketShopping
 		private void OnWebSite(object sender, System.EventArgs e)
 		{
             
-		    Process proc = new Process();
             // The link's displayed text is the launch target, so localizing or editing it changes
-            // the address opened.
-            proc.StartInfo.FileName = WebSite.Text;
-            // Shell execution is needed to hand the address to the default browser.
-            proc.StartInfo.UseShellExecute = true;
-            proc.Start();
-			// Releases only this process handle; the browser keeps running.
-			proc.Dispose();
+            // the address opened. The browser is the stand-in of the device's host programs.
+            DeviceStandIns.Browser.Open(WebSite.Text);
 		}
 
 		#region Windows Form Designer generated code
