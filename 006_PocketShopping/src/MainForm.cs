@@ -976,7 +976,12 @@ namespace PocketShopping
 		private void menuItemDelete_Click(object sender, EventArgs e)
 		{
 			MessageDialog dlg = new MessageDialog();
-			dlg.Message = LangManager.GetString("MsgBox_Delete").Replace('|', '\n');
+			// The text takes the names of the selected items as {0}, like the single deletes.
+			List<string> names = new List<string>();
+			foreach (ShoppingList.Shop shop in this.shoppingList.Shops) if (shop.Selected) names.Add(shop.Name);
+			foreach (ShoppingList.Category cat in this.shoppingList.Categories)
+				if (cat.Selected) names.Add(cat.Name); else foreach (ShoppingList.Product p in cat.Products) if (p.Selected) names.Add(p.Name);
+			dlg.Message = string.Format(LangManager.GetString("MsgBox_Delete"), string.Join(", ", names.ToArray())).Replace('|', '\n');
 			dlg.OkText = LangManager.GetString("Yes");
 			dlg.CancelText = LangManager.GetString("No");
 
