@@ -9,6 +9,7 @@ namespace PocketShopping.Tests
     /// The rules of ShoppingList that the jobs rest on: the XML files, import with and without
     /// merge, the text and CSV columns, and resetting a shopping.
     /// </summary>
+    [Collection("PocketShopping")]
     public class ShoppingListTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "ps-list-" + Guid.NewGuid().ToString("N"));
