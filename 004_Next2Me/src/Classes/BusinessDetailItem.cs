@@ -6,6 +6,11 @@ namespace Next2Me.Classes {
     /// One business found near the searched position.
     /// </summary>
     public class BusinessDetailItem : NotifyItemBase {
+        /// <summary>
+        /// Distance unit chosen in the menu; false shows meters and kilometers.
+        /// </summary>
+        public static bool UseMiles;
+
         public string Name { get; set; }
         public string Street { get; set; }
         public string City { get; set; }
@@ -20,6 +25,8 @@ namespace Next2Me.Classes {
         public double Distance { get; set; }
 
         public string GetFormattedDistance() {
+            if (UseMiles)
+                return (Distance / 1609.344).ToString("0.0", CultureInfo.InvariantCulture) + " mi";
             if (Distance < 1000)
                 return ((int)System.Math.Round(Distance)).ToString(CultureInfo.InvariantCulture) + " m";
             return (Distance / 1000).ToString("0.0", CultureInfo.InvariantCulture) + " km";
