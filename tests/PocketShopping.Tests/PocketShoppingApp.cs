@@ -107,12 +107,25 @@ namespace PocketShopping.Tests
 
         public void Tap(int x, int y)
         {
+            Mouse("OnMouseDown", x, y);
+            Mouse("OnMouseUp", x, y);
+            Pump();
+        }
+
+        /// <summary>The press that starts a long press on a row; the context menu is not waited for.</summary>
+        public void PressRow(ListBoxBase list, int row)
+        {
+            Rectangle r = list.ScreenBounds;
+            Mouse("OnMouseDown", r.X + 5, r.Y + row * list.ItemHeight + list.ItemHeight / 2);
+            Pump();
+        }
+
+        private static void Mouse(string name, int x, int y)
+        {
             Control host = FluidHost.Current;
             Point origin = host.PointToScreen(Point.Empty);
-            foreach (string name in new[] { "OnMouseDown", "OnMouseUp" })
-                typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(host, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x - origin.X, y - origin.Y, 0) });
-            Pump();
+            typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(host, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x - origin.X, y - origin.Y, 0) });
         }
 
         /// <summary>Answers the Fluid message dialog on top (Enter = its OK/Yes button).</summary>
@@ -138,6 +151,12 @@ namespace PocketShopping.Tests
                 act(dlg);
             };
             timer.Start();
+        }
+
+        /// <summary>Lets list animations (row insert/delete, page slides) finish.</summary>
+        public static void Settle()
+        {
+            for (int i = 0; i < 8; i++) { Application.DoEvents(); Thread.Sleep(60); }
         }
 
         public static void Pump()

@@ -1,0 +1,277 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Fluid.Controls;
+using PocketShopping;
+using PocketShopping.Templates;
+using Xunit;
+using static PocketShopping.Tests.PocketShoppingApp;
+
+namespace PocketShopping.Tests
+{
+    /// <summary>
+    /// One test per job group of the main window, on two stores, three categories and several
+    /// products, through MainForm, its pages and its dialogs.
+    /// </summary>
+    [Collection("PocketShopping")]
+    public class JobsTests
+    {
+        private static void Ok(Form form)
+        {
+            form.DialogResult = DialogResult.OK;
+        }
+
+        [Fact]
+        public void StoresCategoriesAndProductsAreAddedBrowsedEditedAndDeleted()
+        {
+            using (PocketShoppingApp app = new PocketShoppingApp())
+            {
+                // J11: a new store through its dialog.
+                OnDialog<frmShop>(f => { f.tbName.Text = "Kiosk"; f.tbDescription.Text = "station"; Ok(f); });
+                app.Tap(app.Pages.ShopsPage.Buttons[0]);
+                ShoppingList.Shop kiosk = app.List.FindShop("Kiosk");
+                Assert.Equal("station", kiosk.Description);
+                Assert.Contains(kiosk, app.Pages.Shops.Cast<object>());
+
+                // J2, J3: Market's categories, with "All Products" first.
+                ShoppingList.Shop market = app.List.FindShop("Market");
+                app.TapRow(app.PageList(0), app.Row(app.PageList(0), market));
+                Assert.Equal(1, app.Pages.SelectedIndex);
+                Assert.Equal(new object[] { ListBuilder.Instance.AllProducts, app.List.FindCategory("Dairy"), app.List.FindCategory("Fruit") },
+                    app.Pages.Categories.Cast<object>().Where(o => !(o is GroupHeader)));
+
+                // J12: a new category in this store, its default unit typed in.
+                OnDialog<frmCategory>(f => { f.tbName.Text = "Snacks"; f.tbDefaultUnit.Text = "bag"; Ok(f); });
+                app.Tap(app.Pages.CategoriesPage.Buttons[0]);
+                ShoppingList.Category snacks = app.List.FindCategory("Snacks");
+                Assert.Equal("bag", snacks.DefaultUnitType);
+                Assert.Contains(snacks, market.Categories);
+
+                // J13: a new product, sold in the store it is added in, with the category's unit.
+                app.TapRow(app.PageList(1), app.Row(app.PageList(1), snacks));
+                Assert.Equal(2, app.Pages.SelectedIndex);
+                OnDialog<frmProduct>(f => { Assert.Equal(new[] { market }, f.Shops); f.tbName.Text = "Chips"; Ok(f); });
+                app.Tap(app.Pages.ProductsPage.Buttons[0]);
+                ShoppingList.Product chips = snacks.FindProduct("Chips");
+                Assert.Equal("bag", chips.UnitType);
+                Assert.Contains(chips, market.Products);
+                Assert.Contains(chips, app.Pages.Products.Cast<object>());
+
+                // J13: its properties: renamed, also sold in the kiosk, moved to Fruit.
+                OnDialog<frmProduct>(f =>
+                {
+                    f.tbName.Text = "Crisps";
+                    f.Shops = new System.Collections.Generic.List<ShoppingList.Shop> { market, kiosk };
+                    f.Category = app.List.FindCategory("Fruit");
+                    Ok(f);
+                });
+                Assert.True(app.Form.ShowProductProperties(chips));
+                Assert.Equal("Crisps", chips.Name);
+                Assert.Same(app.List.FindCategory("Fruit"), chips.Category);
+                Assert.Contains(chips, kiosk.Products);
+                Assert.DoesNotContain(chips, app.Pages.Products.Cast<object>());
+
+                // J15: remove a product from this store only; J14: delete one after confirming.
+                ShoppingList.Category dairy = app.List.FindCategory("Dairy");
+                app.Pages.GoBack();
+                AssertMenuAction(app, app.PageList(1), dairy, "removeBtn_Click");
+                Assert.DoesNotContain(dairy, market.Categories);
+                Assert.Contains(dairy, app.List.FindShop("Bakery").Categories);
+                app.TapRow(app.PageList(1), app.Row(app.PageList(1), app.List.FindCategory("Fruit")));
+                ShoppingList.Product apple = app.List.FindCategory("Fruit").FindProduct("Apple");
+                AssertMenuAction(app, app.PageList(2), apple, "deleteBtn_Click");
+                Assert.Equal("Delete Apple?", app.AnswerMessage());
+                Assert.Null(app.List.FindCategory("Fruit").FindProduct("Apple"));
+                Assert.DoesNotContain(apple, market.Products);
+            }
+        }
+
+        private static string Counters(PocketShoppingApp app)
+        {
+            TotalCountersPanel panel = app.Form.Browser.TotalCountersPanel;
+            return Field<FluidLabel>(panel, "countLabel").Text + " " + Field<FluidLabel>(panel, "priceLabel").Text;
+        }
+
+        private static void Open(PocketShoppingApp app, int page, object item)
+        {
+            app.TapRow(app.PageList(page), app.Row(app.PageList(page), item));
+            Settle();
+        }
+
+        private static void TapCheckbox(PocketShoppingApp app, int page, object item)
+        {
+            app.TapRow(app.PageList(page), app.Row(app.PageList(page), item), 219);
+        }
+
+        private static void Menu(PocketShoppingApp app, string name)
+        {
+            Field<MenuItem>(app.Form, name).PerformClick();
+            Pump();
+        }
+
+        [Fact]
+        public void TickingPricesAndTotals()
+        {
+            using (PocketShoppingApp app = new PocketShoppingApp())
+            {
+                ShoppingList.Shop market = app.List.FindShop("Market");
+                ShoppingList.Product milk = app.List.FindCategory("Dairy").FindProduct("Milk");
+                Open(app, 0, market);
+                Open(app, 1, app.List.FindCategory("Dairy"));
+
+                // J4, J19: a tick puts the product on the list and the totals bar follows.
+                TapCheckbox(app, 2, milk);
+                Assert.True(milk.Buy);
+                Assert.Equal("1/3 " + (1.5).ToString("C"), Counters(app));
+
+                // J5: the price dialog, its spin button and its numeric pad.
+                app.TapRow(app.PageList(2), app.Row(app.PageList(2), milk), 120);
+                PriceDialog dlg = FluidHost.Current.FluidControls.OfType<PriceDialog>().Last();
+                app.Tap(Field<FluidControl>(dlg, "plusBtn"));
+                app.Tap(Field<FluidControl>(dlg, "price1TextBox"));
+                NumericPad pad = Field<NumericPad>(dlg, "numericPad");
+                Assert.True(pad.Visible);
+                app.Tap(pad.Buttons[2]);
+                Assert.Equal(2, dlg.Quantity);
+                Assert.Equal(3.5, dlg.Price);   // the typed digits replace the whole part only
+
+                // J6: the product's properties from inside the dialog.
+                OnDialog<frmProduct>(f => { f.tbDescription.Text = "fresh"; Ok(f); });
+                app.Tap(Field<FluidControl>(dlg, "propertiesBtn"));
+                Assert.Equal("fresh", milk.Description);
+
+                app.Tap(Field<FluidControl>(dlg, "okBtn"));
+                Assert.Equal(2, milk.Quantity);
+                Assert.Equal(3.5, milk.GetPrice(market));
+                Assert.Equal(2, milk.GetPrice(app.List.FindShop("Bakery")));
+                Assert.Equal("1/3 " + (7.0).ToString("C"), Counters(app));
+            }
+        }
+
+        [Fact]
+        public void ShoppingFinishCancelAndNewShopping()
+        {
+            using (PocketShoppingApp app = new PocketShoppingApp())
+            {
+                SetSetting("HideBoughtProducts", "True");
+                ShoppingList.Shop market = app.List.FindShop("Market");
+                ShoppingList.Category dairy = app.List.FindCategory("Dairy");
+                ShoppingList.Product milk = dairy.FindProduct("Milk"), cheese = dairy.FindProduct("Cheese");
+                Open(app, 0, market);
+                Open(app, 1, dairy);
+                TapCheckbox(app, 2, milk);
+                TapCheckbox(app, 2, cheese);
+
+                // J7: only stores and products to buy; a bought product is hidden; the store is done.
+                Menu(app, "menuItemGoShopping");
+                Assert.Equal(new object[] { market, app.List.FindShop("Bakery") }, app.Pages.Shops.Cast<object>());
+                Open(app, 0, market);
+                Open(app, 1, dairy);
+                TapCheckbox(app, 2, milk);
+                Assert.True(milk.Bought);
+                Settle();
+                Settle();
+                Assert.DoesNotContain(milk, app.Pages.Products.Cast<object>());
+                TapCheckbox(app, 2, cheese);
+                Assert.Equal("Shopping in Market is finished.", app.AnswerMessage());
+
+                // J8: finishing clears the bought products.
+                Menu(app, "menuItemFinish");
+                Assert.Equal(ShoppingList.ModeType.SelectingProducts, app.List.Mode);
+                Assert.False(milk.Buy || milk.Bought || cheese.Buy);
+
+                // J9: cancelling keeps the ticks.
+                ShoppingList.Product roll = app.List.FindCategory("Bread").FindProduct("Roll");
+                roll.Buy = true;
+                Menu(app, "menuItemGoShopping");
+                roll.Bought = true;
+                Menu(app, "menuItemCancelShopping");
+                Assert.Equal(ShoppingList.ModeType.SelectingProducts, app.List.Mode);
+                Assert.True(roll.Buy && roll.Bought);
+
+                // J10: a new shopping for one store from the toolbar, then for all from the menu.
+                milk.Buy = true;
+                Open(app, 0, app.List.FindShop("Bakery"));
+                app.Tap(app.Form.Browser.ButtonPanel.btnNew);
+                Assert.Equal("Start a new shopping in Bakery?\nEvery product of this store will be unticked.", app.AnswerMessage());
+                Assert.False(roll.Buy || milk.Buy);
+                cheese.Buy = true;
+                Menu(app, "menuItemNewShopping");
+                Assert.Equal("Start a new shopping?\nEvery product of the list will be unticked.", app.AnswerMessage());
+                Assert.False(cheese.Buy);
+            }
+        }
+
+        [Fact]
+        public void ReorderAndEditModeCopyPasteDelete()
+        {
+            using (PocketShoppingApp app = new PocketShoppingApp())
+            {
+                ShoppingList.Shop market = app.List.FindShop("Market"), bakery = app.List.FindShop("Bakery");
+                ShoppingList.Category bread = app.List.FindCategory("Bread");
+                app.Tap(app.Form.Browser.ButtonPanel.btnEditMode);
+                Assert.True(app.Pages.EditMode, "edit mode");
+
+                // J16: a store moved down, a category moved up.
+                app.TapRow(app.PageList(0), app.Row(app.PageList(0), market), 163);
+                Assert.Equal(new[] { bakery, market }, app.Pages.Shops.Cast<object>().OfType<ShoppingList.Shop>().Skip(1));
+                Open(app, 0, bakery);
+                app.TapRow(app.PageList(1), app.Row(app.PageList(1), app.List.FindCategory("Dairy")), 139);
+                Assert.Equal(new object[] { app.List.FindCategory("Dairy"), bread }, app.Pages.Categories.Cast<object>());
+
+                // J17: Bread copied from all stores and pasted into Market, then deleted there.
+                app.Pages.GoBack();
+                Settle();
+                Open(app, 0, ListBuilder.Instance.AllShops);
+                TapCheckbox(app, 1, bread);
+                Assert.True(bread.Selected, "bread selected");
+                app.Tap(app.Form.Browser.ButtonPanel.btnCopy);
+                app.Pages.GoBack();
+                Settle();
+                Open(app, 0, market);
+                Assert.True(app.Form.Browser.ButtonPanel.btnPaste.Enabled, "paste");
+                app.Tap(app.Form.Browser.ButtonPanel.btnPaste);
+                Assert.Contains(bread, market.Categories);
+                Assert.Contains(bread.FindProduct("Roll"), market.Products);
+
+                TapCheckbox(app, 1, bread);
+                Assert.True(bread.Selected);
+                app.Tap(app.Form.Browser.ButtonPanel.btnDelete);
+                Assert.Equal("Delete Bread?", app.AnswerMessage());
+                Assert.DoesNotContain(bread, market.Categories);
+                Assert.DoesNotContain(bread.FindProduct("Roll"), market.Products);
+                Assert.Contains(bread.FindProduct("Roll"), bakery.Products);
+            }
+        }
+
+        [Fact]
+        public void KeypadSearchFiltersProducts()
+        {
+            using (PocketShoppingApp app = new PocketShoppingApp())
+            {
+                Open(app, 0, ListBuilder.Instance.AllShops);
+                Open(app, 1, ListBuilder.Instance.AllProducts);
+                Assert.Equal(7, app.Pages.Products.Cast<object>().OfType<ShoppingList.Product>().Count());
+                app.Tap(app.Form.Browser.ButtonPanel.btnSearch);
+                app.Tap(SearchPanel.Instance.Buttons[6]);   // "6" = M N O
+                Assert.Equal(new[] { "Milk" }, app.Pages.Products.Cast<object>().OfType<ShoppingList.Product>().Select(p => p.Name));
+                app.Tap(SearchPanel.Instance.Buttons[3]);   // Clear
+                Assert.Equal(7, app.Pages.Products.Cast<object>().OfType<ShoppingList.Product>().Count());
+                app.Tap(SearchPanel.Instance.Buttons[15]);
+            }
+        }
+
+        /// <summary>A press held on the row of item (no click), then the context menu entry's handler.</summary>
+        private static void AssertMenuAction(PocketShoppingApp app, ListBoxBase list, object item, string handler)
+        {
+            int row = app.Row(list, item);
+            Assert.True(row >= 0, item + " not in " + string.Join(",", list.DataSource.Cast<object>()));
+            app.PressRow(list, row);
+            FluidTemplate template = list.Template;
+            Assert.Same(item, template.Item);
+            Call(template, handler, template, EventArgs.Empty);
+            Settle();
+        }
+    }
+}
