@@ -205,13 +205,8 @@ namespace Fluid.Controls
                 {
                     ir = new Rectangle(r.X + (r.Width - s.Width) / 2, r.Y + (r.Height - s.Height) / 2, s.Width, s.Height);
                 }
-                if (!Enabled && img != dataImageDisabled)
-                {
-                    using (Bitmap scaled = new Bitmap(img, ir.Size))
-                        ControlPaint.DrawImageDisabled(e.Graphics, scaled, ir.X, ir.Y, Color.Empty);
-                }
-                else
-                    e.Graphics.DrawImage(img, ir);
+                // a disabled button shows its image as set; ImageDataDisabled gives a grey one
+                e.Graphics.DrawImage(img, ir);
             }
             Color fore = EffectiveForeColor;
             if (isDown && !pressedForeColor.IsEmpty) fore = pressedForeColor;

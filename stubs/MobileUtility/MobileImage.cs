@@ -10,7 +10,11 @@ namespace MobileUtility
         /// <summary>Loads a GIF, PNG, BMP or JPG file.</summary>
         public static Image FromFile(string path)
         {
-            return new Bitmap(path);
+            using (Bitmap file = new Bitmap(path))
+            {
+                // a 32 bpp copy: GIFs load indexed, and InvertGrey sets pixels
+                return new Bitmap(file);
+            }
         }
 
         /// <summary>Turns the bitmap into grey tones in place; a null bitmap is left alone.</summary>
