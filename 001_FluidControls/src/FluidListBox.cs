@@ -17,6 +17,7 @@ namespace Fluid.Controls
     {
         private IList dataSource;
         private IBindingList bindingList;
+        private int inputRow = -1;
         private FluidTemplate template;
         private int itemHeight = 32;
         private int selectedIndex = -1;
@@ -456,6 +457,7 @@ namespace Fluid.Controls
         /// </summary>
         private void BindForInput(int index)
         {
+            inputRow = index;
             template.Bounds = new Rectangle(0, index * RowHeight - scrollY, Width > 0 ? Width : template.Width, template.Height);
             template.BindItem(index, GetItem(index));
         }
@@ -595,6 +597,9 @@ namespace Fluid.Controls
             try
             {
                 PaintRows(g, cb, first, last);
+                // Handlers that read the template's Item keep the row the user touched last.
+                if (HasTemplate(inputRow))
+                    BindForInput(inputRow);
             }
             finally
             {

@@ -178,6 +178,9 @@ public class ListBoxTests
             Assert.Equal("Item 3", list.Row.ButtonClickedItem);
             // The button took the tap: the row itself is not clicked.
             Assert.Empty(list.ItemClicks);
+            // A repaint (e.g. under a dialog the button opened) leaves the template on that row.
+            host.Refresh();
+            Assert.Equal("Item 3", list.Row.Item);
 
             host.Tap(50, RowCentre(3));
             Assert.Equal(new[] { 3 }, list.ItemClicks);
