@@ -134,8 +134,17 @@ namespace Fluid.Controls
                     if (page.Buttons[i].Visible) right = Math.Min(right, page.Buttons[i].Left);
             // Centred on the header as long as it keeps clear of the buttons on both sides.
             int half = Math.Min(Width / 2 - left, right - Width / 2) - ScaleX(Margin);
-            if (half <= 0) return;
             Rectangle r = new Rectangle(e.ControlBounds.X + Width / 2 - half, e.ControlBounds.Y, 2 * half, Height);
+            // A longer title takes all the room between the buttons, shortened with "..." to fit.
+            int room = right - left - 2 * ScaleX(Margin);
+            if (room <= 0) return;
+            if (half <= 0 || e.Graphics.MeasureString(title, EffectiveFont).Width > 2 * half)
+            {
+                r = new Rectangle(e.ControlBounds.X + left + ScaleX(Margin), e.ControlBounds.Y, room, Height);
+                while (title.Length > 1 && e.Graphics.MeasureString(title + "...", EffectiveFont).Width > room)
+                    title = title.Substring(0, title.Length - 1);
+                if (title != page.Title) title += "...";
+            }
             using (SolidBrush b = new SolidBrush(EffectiveForeColor))
             using (StringFormat f = new StringFormat(StringFormatFlags.NoWrap))
             {
