@@ -262,6 +262,110 @@ namespace PocketShopping.Tests
             }
         }
 
+        [Fact]
+        public void SettingsDataFolderAndLanguage()
+        {
+            using (PocketShoppingApp app = new PocketShoppingApp())
+            {
+                string moved = Path.Combine(app.Folder, "moved");
+                Directory.CreateDirectory(moved);
+                // J20-J22: prices off, the data folder picked in the folder dialog, German.
+                OnDialog<frmConfig>(f =>
+                {
+                    Field<CheckBox>(f, "ShowPrices").Checked = false;
+                    Field<ComboBox>(f, "cbLanguage").SelectedItem = LocalizeUtil.LangManager.Instance.LangPacks.Single(p => p.ShortName == "de");
+                    OnDialog<SenseSDK.Util.FileDialog>(d => { d.SelectedFolder = app.Folder; d.SelectedFile = moved; Ok(d); });
+                    Call(f, "btnBrowseFolder_Click", f, EventArgs.Empty);
+                    Assert.Equal(moved, Field<TextBox>(f, "tbDataFolder").Text);
+                    Call(f, "OnOK", f, EventArgs.Empty);
+                });
+                Menu(app, "menuItemConfig");
+                Assert.Equal(moved, app.Form.ConfigFolder);
+                Assert.True(File.Exists(Path.Combine(moved, "ShoppingList.xml")));
+                Assert.False(Field<FluidLabel>(app.Form.Browser.TotalCountersPanel, "priceLabel").Visible);
+                Assert.Equal("Einkaufen", Field<MenuItem>(app.Form, "menuItemGoShopping").Text);
+                Assert.Equal("Geschäfte", app.Pages.ShopsPage.Title);
+                OnDialog<frmShop>(f => { Assert.Equal("Beschreibung:", Field<Label>(f, "Description").Text); f.DialogResult = DialogResult.Cancel; });
+                app.Tap(app.Pages.ShopsPage.Buttons[0]);
+
+                // ... and back to English with prices.
+                OnDialog<frmConfig>(f =>
+                {
+                    Field<CheckBox>(f, "ShowPrices").Checked = true;
+                    Field<ComboBox>(f, "cbLanguage").SelectedItem = LocalizeUtil.LangManager.Instance.LangPacks.Single(p => p.ShortName == "en");
+                    Call(f, "OnOK", f, EventArgs.Empty);
+                });
+                app.Form.ShowConfig();
+                Assert.Equal("Go Shopping", Field<MenuItem>(app.Form, "menuItemGoShopping").Text);
+                Assert.Equal("Stores", app.Pages.ShopsPage.Title);
+                Assert.True(Field<FluidLabel>(app.Form.Browser.TotalCountersPanel, "priceLabel").Visible);
+            }
+        }
+
+        [Fact]
+        public void BackupRestoreTextExportImportAndMail()
+        {
+            using (PocketShoppingApp app = new PocketShoppingApp())
+            {
+                frmImportExport dlg = new frmImportExport();
+                string message = null;
+                // J23c: the backup goes to the data folder under the offered name.
+                OnDialog<SenseSDK.Util.FileDialog>(d => Ok(d));
+                OnMessageBox(m => message = m);
+                Call(dlg, "OnExportShoppingListFile");
+                Assert.Equal("The file was exported successfully.", message);
+                string backup = Directory.GetFiles(app.Folder, "ShoppingList_*.xml").Single();
+
+                // J23a: restore without merge replaces the list; with merge it adds to it.
+                ListBuilder.Instance.AddShop(new ShoppingList.Shop { Name = "Kiosk" });
+                Field<CheckBox>(dlg, "MergeShoppingList").Checked = false;
+                OnDialog<SenseSDK.Util.FileDialog>(d => { d.SelectedFolder = app.Folder; d.SelectedFile = backup; Ok(d); });
+                OnMessageBox(m => message = m);
+                Call(dlg, "OnImportShoppingListFile");
+                Assert.Equal("The file was imported successfully.", message);
+                Assert.Equal(DialogResult.Yes, dlg.DialogResult);
+                Assert.Equal(new[] { "Market", "Bakery" }, app.List.Shops.Select(s => s.Name));
+
+                // J23d, J23b: CSV export, then import merged into a list that lost a store.
+                string csv = Path.Combine(app.Folder, "list.csv");
+                OnDialog<SenseSDK.Util.FileDialog>(d => { d.SelectedFolder = app.Folder; d.SelectedFile = csv; Ok(d); });
+                OnMessageBox(m => message = m);
+                Call(dlg, "OnExportTextFile", true);
+                Assert.StartsWith("Product;Measure;Quantity;Category;Stores;Price", File.ReadAllLines(csv)[0]);
+                app.List.RemoveShop(app.List.FindShop("Bakery"));
+                Field<CheckBox>(dlg, "MergeShoppingList").Checked = true;
+                OnDialog<SenseSDK.Util.FileDialog>(d => { d.SelectedFolder = app.Folder; d.SelectedFile = csv; Ok(d); });
+                OnMessageBox(m => message = m);
+                Call(dlg, "OnImportTextFile", true);
+                Assert.Equal(0.5, app.List.FindCategory("Bread").FindProduct("Roll").GetPrice(app.List.FindShop("Bakery")));
+
+                // J23e: the list is mailed through the e-mail client stand-in.
+                StringWriter output = new StringWriter();
+                TextWriter stdout = Console.Out;
+                Console.SetOut(output);
+                try { Call(dlg, "OnExportEMail"); }
+                finally { Console.SetOut(stdout); }
+                Assert.Contains("subject \"Shopping List\", attachment " + app.Form.ShoppingListFile, output.ToString());
+                dlg.Dispose();
+            }
+        }
+
+        [Fact]
+        public void AboutBoxShowsTitleVersionCopyright()
+        {
+            using (PocketShoppingApp app = new PocketShoppingApp())
+            {
+                string[] texts = null;
+                OnDialog<frmAboutBox>(f =>
+                {
+                    texts = new[] { "ProductName", "Copyright", "WebSite" }.Select(n => Field<Control>(f, n).Text).ToArray();
+                    f.Close();
+                });
+                Menu(app, "menuItemAbout");
+                Assert.Equal(new[] { "PocketShopping 1.0", "Copyright © the PocketShopping authors", "https://example.org/" }, texts);
+            }
+        }
+
         /// <summary>A press held on the row of item (no click), then the context menu entry's handler.</summary>
         private static void AssertMenuAction(PocketShoppingApp app, ListBoxBase list, object item, string handler)
         {
@@ -269,6 +373,7 @@ namespace PocketShopping.Tests
             Assert.True(row >= 0, item + " not in " + string.Join(",", list.DataSource.Cast<object>()));
             app.PressRow(list, row);
             FluidTemplate template = list.Template;
+            Field<Timer>(template, "m_timer").Enabled = false;   // as the long press fires: the menu opens
             Assert.Same(item, template.Item);
             Call(template, handler, template, EventArgs.Empty);
             Settle();

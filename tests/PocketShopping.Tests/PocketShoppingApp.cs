@@ -141,12 +141,31 @@ namespace PocketShopping.Tests
         /// <summary>While the next modal form of type T is open, act on it (act sets its DialogResult).</summary>
         public static void OnDialog<T>(Action<T> act) where T : Form
         {
+            OnDialog<T>(f => true, act);
+        }
+
+        /// <summary>Confirms the next message box (SenseMessageBox shows a plain Form with a Label) and keeps its text.</summary>
+        public static void OnMessageBox(Action<string> text)
+        {
+            OnDialog<Form>(f => f.GetType() == typeof(Form), f =>
+            {
+                text(f.Controls.OfType<Label>().First().Text);
+                f.DialogResult = DialogResult.OK;
+            });
+        }
+
+        private static readonly List<System.Windows.Forms.Timer> timers = new List<System.Windows.Forms.Timer>();
+
+        public static void OnDialog<T>(Func<T, bool> which, Action<T> act) where T : Form
+        {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timers.Add(timer);
             timer.Tick += delegate
             {
-                T dlg = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible);
+                T dlg = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && which(f));
                 if (dlg == null) return;
                 timer.Stop();
+                timers.Remove(timer);
                 timer.Dispose();
                 act(dlg);
             };
