@@ -135,21 +135,7 @@ namespace PocketShopping
 
 
 
-			// Each SDK string is replaced by its localized text, with the SDK's current text
-			// passed as the fallback when the key is absent.
-			SenseStrings.Ok = LangManager.GetString("OK", SenseStrings.Ok);
-			SenseStrings.Cancel = LangManager.GetString("Cancel", SenseStrings.Cancel);
-			SenseStrings.Yes = LangManager.GetString("Yes", SenseStrings.Yes);
-			SenseStrings.No = LangManager.GetString("No", SenseStrings.No);
-
-			SenseUtilStrings.MsgBox_OverwriteExistingFile = LangManager.GetString("MsgBox_OverwriteExistingFile", SenseUtilStrings.MsgBox_OverwriteExistingFile);
-			SenseUtilStrings.FileName = LangManager.GetString("FileName", SenseUtilStrings.FileName);
-			SenseUtilStrings.NewFolder = LangManager.GetString("NewFolder", SenseUtilStrings.NewFolder);
-			SenseUtilStrings.FolderName = LangManager.GetString("FolderName", SenseUtilStrings.FolderName);
-			SenseUtilStrings.Up = LangManager.GetString("Up", SenseUtilStrings.Up);
-			SenseUtilStrings.SelectFolder = LangManager.GetString("SelectFolder", SenseUtilStrings.SelectFolder);
-			SenseUtilStrings.OpenFile = LangManager.GetString("OpenFile", SenseUtilStrings.OpenFile);
-			SenseUtilStrings.SaveFile = LangManager.GetString("SaveFile", SenseUtilStrings.SaveFile);
+			this.LocalizeSenseStrings();
 			//
 			// Se necesitan para guardar las configuraciones y la lista
 			//
@@ -273,7 +259,30 @@ namespace PocketShopping
 				this.localizedForm.Localize(this.mainMenu);
 				this.localizedForm.Localize(this.mainMenuShopping);
 				this.localizedForm.Localize(this.mainMenuEditMode);
+				this.LocalizeSenseStrings();
 			}
+		}
+		/// <summary>
+		/// The button and file dialog texts of the SDK and of SenseSDK.Util, at start and after a
+		/// language change.
+		/// </summary>
+		protected void LocalizeSenseStrings()
+		{
+			// Each SDK string is replaced by its localized text, with the SDK's current text
+			// passed as the fallback when the key is absent.
+			SenseStrings.Ok = LangManager.GetString("OK", SenseStrings.Ok);
+			SenseStrings.Cancel = LangManager.GetString("Cancel", SenseStrings.Cancel);
+			SenseStrings.Yes = LangManager.GetString("Yes", SenseStrings.Yes);
+			SenseStrings.No = LangManager.GetString("No", SenseStrings.No);
+
+			SenseUtilStrings.MsgBox_OverwriteExistingFile = LangManager.GetString("MsgBox_OverwriteExistingFile", SenseUtilStrings.MsgBox_OverwriteExistingFile);
+			SenseUtilStrings.FileName = LangManager.GetString("FileName", SenseUtilStrings.FileName);
+			SenseUtilStrings.NewFolder = LangManager.GetString("NewFolder", SenseUtilStrings.NewFolder);
+			SenseUtilStrings.FolderName = LangManager.GetString("FolderName", SenseUtilStrings.FolderName);
+			SenseUtilStrings.Up = LangManager.GetString("Up", SenseUtilStrings.Up);
+			SenseUtilStrings.SelectFolder = LangManager.GetString("SelectFolder", SenseUtilStrings.SelectFolder);
+			SenseUtilStrings.OpenFile = LangManager.GetString("OpenFile", SenseUtilStrings.OpenFile);
+			SenseUtilStrings.SaveFile = LangManager.GetString("SaveFile", SenseUtilStrings.SaveFile);
 		}
 
 		public string ConfigFolder

@@ -285,6 +285,7 @@ namespace PocketShopping.Tests
                 Assert.False(Field<FluidLabel>(app.Form.Browser.TotalCountersPanel, "priceLabel").Visible);
                 Assert.Equal("Einkaufen", Field<MenuItem>(app.Form, "menuItemGoShopping").Text);
                 Assert.Equal("Geschäfte", app.Pages.ShopsPage.Title);
+                Assert.Equal("Datei speichern", SenseSDK.Util.Localization.SenseUtilStrings.SaveFile);
                 OnDialog<frmShop>(f => { Assert.Equal("Beschreibung:", Field<Label>(f, "Description").Text); f.DialogResult = DialogResult.Cancel; });
                 app.Tap(app.Pages.ShopsPage.Buttons[0]);
 
@@ -298,6 +299,7 @@ namespace PocketShopping.Tests
                 app.Form.ShowConfig();
                 Assert.Equal("Go Shopping", Field<MenuItem>(app.Form, "menuItemGoShopping").Text);
                 Assert.Equal("Stores", app.Pages.ShopsPage.Title);
+                Assert.Equal("Save File", SenseSDK.Util.Localization.SenseUtilStrings.SaveFile);
                 Assert.True(Field<FluidLabel>(app.Form.Browser.TotalCountersPanel, "priceLabel").Visible);
             }
         }
