@@ -129,7 +129,8 @@ public abstract class TravelDataTestBase : IDisposable
         return list;
     }
 
-    protected long Count(string sql)
+    /// <summary>Runs sql with its values bound to the ? placeholders in order.</summary>
+    protected long Count(string sql, params object[] values)
     {
         if (Dao.conn.State != System.Data.ConnectionState.Open)
         {
@@ -138,6 +139,12 @@ public abstract class TravelDataTestBase : IDisposable
         using (System.Data.IDbCommand cmd = Dao.conn.CreateCommand())
         {
             cmd.CommandText = sql;
+            foreach (object value in values)
+            {
+                System.Data.IDbDataParameter p = cmd.CreateParameter();
+                p.Value = value;
+                cmd.Parameters.Add(p);
+            }
             return Convert.ToInt64(cmd.ExecuteScalar());
         }
     }

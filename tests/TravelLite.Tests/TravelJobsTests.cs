@@ -15,7 +15,7 @@ public class TravelJobsTests : TravelDataTestBase
         Assert.Equal(new[] { "北區", "中區", "南區", "東區" }, first.Select(g => g.AreaName));
         Assert.Contains(first[0].StationList, s => s.Name == "台北" && s.Value == "1008");
 
-        Count("update tb_TWStationGroup set StationName = '臺北' where StationValue = '1008'");
+        Count("update tb_TWStationGroup set StationName = ? where StationValue = ?", "臺北", "1008");
         IList<StationGroup> second = GroupStations();
         Assert.Equal(first.Sum(g => g.StationList.Count), second.Sum(g => g.StationList.Count));
         Assert.Contains(second[0].StationList, s => s.Name == "臺北" && s.Value == "1008");

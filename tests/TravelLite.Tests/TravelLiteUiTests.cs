@@ -207,7 +207,7 @@ public class TravelLiteUiTests : IDisposable
         Assert.Equal(0, Count("select count(*) from tb_System"));
         form.Close();
         Assert.True(form.IsDisposed);
-        Assert.Equal(1, Count("select count(*) from tb_System where GUID like 'TW-1.0-%'"));
+        Assert.Equal(1, Count("select count(*) from tb_System where GUID like ?", "TW-1.0-%"));
     }
 
     [Fact]
@@ -358,11 +358,13 @@ public class TravelLiteUiTests : IDisposable
         throw new MissingFieldException(o.GetType().Name, name);
     }
 
-    int Count(string sql)
+    int Count(string sql, params object[] values)
     {
         using (var conn = new System.Data.SQLite.SQLiteConnection("URI=file:" + Path.Combine(folder, "TravelLite.db")))
         using (var cmd = new System.Data.SQLite.SQLiteCommand(sql, conn))
         {
+            foreach (object value in values)
+                cmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter { Value = value });
             conn.Open();
             return Convert.ToInt32(cmd.ExecuteScalar());
         }

@@ -25,16 +25,16 @@ public class TravelRulesTests : TravelDataTestBase
     [Fact]
     public void Caches_CountOnlyTheCurrentBatchAndDropOlderOnes()
     {
-        Count("insert into tb_TWStationGroup values ('200001','舊區','舊','舊站','9999','2000-01-01T00:00:00')");
+        Count("insert into tb_TWStationGroup values (?,?,?,?,?,?)", "200001", "舊區", "舊", "舊站", "9999", "2000-01-01T00:00:00");
         Count("insert into tb_TWTrainTickFee (BatchNumber,StartStation,EndStation,QryDate,TickeType,TrainType,OldPrice,NewPrice,OldData,NewDate,CreateDateTime) "
-            + "values ('200001','台北','台中','01/07','Go','自強','1','1','x','x','x')");
+            + "values (?,?,?,?,?,?,?,?,?,?,?)", "200001", "台北", "台中", "01/07", "Go", "自強", "1", "1", "x", "x", "x");
         Assert.Equal(0, Dao.queryStatupGroupCount());
         Assert.Equal(0, Dao.querTWRailwayTrainTicketFeeCount("台北", "台中", "01/07"));
 
         Assert.Equal(4, GroupStations().Count);
         Assert.Equal("377", Fees("台北", "台中", "01/07")[0].NewPrice);
-        Assert.Equal(0, Count("select count(*) from tb_TWStationGroup where BatchNumber = '200001'"));
-        Assert.Equal(0, Count("select count(*) from tb_TWTrainTickFee where BatchNumber = '200001'"));
+        Assert.Equal(0, Count("select count(*) from tb_TWStationGroup where BatchNumber = ?", "200001"));
+        Assert.Equal(0, Count("select count(*) from tb_TWTrainTickFee where BatchNumber = ?", "200001"));
         Assert.Equal(4, Dao.queryStationGroupByDB().Count);
     }
 
@@ -50,8 +50,8 @@ public class TravelRulesTests : TravelDataTestBase
             Assert.Equal(16, Count("select count(*) from tb_prdtwstationdb2"));
             Assert.Equal(0, Count("select (select count(*) from tb_twnotedb2temp) + (select count(*) from tb_twtraindb2temp) + (select count(*) from tb_TWStationDB2temp)"));
         }
-        Assert.Equal(1, Count("select count(*) from tb_prdtwstationdb2 where StationName = '台北' and StationCode = '1008'"));
-        Assert.Equal(1, Count("select count(*) from tb_prdtwtraindb2 where TrainNumber = '408' and StartStationCode = '1008' and EndStationCode = '6000'"));
-        Assert.Equal(1, Count("select count(*) from tb_prdtwnotedb2 where TrainNumber = '511' and RunDay = '1111100'"));
+        Assert.Equal(1, Count("select count(*) from tb_prdtwstationdb2 where StationName = ? and StationCode = ?", "台北", "1008"));
+        Assert.Equal(1, Count("select count(*) from tb_prdtwtraindb2 where TrainNumber = ? and StartStationCode = ? and EndStationCode = ?", "408", "1008", "6000"));
+        Assert.Equal(1, Count("select count(*) from tb_prdtwnotedb2 where TrainNumber = ? and RunDay = ?", "511", "1111100"));
     }
 }
