@@ -1,4 +1,4 @@
-// Replaces the Windows Mobile device and host programs Next2Me drives: the phone (telephony),
+// Replaces the Windows Mobile device and host programs Next2Me (and PocketShopping's About link) drive: the phone (telephony),
 // the SMS sender, the Pocket Outlook contacts and e-mail client, and the web browser. Each is a
 // plain stand-in that takes the call and prints one line on standard output saying what was done.
 using System;
