@@ -24,6 +24,7 @@ namespace Fluid.Controls
         private Color pressedForeColor = Color.Empty;
         private Size buttonSize = Size.Empty;
         private bool isDown;
+        private int downRow = -1;
 
         public FluidButton()
             : base(null, 0, 0, 0, 0)
@@ -138,9 +139,23 @@ namespace Fluid.Controls
         {
         }
 
+        /// <summary>
+        /// In a list row: the row its template is bound to now; only the row pressed looks pressed.
+        /// </summary>
+        private int RowIndex
+        {
+            get
+            {
+                for (FluidControl c = Parent; c != null; c = c.Parent)
+                    if (c is FluidTemplate) return ((FluidTemplate)c).ItemIndex;
+                return -1;
+            }
+        }
+
         public override void OnDown(PointEventArgs p)
         {
             base.OnDown(p);
+            downRow = RowIndex;
             if (Enabled) SetDown(true);
         }
 
@@ -209,7 +224,7 @@ namespace Fluid.Controls
                 e.Graphics.DrawImage(img, ir);
             }
             Color fore = EffectiveForeColor;
-            if (isDown && !pressedForeColor.IsEmpty) fore = pressedForeColor;
+            if (isDown && downRow == RowIndex && !pressedForeColor.IsEmpty) fore = pressedForeColor;
             if (!Enabled) fore = Color.Gray;
             PaintText(e, textRect, fore);
         }
@@ -217,11 +232,12 @@ namespace Fluid.Controls
         protected override void OnPaintBackground(FluidPaintEventArgs e)
         {
             Color back = BackColor;
-            if (isDown)
+            bool down = isDown && downRow == RowIndex;
+            if (down)
                 back = !pressedBackColor.IsEmpty ? pressedBackColor
                     : Fluid.Drawing.GdiPlus.ColorConverter.AlphaBlendColor(Color.White, back.IsEmpty ? Color.Gray : back, 80);
             if (back.IsEmpty || back == Color.Transparent) return;
-            if (shape == ButtonShape.Flat && !isDown) return;
+            if (shape == ButtonShape.Flat && !down) return;
             System.Drawing.Graphics g = e.Graphics;
             Rectangle r = e.ControlBounds;
             SmoothingMode mode = g.SmoothingMode;

@@ -240,6 +240,25 @@ public class ListBoxTests
     }
 
     [Fact]
+    public void HeldButtonLooksPressedOnlyInItsOwnRow()
+    {
+        using (TestHost host = new TestHost())
+        {
+            TestList list = Show(host, TestList.Items(3));
+            list.Row.Button.PressedBackColor = Color.Green;
+            host.Down(215, RowCentre(1));
+            using (Bitmap bmp = new Bitmap(240, 268))
+            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bmp))
+            {
+                list.OnPaint(new FluidPaintEventArgs(g, new Rectangle(0, 0, 240, 268)));
+                for (int row = 0; row < 3; row++)
+                    Assert.Equal(row == 1, bmp.GetPixel(205, RowCentre(row)).ToArgb() == Color.Green.ToArgb());
+            }
+            host.Up(215, RowCentre(1));
+        }
+    }
+
+    [Fact]
     public void GroupHeaderPaintsAsHeaderAndSelectedRowWithItsColours()
     {
         NotifyList items = new NotifyList();
