@@ -515,7 +515,7 @@ namespace SenseSDK.Util
         item.ShowSeparator = showSeparators && item.Tag is Control;
         AddItem(item, checkBox);
         checkBox.TextChanged += new EventHandler(OnControlTextChanged);
-        checkBox.CheckStateChanged += new EventHandler(OnControlCheckStateChanged);
+        checkBox.CheckedChanged += new EventHandler(OnControlCheckStateChanged);
         checkBox.EnabledChanged += new EventHandler(OnControlEnabledChanged);
         item.OnStatusChanged += new SensePanelCheckboxItem.StatusEventHandler(OnSenseControlCheckStateChanged);
       }
@@ -1108,7 +1108,7 @@ namespace SenseSDK.Util
       }
 
       /// <summary>
-      /// CheckBox raises CheckStateChanged and RadioButton raises CheckedChanged; both are routed
+      /// CheckBox and RadioButton raise CheckedChanged (Mono raises no CheckStateChanged when Checked is set); both are routed
       /// here.
       /// </summary>
       private void OnControlCheckStateChanged(object sender, EventArgs e)

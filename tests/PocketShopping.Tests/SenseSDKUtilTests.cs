@@ -169,6 +169,8 @@ namespace PocketShopping.Tests
                 Assert.Equal("set", text.Text);
                 Tap(list, form.FindItem(form.check), list.Width - 20);
                 Assert.True(form.check.Checked);
+                form.check.Checked = false;
+                Assert.Equal(ItemStatus.Off, ((SensePanelCheckboxItem)form.FindItem(form.check)).Status);
                 Tap(list, form.FindItem(form.two), list.Width - 20);
                 Assert.True(form.two.Checked);
                 Assert.Equal(ItemStatus.Off, ((SensePanelRadioItem)form.FindItem(form.one)).Status);
