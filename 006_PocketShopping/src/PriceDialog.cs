@@ -195,14 +195,14 @@ namespace PocketShopping
 
       Controls.Add(nameLabel);
       Controls.Add(xLabel);
+      Controls.Add(qtyDotLabel);
+      Controls.Add(currencyDotLabel);
       Controls.Add(qty1TextBox);
       Controls.Add(qty2TextBox);
       Controls.Add(price1TextBox);
       Controls.Add(price2TextBox);
       Controls.Add(unitTypeLabel);
       Controls.Add(currencyLabel);
-      Controls.Add(qtyDotLabel);
-      Controls.Add(currencyDotLabel);
       Controls.Add(plusBtn);
       Controls.Add(minusBtn);
       Controls.Add(propertiesBtn);

@@ -129,7 +129,8 @@ namespace PocketShopping.Tests
                 app.TapRow(app.PageList(2), app.Row(app.PageList(2), milk), 120);
                 PriceDialog dlg = FluidHost.Current.FluidControls.OfType<PriceDialog>().Last();
                 app.Tap(Field<FluidControl>(dlg, "plusBtn"));
-                app.Tap(Field<FluidControl>(dlg, "price1TextBox"));
+                System.Drawing.Rectangle price1 = Field<FluidControl>(dlg, "price1TextBox").ScreenBounds;
+                app.Tap(price1.Right - 4, price1.Y + price1.Height / 2);   // on its digits, beside the decimal point
                 NumericPad pad = Field<NumericPad>(dlg, "numericPad");
                 Assert.True(pad.Visible);
                 app.Tap(pad.Buttons[2]);
