@@ -32,8 +32,6 @@ namespace TravelLite
 
             this.Host.Bounds = this.Host.ClientBounds;
 
-            this.Bounds = new Rectangle(0, 0, 240, 300);
-
             this.Host.BackColor = Color.Red;
 
             // TWRailwayGroupStationListBox reads ListBuilder.Instance while initialising, so it is

@@ -27,6 +27,7 @@ public class TravelLiteUiTests : IDisposable
     readonly FluidHost host;
     readonly PagesTWRailwaySearch search;
     readonly TWRailwaySearchListBox form0;
+    readonly Size hostAtStart;
 
     public TravelLiteUiTests()
     {
@@ -41,6 +42,7 @@ public class TravelLiteUiTests : IDisposable
         SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
         form = new MainForm();
         form.Show();
+        hostAtStart = F<FluidHost>(form, "Host").ClientSize;   // the 240-wide rows fit
         form.Size = new Size(240, 640);   // tall enough that every row of the forms is on screen
         Pump();
         host = F<FluidHost>(form, "Host");
@@ -58,6 +60,7 @@ public class TravelLiteUiTests : IDisposable
     [Fact]
     public void J1_Start_ShowsTheTimetableSearchForm()
     {
+        Assert.Equal(new Size(240, 268), hostAtStart);
         Assert.True(search.Visible);
         Assert.Equal(0, search.SelectedIndex);
         Assert.Equal("台鐵時刻表查詢", search.SelectedPage.Title);
