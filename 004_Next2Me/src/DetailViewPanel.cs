@@ -57,6 +57,7 @@ namespace Next2Me
                 m_ValueLabels[i].LineAlignment = StringAlignment.Near;
                 m_ValueLabels[i].Font = new Font(FontFamily.GenericSansSerif, 8.0f, FontStyle.Regular);
                 m_ValueLabels[i].ForeColor = Theme.ListForeColor;
+                m_ValueLabels[i].Format = new StringFormat { Trimming = StringTrimming.EllipsisCharacter };
 
                 this.Controls.Add(m_FieldLabels[i]);
                 this.Controls.Add(m_ValueLabels[i]);

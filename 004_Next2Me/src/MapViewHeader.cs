@@ -24,6 +24,7 @@ namespace Next2Me
             m_TextLabel.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right | AnchorStyles.Bottom;
             m_TextLabel.Font = new Font(FontFamily.GenericSansSerif, 9.0f, FontStyle.Bold);
             m_TextLabel.ForeColor = Theme.ListForeColor;
+            m_TextLabel.Format = new StringFormat { Trimming = StringTrimming.EllipsisCharacter };
             this.Controls.Add(m_TextLabel);
         }
 
