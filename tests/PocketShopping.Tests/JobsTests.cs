@@ -273,6 +273,7 @@ namespace PocketShopping.Tests
                 // J20-J22: prices off, the data folder picked in the folder dialog, German.
                 OnDialog<frmConfig>(f =>
                 {
+                    Assert.IsNotType<StedySoft.SenseSDK.SensePanelTextboxItem>(((StedySoft.SenseSDK.SensePanelComboItem)f.FindItem(Field<ComboBox>(f, "cbLanguage"))).Tag);   // a pick list, no typing box
                     Field<CheckBox>(f, "ShowPrices").Checked = false;
                     Field<ComboBox>(f, "cbLanguage").SelectedItem = LocalizeUtil.LangManager.Instance.LangPacks.Single(p => p.ShortName == "de");
                     OnDialog<SenseSDK.Util.FileDialog>(d => { d.SelectedFolder = app.Folder; d.SelectedFile = moved; Ok(d); });
