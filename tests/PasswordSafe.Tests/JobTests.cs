@@ -150,6 +150,11 @@ namespace PasswordSafe.Tests
             TapRow(Page<DetailListBox>(2), row, 28);
             Type(values[row]);
          }
+         // Info, the last row, shows only its top: a tap there scrolls it into view to be edited.
+         Assert.False(Page<DetailListBox>(2).IsItemVisible(6));
+         TapRow(Page<DetailListBox>(2), 6, 10);
+         Assert.True(Page<DetailListBox>(2).IsItemVisible(6));
+         Type("note");
          Tap(pages.BackButton);
 
          PasswordsListBox list = Page<PasswordsListBox>(1);
@@ -157,7 +162,7 @@ namespace PasswordSafe.Tests
          Assert.Equal("Example", ((PasswordData) list.Passwords.Cast<object>().Single()).Name);
          TapRow(list, 0);
          Assert.Equal("Example", pages.Pages[2].Title);
-         Assert.Equal(new[] { "Example", "alice", "s3cret", "a@b.c", "example.com", "" },
+         Assert.Equal(new[] { "Example", "alice", "s3cret", "a@b.c", "example.com", "note" },
             Page<DetailListBox>(2).Details.OfType<PasswordField>().Select(f => f.Value).ToArray());
       }
 

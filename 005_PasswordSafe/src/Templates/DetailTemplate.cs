@@ -59,6 +59,7 @@ namespace PasswordSafe.Templates
          if (list != null && Item is PasswordField && list.SelectedItemIndex != ItemIndex)
          {
             list.SelectedItemIndex = ItemIndex;
+            list.EnsureVisible(ItemIndex);
             Bind(ItemIndex);
          }
          return base.OnClick(p);
