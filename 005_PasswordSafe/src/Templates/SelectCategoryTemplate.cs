@@ -30,6 +30,7 @@ namespace PasswordSafe.Templates
          fieldsLabel.LineAlignment = StringAlignment.Center;
          fieldsLabel.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right;
          fieldsLabel.Font = new Font(FontFamily.GenericSansSerif, 7, FontStyle.Regular);
+         fieldsLabel.Format = new StringFormat { Trimming = StringTrimming.EllipsisCharacter };
          Controls.Add(fieldsLabel);
 
          usedLabel = new FluidLabel("", 208, 0, 28, 32);
