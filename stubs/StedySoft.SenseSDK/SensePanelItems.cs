@@ -1,5 +1,5 @@
 // Stand-in for the list items of the outside StedySoft.SenseSDK library (SensePanelItem, ...MoreItem,
-// ...DividerItem, ...CheckboxItem, ...RadioItem, ...ButtonItem, ...OnOffItem, ...TimeItem). Each keeps
+// ...DividerItem, ...CheckboxItem, ...RadioItem (on a shared toggle base), ...ButtonItem, ...OnOffItem, ...TimeItem). Each keeps
 // its value and raises its change event only when the user changes it, not when the caller sets it.
 using System;
 using System.Drawing;
@@ -109,76 +109,9 @@ namespace StedySoft.SenseSDK
         }
     }
 
-    /// <summary>A row with a check box at its right end. A tap on the box (or anywhere when
-    /// ProcessEntireButton) flips Status; a tap elsewhere raises OnClick.</summary>
-    public class SensePanelCheckboxItem : SensePanelBase
-    {
-        private string primaryText = "";
-        private string secondaryText = "";
-        private ItemStatus status = ItemStatus.Off;
-        private Image thumbnail;
-
-        public delegate void StatusEventHandler(object sender, ItemStatus status);
-        public event StatusEventHandler OnStatusChanged;
-        public delegate void ClickEventHandler(object sender);
-        public event ClickEventHandler OnClick;
-
-        public SensePanelCheckboxItem(string name) : base(name)
-        {
-        }
-
-        /// <summary>No animation here: a flip shows its end state at once.</summary>
-        public bool ButtonAnimation { get; set; }
-
-        public bool ProcessEntireButton { get; set; }
-
-        public string PrimaryText
-        {
-            get { return primaryText; }
-            set { primaryText = value; Changed(); }
-        }
-
-        public string SecondaryText
-        {
-            get { return secondaryText; }
-            set { secondaryText = value; Changed(); }
-        }
-
-        public ItemStatus Status
-        {
-            get { return status; }
-            set { status = value; Changed(); }
-        }
-
-        public Image Thumbnail
-        {
-            get { return thumbnail; }
-            set { thumbnail = value; Changed(); }
-        }
-
-        internal override void Paint(Graphics g, Rectangle r)
-        {
-            DrawTexts(g, new Rectangle(r.X, r.Y, r.Width - ButtonArea, r.Height), thumbnail, primaryText, secondaryText);
-            ControlPaint.DrawCheckBox(g, ButtonBounds(r), (status == ItemStatus.On ? ButtonState.Checked : ButtonState.Normal) |
-                (Enabled ? ButtonState.Normal : ButtonState.Inactive));
-        }
-
-        internal override void Tap(Point p, Rectangle r)
-        {
-            if (ProcessEntireButton || p.X >= r.Width - ButtonArea)
-            {
-                Status = status == ItemStatus.On ? ItemStatus.Off : ItemStatus.On;
-                if (OnStatusChanged != null)
-                    OnStatusChanged(this, status);
-            }
-            else if (OnClick != null)
-                OnClick(this);
-        }
-    }
-
-    /// <summary>A row with a radio button at its right end; a tap on it (or anywhere when
-    /// ProcessEntireButton) turns it on.</summary>
-    public class SensePanelRadioItem : SensePanelBase
+    /// <summary>What the check box and radio rows share: texts, a status shown by a button at the
+    /// row's right end, and OnStatusChanged when a tap changes it.</summary>
+    public abstract class SensePanelToggleItem : SensePanelBase
     {
         private string primaryText = "";
         private string secondaryText = "";
@@ -187,7 +120,7 @@ namespace StedySoft.SenseSDK
         public delegate void StatusEventHandler(object sender, ItemStatus status);
         public event StatusEventHandler OnStatusChanged;
 
-        public SensePanelRadioItem(string name) : base(name)
+        protected SensePanelToggleItem(string name) : base(name)
         {
         }
 
@@ -214,21 +147,85 @@ namespace StedySoft.SenseSDK
             set { status = value; Changed(); }
         }
 
+        protected virtual Image RowThumbnail { get { return null; } }
+
+        /// <summary>Draws the check box or radio button in its bounds.</summary>
+        protected abstract void DrawButton(Graphics g, Rectangle bounds, ButtonState state);
+
         internal override void Paint(Graphics g, Rectangle r)
         {
-            DrawTexts(g, new Rectangle(r.X, r.Y, r.Width - ButtonArea, r.Height), null, primaryText, secondaryText);
-            ControlPaint.DrawRadioButton(g, ButtonBounds(r), (status == ItemStatus.On ? ButtonState.Checked : ButtonState.Normal) |
+            DrawTexts(g, new Rectangle(r.X, r.Y, r.Width - ButtonArea, r.Height), RowThumbnail, primaryText, secondaryText);
+            DrawButton(g, ButtonBounds(r), (status == ItemStatus.On ? ButtonState.Checked : ButtonState.Normal) |
                 (Enabled ? ButtonState.Normal : ButtonState.Inactive));
+        }
+
+        /// <summary>Whether a tap at p falls on the button (or ProcessEntireButton is set).</summary>
+        protected bool OnButton(Point p, Rectangle r)
+        {
+            return ProcessEntireButton || p.X >= r.Width - ButtonArea;
+        }
+
+        /// <summary>The user changed the status: set it and raise OnStatusChanged.</summary>
+        protected void ChangeStatus(ItemStatus value)
+        {
+            Status = value;
+            if (OnStatusChanged != null)
+                OnStatusChanged(this, status);
+        }
+    }
+
+    /// <summary>A row with a check box at its right end. A tap on the box (or anywhere when
+    /// ProcessEntireButton) flips Status; a tap elsewhere raises OnClick.</summary>
+    public class SensePanelCheckboxItem : SensePanelToggleItem
+    {
+        private Image thumbnail;
+
+        public delegate void ClickEventHandler(object sender);
+        public event ClickEventHandler OnClick;
+
+        public SensePanelCheckboxItem(string name) : base(name)
+        {
+        }
+
+        public Image Thumbnail
+        {
+            get { return thumbnail; }
+            set { thumbnail = value; Changed(); }
+        }
+
+        protected override Image RowThumbnail { get { return thumbnail; } }
+
+        protected override void DrawButton(Graphics g, Rectangle bounds, ButtonState state)
+        {
+            ControlPaint.DrawCheckBox(g, bounds, state);
         }
 
         internal override void Tap(Point p, Rectangle r)
         {
-            if ((ProcessEntireButton || p.X >= r.Width - ButtonArea) && status != ItemStatus.On)
-            {
-                Status = ItemStatus.On;
-                if (OnStatusChanged != null)
-                    OnStatusChanged(this, status);
-            }
+            if (OnButton(p, r))
+                ChangeStatus(Status == ItemStatus.On ? ItemStatus.Off : ItemStatus.On);
+            else if (OnClick != null)
+                OnClick(this);
+        }
+    }
+
+    /// <summary>A row with a radio button at its right end; a tap on it (or anywhere when
+    /// ProcessEntireButton) turns it on.</summary>
+    public class SensePanelRadioItem : SensePanelToggleItem
+    {
+        public SensePanelRadioItem(string name) : base(name)
+        {
+        }
+
+        protected override void DrawButton(Graphics g, Rectangle bounds, ButtonState state)
+        {
+            ControlPaint.DrawRadioButton(g, bounds, state);
+        }
+
+        internal override void Tap(Point p, Rectangle r)
+        {
+            if (OnButton(p, r) && Status != ItemStatus.On)
+                ChangeStatus(ItemStatus.On);
         }
     }
 
