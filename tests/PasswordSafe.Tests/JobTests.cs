@@ -113,11 +113,22 @@ namespace PasswordSafe.Tests
          Tap(pages.Pages[0].Buttons[0]);
          CategoryListBox templates = CategoriesPanel.Instance.Controls.OfType<CategoryListBox>().Single();
          Assert.Contains(CategoriesPanel.Instance, host.FluidControls);
+         // The templates already in the safe come up used (✓); a tap on one adds no second one.
+         Assert.True(templates.Categories.All(i => i.IsUsed));
+         TapRow(templates, 0);
+         Assert.Contains(CategoriesPanel.Instance, host.FluidControls);
+         Assert.Equal(new[] { "Web Sites", "E-Mail", "Bank Cards" }, categories.Categories.Cast<PasswordCategory>().Select(c => c.Title));
+         Tap(CategoriesPanel.Instance.Controls.OfType<FluidButton>().Single(b => b.Text == "Cancel"));
+
+         // A deleted one can be added again.
+         Model.DeleteCategory(Category("Bank Cards"));
+         Tap(pages.Pages[0].Buttons[0]);
+         Assert.False(templates.Categories[2].IsUsed);
          TapRow(templates, 2);
          Assert.DoesNotContain(CategoriesPanel.Instance, host.FluidControls);
-         Assert.Equal(4, categories.Categories.Count);
+         Assert.Equal(3, categories.Categories.Count);
 
-         TapRow(categories, 3);
+         TapRow(categories, 2);
          Assert.Equal(1, pages.SelectedIndex);
          Assert.Equal("Bank Cards", pages.Pages[1].Title);
          Assert.Empty(Page<PasswordsListBox>(1).Passwords);

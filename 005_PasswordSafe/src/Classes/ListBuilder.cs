@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Cryptography;
 using Fluid.Classes;
 using Fluid.Controls;
@@ -98,7 +99,9 @@ namespace PasswordSafe.Classes
             List<CategoryListBoxItem> list = new List<CategoryListBoxItem>();
             foreach (CategoryElement element in SafeDocument.Parse(Resources.Categories).Categories)
             {
-               list.Add(new CategoryListBoxItem(PasswordCategory.FromXml(element)));
+               CategoryListBoxItem item = new CategoryListBoxItem(PasswordCategory.FromXml(element));
+               item.IsUsed = categories.OfType<PasswordCategory>().Any(c => c.Title == element.Title);
+               list.Add(item);
             }
             return list;
          }
