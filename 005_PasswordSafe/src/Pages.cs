@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Fluid.Classes;
 using Fluid.Controls;
 using PasswordSafe.Classes;
@@ -218,6 +219,8 @@ namespace PasswordSafe
 
       private void CheckPasswordsList()
       {
+         if (selectedPassword != null && selectedPassword.Values.AllKeys.All(k => string.IsNullOrEmpty(selectedPassword.Values[k])))
+            ListBuilder.Instance.DeletePassword(selectedPassword);
          if (detailListBox.Details.Modified)
          {
             detailListBox.Details.Modified = false;

@@ -7,8 +7,10 @@ using System.Text;
 using System.Windows.Forms;
 using Fluid.Controls;
 using PasswordSafe.Classes;
+using PasswordSafe.Encryption;
 using PasswordSafe.Frames;
 using PasswordSafe.ListBoxes;
+using PasswordSafe.Xml;
 using Xunit;
 
 namespace PasswordSafe.Tests
@@ -151,6 +153,12 @@ namespace PasswordSafe.Tests
       {
          Start("secret");
          TapRow(Page<CategoriesListBox>(0), 0);
+         // "+" then Back with nothing typed keeps no entry.
+         Tap(pages.Pages[1].Buttons[0]);
+         Tap(pages.BackButton);
+         Assert.Equal(1, pages.SelectedIndex);
+         Assert.Empty(Category("Web Sites").Passwords);
+
          Tap(pages.Pages[1].Buttons[0]);
          Assert.Equal(2, pages.SelectedIndex);
          Assert.Equal("Edit New Password", pages.Pages[2].Title);
@@ -175,6 +183,8 @@ namespace PasswordSafe.Tests
          Assert.Equal("Example", pages.Pages[2].Title);
          Assert.Equal(new[] { "Example", "alice", "s3cret", "a@b.c", "example.com", "note" },
             Page<DetailListBox>(2).Details.OfType<PasswordField>().Select(f => f.Value).ToArray());
+         Model.Save();
+         Assert.Single(SafeDocument.Parse(Encryptor.Decrypt(File.ReadAllBytes(file), "secret")).Categories.First(c => c.Title == "Web Sites").Entries);
       }
 
       [Fact]
