@@ -95,7 +95,6 @@ namespace Next2Me
             m_Item = item;
 
             m_Header.SetHeaderText(item.Name);
-            m_DistanceLabel.Text = Properties.Resources.DETAIL_FIELD_DISTANCE + " " + item.GetFormattedDistance();
 
             // Wiki mode first, since leaving it shows every button again.
             m_Toolbar.SetWikiMode(item is WikipediaDetailItem);
@@ -137,6 +136,14 @@ namespace Next2Me
             m_OwnLabel.Alignment = own.X < centerX ? StringAlignment.Near : StringAlignment.Far;
             m_OwnLabel.Bounds = new Rectangle(labelLeft, own.Y - mark / 2, labelWidth, this.ScaleY(14));
             m_Map.Invalidate();
+        }
+
+        public override void OnPaint(FluidPaintEventArgs e)
+        {
+            // Set at each paint, so the distance follows the unit chosen in the menu at once.
+            string distance = m_Item == null ? "" : Properties.Resources.DETAIL_FIELD_DISTANCE + " " + m_Item.GetFormattedDistance();
+            if (m_DistanceLabel.Text != distance) m_DistanceLabel.Text = distance;
+            base.OnPaint(e);
         }
 
         protected override void OnSizeChanged(Size oldSize, Size newSize)

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows.Forms;
 using Fluid.Controls;
@@ -35,6 +36,14 @@ namespace Next2Me.Tests
                 Item(app, R.MENU_METERS).PerformClick();
                 Assert.Contains("155 m", list.GetTemplate(0).Controls.OfType<FluidLabel>().Select(l => l.Text));
                 Assert.False(Item(app, R.MENU_MILES).Checked);
+
+                // The map page's distance follows at once, without opening the place again.
+                app.TapRow(o => o is BusinessDetailItem);
+                Func<string, bool> mapShows = text => ((ControlContainer)app.Pages.SelectedPage.Control).Controls.OfType<FluidPanel>()
+                    .Any(p => p.Controls.OfType<FluidLabel>().Any(l => l.Text == R.DETAIL_FIELD_DISTANCE + " " + text));
+                Assert.True(App.Pump(() => mapShows("155 m")));
+                Item(app, R.MENU_MILES).PerformClick();
+                Assert.True(App.Pump(() => mapShows("0.1 mi")));
             }
         }
 
