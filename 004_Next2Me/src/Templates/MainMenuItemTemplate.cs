@@ -9,7 +9,8 @@ namespace Next2Me.Templates
 {
     /// <summary>
     /// Row template of the main menu: icon and title for a category, the title alone for a group
-    /// header, and a text box with a search button for the free-text search row.
+    /// header, and a text box with a search button for the free-text search row, its title as
+    /// the hint in the box while it is empty.
     /// </summary>
     class MainMenuItemTemplate : FluidTemplate
     {
@@ -70,12 +71,16 @@ namespace Next2Me.Templates
             // it is given no room instead.
             m_SearchTextBox.Bounds = isSearch ? new Rectangle(this.ScaleX(6), this.ScaleY(4), this.Width - this.ScaleX(50), this.ScaleY(24)) : Rectangle.Empty;
             m_SearchButton.Visible = isSearch;
-            m_TitleLabel.Visible = !isSearch;
+            // In the search row the title is the grey (disabled) hint inside the box while it is empty.
+            m_TitleLabel.Visible = !isSearch || m_SearchText.Length == 0;
+            m_TitleLabel.Enabled = !isSearch;
             m_IconButton.Visible = value is MainMenuItem;
 
             if (isSearch)
             {
                 m_SearchTextBox.Text = m_SearchText;
+                m_TitleLabel.Text = Properties.Resources.MAINMENU_SEARCH;
+                m_TitleLabel.Bounds = Rectangle.Inflate(m_SearchTextBox.Bounds, -this.ScaleX(4), 0);
             }
             else if (value is MainMenuItem)
             {
