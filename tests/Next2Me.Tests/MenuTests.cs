@@ -44,6 +44,8 @@ namespace Next2Me.Tests
                 Assert.True(App.Pump(() => mapShows("155 m")));
                 Item(app, R.MENU_MILES).PerformClick();
                 Assert.True(App.Pump(() => mapShows("0.1 mi")));
+                Item(app, R.MENU_METERS).PerformClick();
+                Assert.True(App.Pump(() => mapShows("155 m")));
             }
         }
 
