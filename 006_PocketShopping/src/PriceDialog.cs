@@ -606,6 +606,7 @@ namespace PocketShopping
     protected void numericPad_Enter(object sender, EventArgs e)
     {
       this.numericPad.Close(ShowTransition.Slide);
+      this.numericPad.Visible = false;
 
       // The position is restored the same way as when the pad is closed through the input panel
       // toggle.

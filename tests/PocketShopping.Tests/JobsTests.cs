@@ -133,6 +133,8 @@ namespace PocketShopping.Tests
                 app.Tap(price1.Right - 4, price1.Y + price1.Height / 2);   // on its digits, beside the decimal point
                 NumericPad pad = Field<NumericPad>(dlg, "numericPad");
                 Assert.True(pad.Visible);
+                app.Tap(pad.Buttons[15]);   // its Close key; the next tap on a box opens it again
+                app.Tap(Field<FluidControl>(dlg, "price1TextBox"));
                 app.Tap(pad.Buttons[2]);
                 Assert.Equal(2, dlg.Quantity);
                 Assert.Equal(3.5, dlg.Price);   // the typed digits replace the whole part only
