@@ -132,10 +132,12 @@ namespace PocketShopping
             if (form.ShowDialog() == DialogResult.OK)
             {
                 Product product = new Product();
-                // A product with the same name in the current category is removed first, so adding
+                // The category chosen in the dialog, or the open one when none is chosen.
+                Category category = form.Category ?? ListBuilder.Instance.CurrentCategory;
+                // A product with the same name in that category is removed first, so adding
                 // it again replaces it instead of duplicating it.
                 Product findedProduct = 
-                    ListBuilder.Instance.CurrentCategory.FindProduct(form.tbName.Text);
+                    category.FindProduct(form.tbName.Text);
                 if (findedProduct != null)
                 {
                     ListBuilder.Instance.ShoppingList.RemoveProduct(findedProduct);
@@ -143,20 +145,20 @@ namespace PocketShopping
                 product.Name = form.tbName.Text;
                 product.Description = form.tbDescription.Text;
                 product.UnitType = form.tbUnitType.Text;
-                product.Category = ListBuilder.Instance.CurrentCategory;
+                product.Category = category;
                 // In shopping mode a new product is marked to buy so it appears on the current
                 // list at once.
                 if (ListBuilder.Instance.ShoppingList.Mode == ModeType.Shopping)
                 {
                     product.Buy = true;
                 }
-                ListBuilder.Instance.AddProduct(product);
                 List<Shop> shops = form.Shops;
                 // Links the product to every shop left in form.Shops once the dialog closes.
                 foreach (Shop shop in shops)
                 {
                     shop.AddProduct(product);
                 }
+                ListBuilder.Instance.AddProduct(product);
                 // Rebuilds the products page so the new item shows and all highlights are cleared.
                 UpdateProducts();
             }

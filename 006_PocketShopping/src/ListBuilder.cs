@@ -584,24 +584,14 @@ namespace PocketShopping
         }
 
         /// <summary>
-        /// Same rule as AddCategory, but nothing happens unless a product page has been built.
+        /// The caller links the product to its shops first. Nothing happens unless a product page
+        /// has been built.
         /// </summary>
         public void AddProduct(ShoppingList.Product product)
         {
             if (currentCategory != null && currentProducts != null)
             {
                 this.ShoppingList.AddProduct(product);
-                if (currentShop != null && !IsAllShops(currentShop))
-                {
-                    currentShop.AddProduct(product);
-                }
-                else
-                {
-                    foreach (ShoppingList.Shop shop in this.ShoppingList.Shops)
-                    {
-                        shop.AddProduct(product);
-                    }
-                }
                 // Added to the page last: the change it signals updates the totals, which must
                 // already count the product in its shops.
                 currentProducts.Add(product);

@@ -57,6 +57,10 @@ namespace PocketShopping.Tests
                 Assert.Equal("bag", chips.UnitType);
                 Assert.Contains(chips, market.Products);
                 Assert.Contains(chips, app.Pages.Products.Cast<object>());
+                // J13: the category and store chosen in the dialog decide, not the page open.
+                OnDialog<frmProduct>(f => { f.tbName.Text = "Pretzel"; f.Category = app.List.FindCategory("Bread"); f.Shops = new System.Collections.Generic.List<ShoppingList.Shop> { kiosk }; Ok(f); });
+                app.Tap(app.Pages.ProductsPage.Buttons[0]);
+                Assert.Equal(new[] { kiosk }, app.List.FindCategory("Bread").FindProduct("Pretzel")?.Shops);
 
                 // J13: its properties: renamed, also sold in the kiosk, moved to Fruit.
                 OnDialog<frmProduct>(f =>
