@@ -109,7 +109,7 @@ namespace PocketShopping
       qtyDotLabel.Font = textFont;
       qtyDotLabel.LineAlignment = StringAlignment.Far;
       qtyDotLabel.Alignment = StringAlignment.Center;
-      totalLabel = new FluidLabel("", 30, 105, 179, 20);
+      totalLabel = new FluidLabel("", 30, 97, 179, 41);
       totalLabel.Format.FormatFlags = 0;
       totalLabel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
       totalLabel.Font = textFont;
