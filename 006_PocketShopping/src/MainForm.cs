@@ -974,12 +974,32 @@ namespace PocketShopping
 			this.m_clipboardCut = false;
 			this.m_clipboardItems = null;
 			this.m_clipboardShop = null;
+			this.ClearSelected();
 			if (bMod)
 			{
 				this.Browser.Pages.UpdateCurrentPage();
 			}
+			else
+			{
+				// Nothing was pasted, so the page is only redrawn without its ticks.
+				this.Browser.Pages.SelectedPage.Control.Refresh();
+			}
 			this.UpdateEditButtons();
 			this.UpdateTotalCounters();
+		}
+
+		/// <summary>
+		/// After a paste or a delete nothing stays ticked, so a later operation takes only the
+		/// items ticked for it.
+		/// </summary>
+		private void ClearSelected()
+		{
+			foreach (ShoppingList.Shop shop in this.shoppingList.Shops) shop.Selected = false;
+			foreach (ShoppingList.Category cat in this.shoppingList.Categories)
+			{
+				cat.Selected = false;
+				foreach (ShoppingList.Product p in cat.Products) p.Selected = false;
+			}
 		}
 
 		private void menuItemDelete_Click(object sender, EventArgs e)
@@ -1053,6 +1073,7 @@ namespace PocketShopping
 						}
 					}
 				}
+				this.ClearSelected();
 				this.Browser.Pages.UpdateCurrentPage();
 
 				this.UpdateEditButtons();

@@ -249,6 +249,24 @@ namespace PocketShopping.Tests
                 Assert.DoesNotContain(bread, market.Categories);
                 Assert.DoesNotContain(bread.FindProduct("Roll"), market.Products);
                 Assert.Contains(bread.FindProduct("Roll"), bakery.Products);
+                Assert.False(bread.Selected, "bread still ticked after delete");
+
+                // A paste leaves nothing ticked either: Bagel cut in Bakery, pasted into Market.
+                ShoppingList.Product bagel = bread.FindProduct("Bagel");
+                app.Pages.GoBack();
+                Settle();
+                Open(app, 0, bakery);
+                Open(app, 1, bread);
+                TapCheckbox(app, 2, bagel);
+                app.Tap(app.Form.Browser.ButtonPanel.btnCut);
+                app.Pages.GoBack();
+                Settle();
+                app.Pages.GoBack();
+                Settle();
+                Open(app, 0, market);
+                app.Tap(app.Form.Browser.ButtonPanel.btnPaste);
+                Assert.Contains(bagel, market.Products);
+                Assert.False(bagel.Selected, "bagel still ticked after paste");
             }
         }
 
