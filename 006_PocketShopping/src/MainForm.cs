@@ -824,13 +824,13 @@ namespace PocketShopping
 			{
 				if (cat.Selected)
 				{
-					// With a selected category inside a specific shop, its selected products in
-					// that shop are copied. In the all-shops view, the category itself is copied.
+					// With a selected category inside a specific shop, all its products in that
+					// shop are copied. In the all-shops view, the category itself is copied.
 					if (m_clipboardShop != null)
 					{
 						foreach (ShoppingList.Product p in m_clipboardShop.Products)
 						{
-							if ((p.Category == cat) && p.Selected)
+							if (p.Category == cat)
 							{
 								m_clipboardItems.Add(p);
 							}

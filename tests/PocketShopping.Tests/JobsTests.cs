@@ -267,6 +267,18 @@ namespace PocketShopping.Tests
                 app.Tap(app.Form.Browser.ButtonPanel.btnPaste);
                 Assert.Contains(bagel, market.Products);
                 Assert.False(bagel.Selected, "bagel still ticked after paste");
+
+                // Bread ticked in Bakery's category list copies all its products in Bakery.
+                app.Pages.GoBack();
+                Settle();
+                Open(app, 0, bakery);
+                TapCheckbox(app, 1, bread);
+                app.Tap(app.Form.Browser.ButtonPanel.btnCopy);
+                app.Pages.GoBack();
+                Settle();
+                Open(app, 0, market);
+                app.Tap(app.Form.Browser.ButtonPanel.btnPaste);
+                Assert.All(bread.Products, p => Assert.Contains(p, market.Products));
             }
         }
 
