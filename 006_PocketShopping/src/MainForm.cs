@@ -550,6 +550,7 @@ namespace PocketShopping
 						if (File.Exists(shoppingListFile))
 						{
 
+							this.shoppingList.Clear();
 							this.shoppingList.Load(shoppingListFile);
 							this.shoppingList.LoadCurrentShopping(this.CurrentShoppingListFile);
 							this.SuspendLayout();

@@ -327,14 +327,17 @@ namespace PocketShopping.Tests
                 OnDialog<frmShop>(f => { Assert.Equal("Beschreibung:", Field<Label>(f, "Description").Text); f.DialogResult = DialogResult.Cancel; });
                 app.Tap(app.Pages.ShopsPage.Buttons[0]);
 
-                // ... and back to English with prices.
+                // ... and back to English with prices in the first folder, whose list replaces the one in memory.
+                ListBuilder.Instance.AddShop(new ShoppingList.Shop { Name = "Kiosk" });
                 OnDialog<frmConfig>(f =>
                 {
+                    Field<TextBox>(f, "tbDataFolder").Text = app.Folder;
                     Field<CheckBox>(f, "ShowPrices").Checked = true;
                     Field<ComboBox>(f, "cbLanguage").SelectedItem = LocalizeUtil.LangManager.Instance.LangPacks.Single(p => p.ShortName == "en");
                     Call(f, "OnOK", f, EventArgs.Empty);
                 });
                 app.Form.ShowConfig();
+                Assert.Equal(new[] { "Market", "Bakery" }, app.List.Shops.Select(s => s.Name));
                 Assert.Equal("Go Shopping", Field<MenuItem>(app.Form, "menuItemGoShopping").Text);
                 Assert.Equal("Stores", app.Pages.ShopsPage.Title);
                 Assert.Equal("Save File", SenseSDK.Util.Localization.SenseUtilStrings.SaveFile);
