@@ -1219,13 +1219,14 @@ namespace PocketShopping
                         else
                             product.Category = category;
                     }
-                    else if (type == storesColumn)
+                    else if (type == storesColumn && value.Length > 0)
                     {
                         // Shop names split on '|' or ',', prices only on '|', and price i belongs
-                        // to shop i. For example, "A,B" with "12|8" gives 12 at A and 8 at B.
+                        // to shop i. For example, "A,B" with "12|8" gives 12 at A and 8 at B. An
+                        // empty cell means no stores or no prices.
                         shops = value.Split(new char[] { '|', ',' });
                     }
-                    else if (type == pricesColumn)
+                    else if (type == pricesColumn && value.Length > 0)
                     {
                         prices = value.Split(new char[] { '|' });
                     }

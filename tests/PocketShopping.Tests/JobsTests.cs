@@ -369,7 +369,8 @@ namespace PocketShopping.Tests
                 Assert.Equal(DialogResult.Yes, dlg.DialogResult);
                 Assert.Equal(new[] { "Market", "Bakery" }, app.List.Shops.Select(s => s.Name));
 
-                // J23d, J23b: CSV export, then import merged into a list that lost a store.
+                // J23d, J23b: CSV export (Apple in no store: empty cells), then import merged into a list that lost a store.
+                app.List.FindShop("Market").RemoveProduct(app.List.FindCategory("Fruit").FindProduct("Apple"));
                 string csv = Path.Combine(app.Folder, "list.csv");
                 OnDialog<SenseSDK.Util.FileDialog>(d => { d.SelectedFolder = app.Folder; d.SelectedFile = csv; Ok(d); });
                 OnMessageBox(m => message = m);
@@ -380,6 +381,8 @@ namespace PocketShopping.Tests
                 OnDialog<SenseSDK.Util.FileDialog>(d => { d.SelectedFolder = app.Folder; d.SelectedFile = csv; Ok(d); });
                 OnMessageBox(m => message = m);
                 Call(dlg, "OnImportTextFile", true);
+                Assert.Equal("The file was imported successfully.", message);
+                Assert.Equal(new[] { "Market", "Bakery" }, app.List.Shops.Select(s => s.Name));
                 Assert.Equal(0.5, app.List.FindCategory("Bread").FindProduct("Roll").GetPrice(app.List.FindShop("Bakery")));
 
                 // J23e: the list is mailed through the e-mail client stand-in.
