@@ -85,6 +85,9 @@ public class TravelLiteUiTests : IDisposable
         Assert.Equal("各地區車站列表-東區", ((GroupHeader)stations.DataSource[4]).Title);
         TapRow(stations, 2);
         Assert.Equal(1, search.SelectedIndex);
+        foreach (Keys key in new[] { Keys.Down, Keys.Down, Keys.Down, Keys.Right })   // Right on the 常用的車站 row, as a tap
+            stations.OnKeyDown(new KeyEventArgs(key));
+        Assert.Equal(1, search.SelectedIndex);
 
         // frequent stations come from the offline searches (ListBuilder.CreateCommStation)
         ListBuilder.Instance.CreateCommStation("1008", "1319");

@@ -104,9 +104,9 @@ namespace TravelLite.ListBoxes
         {
             base.OnKeyDown(e);
 
-            // Right arrow navigates only if the base class left the key unhandled. NavigateForward
-            // returns false here; subclasses override it.
-            if (!e.Handled)
+            // Right arrow navigates only if the base class left the key unhandled and, as a tap, not
+            // on a row of NotSelectedItem. NavigateForward returns false here; subclasses override it.
+            if (!e.Handled && !IsNotSelectedItem(SelectedItemIndex))
             {
                 switch (e.KeyCode)
                 {
