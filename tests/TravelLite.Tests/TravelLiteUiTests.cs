@@ -153,13 +153,13 @@ public class TravelLiteUiTests : IDisposable
     [Fact]
     public void J10_J11_SyncThenOfflineSearch()
     {
-        List<Train> online = SearchOnline();
-        Tap(search.BackButton);
-        TapRow(form0, 7);   // 同步時刻表
+        TapRow(form0, 7);   // 同步時刻表, before the station list was ever opened
         MessageDialog done = Until(() => Dialogs().FirstOrDefault(d => d.Message.StartsWith("同步完成")));
         Tap(F<FluidButton>(done, "okButton"));
         Assert.True(Count("select count(*) from tb_prdtwtraindb2") > 0);
 
+        List<Train> online = SearchOnline();
+        Tap(search.BackButton);
         TapRow(form0, 5, 180);   // 離線查詢
         Assert.Equal(3, search.SelectedIndex);
         List<Train> offline = TimeTable();

@@ -278,6 +278,9 @@ namespace TravelLite.MPages
 
 				mBWEventSyncTimeTableOffline.ReportProgress(1, "下載數據資料..");
 
+				// The sync maps station names to codes through the station groups, so they are
+				// fetched first when the station list was never opened.
+				ListBuilder.Instance.GetTWRailwayGroupStation();
 				ListBuilder.Instance.DownloadSyncTrainOfflineData();
 
 
