@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Text;
 using System.Xml;
 
@@ -185,7 +186,8 @@ namespace TravelLiteLib.WFTravel
 
         /// <summary>
         /// Trains that leave the begin station inside the "HHmm|HHmm" window and later stop at the end station,
-        /// run on the date's weekday and are of the type asked for ("0" 對號, "1" 非對號, "2" all).
+        /// run on the date's weekday and are of the type asked for ("0" 對號, "1" 非對號, "2" all), in the
+        /// order they leave the begin station.
         /// </summary>
         public byte[] GetTWTimeTableBinaryV2(string guid, string beginStationCode, string endStationCode, string trainType, DateTime date, string time)
         {
@@ -196,7 +198,7 @@ namespace TravelLiteLib.WFTravel
             int from = Minutes(window[0]), to = Minutes(window[1]);
             int weekday = ((int)date.DayOfWeek + 6) % 7;   // Monday first, as in the run-day mask
 
-            foreach (Train t in trains)
+            foreach (Train t in trains.OrderBy(x => begin == null || IndexOfStop(x, begin.Name) < 0 ? "" : x.Stops[IndexOfStop(x, begin.Name) + 2]))
             {
                 if (begin == null || end == null || t.RunDay[weekday] != '1')
                 {

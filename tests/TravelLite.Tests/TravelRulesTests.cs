@@ -9,6 +9,7 @@ public class TravelRulesTests : TravelDataTestBase
     [InlineData("1008", "1319", "2", "Sun", "0600|1200", "101 652")]        // 511 runs Monday to Friday
     [InlineData("1008", "1319", "2", "Sun", "1500|1700", "171")]            // 171 runs on Sundays only
     [InlineData("1008", "1319", "2", "Mon", "1500|1700", "")]
+    [InlineData("1319", "1238", "2", "Sun", "0000|2359", "2151 101 171")]   // in departure order at the begin station
     [InlineData("1008", "1025", "1", "Mon", "0000|2359", "1131")]           // 非對號
     [InlineData("1008", "1025", "0", "Mon", "0000|2359", "101 511 652")]    // 對號
     [InlineData("1319", "1008", "2", "Mon", "2200|2359", "71")]             // arrives after midnight
