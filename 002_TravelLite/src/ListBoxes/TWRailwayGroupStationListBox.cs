@@ -183,8 +183,8 @@ namespace TravelLite.ListBoxes
                 return false;
             }
 
-            // Rows 1 to 3 (the buttons, note and favourites rows) never count as a pick.
-            if (SelectedItemIndex == 1 || SelectedItemIndex == 2 || SelectedItemIndex == 3)
+            // Rows 1 and 2 are the buttons row and the note row and never count as a pick.
+            if (SelectedItemIndex == 1 || SelectedItemIndex == 2)
             {
                 return false;
             }
