@@ -198,7 +198,8 @@ namespace TravelLiteLib.WFTravel
             int from = Minutes(window[0]), to = Minutes(window[1]);
             int weekday = ((int)date.DayOfWeek + 6) % 7;   // Monday first, as in the run-day mask
 
-            foreach (Train t in trains.OrderBy(x => begin == null || IndexOfStop(x, begin.Name) < 0 ? "" : x.Stops[IndexOfStop(x, begin.Name) + 2]))
+            Func<Train, string> leavesBegin = x => { int k = begin == null ? -1 : IndexOfStop(x, begin.Name); return k < 0 ? "" : x.Stops[k + 2]; };
+            foreach (Train t in trains.OrderBy(leavesBegin))
             {
                 if (begin == null || end == null || t.RunDay[weekday] != '1')
                 {
