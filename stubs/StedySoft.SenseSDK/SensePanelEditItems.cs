@@ -199,10 +199,8 @@ namespace StedySoft.SenseSDK
     }
 
     /// <summary>Primary and secondary text and a number box at the right.</summary>
-    public class SensePanelNumericItem : SensePanelBase
+    public class SensePanelNumericItem : SensePanelTextItem
     {
-        private string primaryText = "";
-        private string secondaryText = "";
         private int maximum = 100, minimum, value;
 
         public delegate void ValueChangedEventHandler(object sender, int value);
@@ -212,8 +210,6 @@ namespace StedySoft.SenseSDK
         {
         }
 
-        public string PrimaryText { get { return primaryText; } set { primaryText = value; Changed(); } }
-        public string SecondaryText { get { return secondaryText; } set { secondaryText = value; Changed(); } }
         /// <summary>The phone opens a number dialog on a tap; here the number box is on the row itself.</summary>
         public bool AutoShowDialog { get; set; }
         /// <summary>No animation here.</summary>
@@ -246,7 +242,7 @@ namespace StedySoft.SenseSDK
 
         internal override void Paint(Graphics g, Rectangle r)
         {
-            DrawTexts(g, new Rectangle(r.X, r.Y, r.Width - 96, r.Height), null, primaryText, secondaryText);
+            DrawTexts(g, new Rectangle(r.X, r.Y, r.Width - 96, r.Height), null, PrimaryText, SecondaryText);
         }
 
         internal override void Place(Rectangle r)

@@ -1,4 +1,4 @@
-// Stand-in for the list items of the outside StedySoft.SenseSDK library (SensePanelItem, ...MoreItem,
+// Stand-in for the list items of the outside StedySoft.SenseSDK library (on a shared text base: SensePanelItem, ...MoreItem,
 // ...DividerItem, ...CheckboxItem, ...RadioItem (on a shared toggle base), ...ButtonItem, ...OnOffItem, ...TimeItem). Each keeps
 // its value and raises its change event only when the user changes it, not when the caller sets it.
 using System;
@@ -7,17 +7,13 @@ using System.Windows.Forms;
 
 namespace StedySoft.SenseSDK
 {
-    /// <summary>A plain row: thumbnail, primary and secondary text; a tap raises OnClick.</summary>
-    public class SensePanelItem : SensePanelBase
+    /// <summary>What the rows with a primary and a secondary text share.</summary>
+    public abstract class SensePanelTextItem : SensePanelBase
     {
         private string primaryText = "";
         private string secondaryText = "";
-        private Image thumbnail;
 
-        public delegate void ClickEventHandler(object sender);
-        public event ClickEventHandler OnClick;
-
-        public SensePanelItem(string name) : base(name)
+        protected SensePanelTextItem(string name) : base(name)
         {
         }
 
@@ -31,6 +27,19 @@ namespace StedySoft.SenseSDK
         {
             get { return secondaryText; }
             set { secondaryText = value; Changed(); }
+        }
+    }
+
+    /// <summary>A plain row: thumbnail, primary and secondary text; a tap raises OnClick.</summary>
+    public class SensePanelItem : SensePanelTextItem
+    {
+        private Image thumbnail;
+
+        public delegate void ClickEventHandler(object sender);
+        public event ClickEventHandler OnClick;
+
+        public SensePanelItem(string name) : base(name)
+        {
         }
 
         public Image Thumbnail
@@ -41,7 +50,7 @@ namespace StedySoft.SenseSDK
 
         internal override void Paint(Graphics g, Rectangle r)
         {
-            DrawTexts(g, r, thumbnail, primaryText, secondaryText);
+            DrawTexts(g, r, thumbnail, PrimaryText, SecondaryText);
         }
 
         internal override void Tap(Point p, Rectangle r)
@@ -52,30 +61,15 @@ namespace StedySoft.SenseSDK
     }
 
     /// <summary>A row with a "&gt;" at its right end.</summary>
-    public class SensePanelMoreItem : SensePanelBase
+    public class SensePanelMoreItem : SensePanelTextItem
     {
-        private string primaryText = "";
-        private string secondaryText = "";
-
         public SensePanelMoreItem(string name) : base(name)
         {
         }
 
-        public string PrimaryText
-        {
-            get { return primaryText; }
-            set { primaryText = value; Changed(); }
-        }
-
-        public string SecondaryText
-        {
-            get { return secondaryText; }
-            set { secondaryText = value; Changed(); }
-        }
-
         internal override void Paint(Graphics g, Rectangle r)
         {
-            DrawTexts(g, new Rectangle(r.X, r.Y, r.Width - 24, r.Height), null, primaryText, secondaryText);
+            DrawTexts(g, new Rectangle(r.X, r.Y, r.Width - 24, r.Height), null, PrimaryText, SecondaryText);
             DrawText(g, ">", new Rectangle(r.Right - 24, r.Y, 18, r.Height), list.Font, TextColor);
         }
     }
@@ -111,10 +105,8 @@ namespace StedySoft.SenseSDK
 
     /// <summary>What the check box and radio rows share: texts, a status shown by a button at the
     /// row's right end, and OnStatusChanged when a tap changes it.</summary>
-    public abstract class SensePanelToggleItem : SensePanelBase
+    public abstract class SensePanelToggleItem : SensePanelTextItem
     {
-        private string primaryText = "";
-        private string secondaryText = "";
         private ItemStatus status = ItemStatus.Off;
 
         public delegate void StatusEventHandler(object sender, ItemStatus status);
@@ -129,18 +121,6 @@ namespace StedySoft.SenseSDK
 
         public bool ProcessEntireButton { get; set; }
 
-        public string PrimaryText
-        {
-            get { return primaryText; }
-            set { primaryText = value; Changed(); }
-        }
-
-        public string SecondaryText
-        {
-            get { return secondaryText; }
-            set { secondaryText = value; Changed(); }
-        }
-
         public ItemStatus Status
         {
             get { return status; }
@@ -154,7 +134,7 @@ namespace StedySoft.SenseSDK
 
         internal override void Paint(Graphics g, Rectangle r)
         {
-            DrawTexts(g, new Rectangle(r.X, r.Y, r.Width - ButtonArea, r.Height), RowThumbnail, primaryText, secondaryText);
+            DrawTexts(g, new Rectangle(r.X, r.Y, r.Width - ButtonArea, r.Height), RowThumbnail, PrimaryText, SecondaryText);
             DrawButton(g, ButtonBounds(r), (status == ItemStatus.On ? ButtonState.Checked : ButtonState.Normal) |
                 (Enabled ? ButtonState.Normal : ButtonState.Inactive));
         }
