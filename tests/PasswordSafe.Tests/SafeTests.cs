@@ -1,5 +1,7 @@
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using PasswordSafe.Classes;
 using PasswordSafe.Encryption;
 using PasswordSafe.Xml;
@@ -55,6 +57,23 @@ namespace PasswordSafe.Tests
 
          Assert.Equal(first, File.ReadAllBytes(Path.Combine(dir, "passwords.bak")));
          Assert.NotEqual(first, File.ReadAllBytes(file));
+      }
+
+      [Fact]
+      public void Save_SaltsEachFile_AndStillOpensAnOldUnsaltedOne()
+      {
+         Model.Open("secret");
+         byte[] first = File.ReadAllBytes(file);
+         Model.Save();
+         Assert.NotEqual(first, File.ReadAllBytes(file));
+
+         // a file written with the old key: the MD5 of the password as key and IV
+         byte[] key = MD5.Create().ComputeHash(Encoding.UTF8.GetBytes("secret"));
+         byte[] plain = Encoding.Unicode.GetBytes(Encryptor.Decrypt(first, "secret"));
+         using (RijndaelManaged aes = new RijndaelManaged { Key = key, IV = key })
+            File.WriteAllBytes(file, aes.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length));
+         Assert.False(Model.Open("Secret"));
+         Assert.True(Model.Open("secret"));
       }
    }
 }

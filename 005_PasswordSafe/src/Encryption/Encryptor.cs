@@ -11,6 +11,12 @@ namespace PasswordSafe.Encryption
       static string password;
       static byte[] encrypted;
 
+      // A file starts with this mark, then the salt of its key and its IV; a file without it was
+      // written with the old unsalted key and is still read.
+      const string Header = "PWS2";
+      const int SaltSize = 16;
+      const int Iterations = 100000;
+
       public static string Password { get => password; set => password = value; }
       public static byte[] EncryptedData { get => encrypted; set => encrypted = value; }
 
@@ -19,10 +25,16 @@ namespace PasswordSafe.Encryption
          if (!string.IsNullOrEmpty(password))
          {
             SymmetricAlgorithm sa = new RijndaelManaged();
-            PasswordToKey(password, sa);
+            byte[] salt = new byte[SaltSize];
+            using (RandomNumberGenerator rng = RandomNumberGenerator.Create()) rng.GetBytes(salt);
+            PasswordToKey(password, salt, sa);
+            sa.GenerateIV();
             byte[] plain = Encoding.Unicode.GetBytes(message);
             using (MemoryStream ms = new MemoryStream())
             {
+               ms.Write(Encoding.ASCII.GetBytes(Header), 0, Header.Length);
+               ms.Write(salt, 0, salt.Length);
+               ms.Write(sa.IV, 0, sa.IV.Length);
                CryptoStream cs = new CryptoStream(ms, sa.CreateEncryptor(), CryptoStreamMode.Write);
                cs.Write(plain, 0, plain.Length);
                cs.FlushFinalBlock();
@@ -43,13 +55,27 @@ namespace PasswordSafe.Encryption
          if (!string.IsNullOrEmpty(password))
          {
             SymmetricAlgorithm sa = new RijndaelManaged();
-            PasswordToKey(password, sa);
+            int start = 0;
+            if (encrypted.Length >= Header.Length + SaltSize + 16 && Encoding.ASCII.GetString(encrypted, 0, Header.Length) == Header)
+            {
+               byte[] salt = new byte[SaltSize];
+               Array.Copy(encrypted, Header.Length, salt, 0, SaltSize);
+               PasswordToKey(password, salt, sa);
+               byte[] iv = new byte[16];
+               Array.Copy(encrypted, Header.Length + SaltSize, iv, 0, iv.Length);
+               sa.IV = iv;
+               start = Header.Length + SaltSize + iv.Length;
+            }
+            else
+            {
+               PasswordToKey(password, sa);
+            }
 
             using (MemoryStream ms = new MemoryStream())
             {
                using (CryptoStream cs = new CryptoStream(ms, sa.CreateDecryptor(), CryptoStreamMode.Write))
                {
-                  cs.Write(encrypted, 0, encrypted.Length);
+                  cs.Write(encrypted, start, encrypted.Length - start);
                   cs.Flush();
                   cs.Close();
                }
@@ -67,6 +93,16 @@ namespace PasswordSafe.Encryption
          }
       }
 
+      private static void PasswordToKey(string password, byte[] salt, SymmetricAlgorithm sa)
+      {
+         using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes(password, salt, Iterations, HashAlgorithmName.SHA256))
+         {
+            sa.BlockSize = 128;
+            sa.Key = kdf.GetBytes(32);
+         }
+      }
+
+      // The unsalted key of files written before the header; only read, never written.
       private static void PasswordToKey(string password, SymmetricAlgorithm sa)
       {
          HashAlgorithm ha = new MD5CryptoServiceProvider();
