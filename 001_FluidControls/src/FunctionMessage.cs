@@ -5,8 +5,8 @@ using System.Drawing;
 namespace Fluid.Controls
 {
     /// <summary>
-    /// Translucent notice shown centred on screen until CloseShow is called; only the most recent
-    /// notice is tracked in the static field.
+    /// Translucent notice shown centred on screen until CloseShow is called or another is shown;
+    /// the notice shown is tracked in the static field.
     /// </summary>
     public class FunctionMessage : FluidPanel
     {
@@ -84,8 +84,8 @@ namespace Fluid.Controls
         }
         public static void Show(string message, Color backColor)
         {
-            // A new instance is always created here, so calling Show twice without CloseShow
-            // leaves the earlier one still shown with nothing tracking it.
+            // A notice still shown is closed first, so only one is ever on screen and tracked.
+            CloseShow();
             funMsg = new FunctionMessage();
             
             if (!backColor.IsEmpty)

@@ -27,6 +27,10 @@ public class DialogTests
             Assert.Equal(host.Width / 2, msg.Left + msg.Width / 2);
             Assert.InRange(msg.Top + msg.Height / 2, host.Height / 2 - 10, host.Height / 2 + 10);
 
+            // A second Show replaces the notice instead of leaving it on screen untracked.
+            FunctionMessage.Show("Again");
+            Assert.Equal("Again", Find<FunctionMessage>(host).Message);
+
             FunctionMessage.CloseShow();
             Assert.Null(Find<FunctionMessage>(host));
         }
