@@ -33,13 +33,14 @@ namespace SenseSDK.Util
         }
 
         /// <summary>
-        /// The keyboard is switched off after the base dispose so it does not stay open over
-        /// whatever screen shows next.
+        /// The keyboard is switched off before the input panel and the list are disposed, so it
+        /// does not stay open over whatever screen shows next.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (disposing)
             {
+                sip.Enabled = false;
                 senseListCtrl.Dispose();
                 senseHeaderCtrl.Dispose();
             }
@@ -48,8 +49,6 @@ namespace SenseSDK.Util
                 components.Dispose();
 
             base.Dispose(disposing);
-
-            sip.Enabled = false;
         }
 
 
