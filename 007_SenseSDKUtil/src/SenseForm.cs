@@ -1033,6 +1033,34 @@ namespace SenseSDK.Util
           }
           return;
         }
+
+        if (ctrl is RadioButton)
+        {
+          if (item is SensePanelRadioItem)
+          {
+            SensePanelRadioItem radioItem = (item as SensePanelRadioItem);
+            radioItem.PrimaryText = ctrl.Text;
+            radioItem.SecondaryText = "";
+            int separatorIndex = radioItem.PrimaryText.IndexOf("|");
+            if (separatorIndex >= 0)
+            {
+              radioItem.SecondaryText = radioItem.PrimaryText.Substring(separatorIndex + 1);
+              radioItem.PrimaryText = radioItem.PrimaryText.Substring(0, separatorIndex);
+            }
+          }
+          return;
+        }
+
+        if (ctrl is Button)
+        {
+          if (item is SensePanelButtonItem)
+          {
+            SensePanelButtonItem btnItem = (item as SensePanelButtonItem);
+            if (btnItem.Text != ctrl.Text)
+              btnItem.Text = ctrl.Text;
+          }
+          return;
+        }
       }
      
       private void OnControlSelectedIndexChanged(object sender, EventArgs e)

@@ -189,6 +189,20 @@ namespace PocketShopping.Tests
         }
 
         [Fact]
+        public void SenseFormShowsNewTextsOfButtonsAndRadioButtons()
+        {
+            using (TryForm form = new TryForm())
+            {
+                form.button.Text = "Stop";
+                form.two.Text = "Zwei|Two";
+                Assert.Equal("Stop", ((SensePanelButtonItem)form.FindItem(form.button)).Text);
+                SensePanelRadioItem two = (SensePanelRadioItem)form.FindItem(form.two);
+                Assert.Equal("Zwei", two.PrimaryText);
+                Assert.Equal("Two", two.SecondaryText);
+            }
+        }
+
+        [Fact]
         public void FileDialogOpensAFileFromAFilteredFolder()
         {
             using (SenseSDK.Util.FileDialog dialog = new SenseSDK.Util.FileDialog())
