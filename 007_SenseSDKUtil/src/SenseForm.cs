@@ -346,10 +346,8 @@ namespace SenseSDK.Util
           item.Enabled = label.Enabled;
           item.PrimaryText = text;
           item.SecondaryText = secondaryText;
-          // At this point Tag is still unset, since AddItem sets it afterwards, so this test is
-          // false and the separator stays off when built.
-          item.ShowSeparator = showSeparators && item.Tag is Control;
           AddItem(item, label);
+          item.ShowSeparator = showSeparators && item.Tag is Control;
         }
         //SensePanelitem
         else
@@ -366,8 +364,8 @@ namespace SenseSDK.Util
           item.Enabled = label.Enabled;
           item.PrimaryText = text;
           item.SecondaryText = secondaryText;
-          item.ShowSeparator = showSeparators && item.Tag is Control;
           AddItem(item, label);
+          item.ShowSeparator = showSeparators && item.Tag is Control;
           // Only plain label entries forward clicks; OnItemClick gets the label through the item's
           // Tag.
           item.OnClick += new SensePanelItem.ClickEventHandler(OnSenseControlClick);
@@ -411,8 +409,8 @@ namespace SenseSDK.Util
           // squeezed to one row.
           item.Height = textBox.Height + (label != null ? label.Height : 0);
         }
-        item.ShowSeparator = showSeparators && item.Tag is Control;
         AddItem(item, textBox);
+        item.ShowSeparator = showSeparators && item.Tag is Control;
         if (label != null)
         {
           // The caption label also maps to this item, so renaming the label updates LabelText;
@@ -485,9 +483,9 @@ namespace SenseSDK.Util
           mapControls[label] = item;
           label.TextChanged += new EventHandler(OnControlTextChanged);
         }                                                                      
+        AddItem(item, comboBox);
         // For an editable combo Tag is the text entry, not a Control, so the separator stays off.
         item.ShowSeparator = showSeparators && item.Tag is Control;
-        AddItem(item, comboBox);
         comboBox.SelectedIndexChanged += new EventHandler(OnControlSelectedIndexChanged);
         comboBox.EnabledChanged += new EventHandler(OnControlEnabledChanged);
         item.OnSelectedIndexChanged += new SensePanelComboItem.SelectedIndexChangedEventHandler(OnSenseControlSelectedIndexChanged);
@@ -511,8 +509,8 @@ namespace SenseSDK.Util
         item.PrimaryText = text;
         item.SecondaryText = secondaryText;
         item.Status = checkBox.Checked ? ItemStatus.On : ItemStatus.Off;
-        item.ShowSeparator = showSeparators && item.Tag is Control;
         AddItem(item, checkBox);
+        item.ShowSeparator = showSeparators && item.Tag is Control;
         checkBox.TextChanged += new EventHandler(OnControlTextChanged);
         checkBox.CheckedChanged += new EventHandler(OnControlCheckStateChanged);
         checkBox.EnabledChanged += new EventHandler(OnControlEnabledChanged);
@@ -537,8 +535,8 @@ namespace SenseSDK.Util
         item.PrimaryText = text;
         item.SecondaryText = secondaryText;
         item.Status = radio.Checked ? ItemStatus.On : ItemStatus.Off;
-        item.ShowSeparator = showSeparators && item.Tag is Control;
         AddItem(item, radio);
+        item.ShowSeparator = showSeparators && item.Tag is Control;
         radio.TextChanged += new EventHandler(OnControlTextChanged);
         radio.CheckedChanged += new EventHandler(OnControlCheckStateChanged);
         radio.EnabledChanged += new EventHandler(OnControlEnabledChanged);
@@ -561,8 +559,8 @@ namespace SenseSDK.Util
           item.Height = _isVGA() ? 64 : 32;
         }
         item.Text = btn.Text;
-        item.ShowSeparator = showSeparators && item.Tag is Control;
         AddItem(item,btn);
+        item.ShowSeparator = showSeparators && item.Tag is Control;
 
         if (label != null)
         {
@@ -600,8 +598,8 @@ namespace SenseSDK.Util
         item.Maximum = Convert.ToInt32(ctrl.Maximum);
         item.Minimum = Convert.ToInt32(ctrl.Minimum);
         item.Value = Convert.ToInt32(ctrl.Value);
-        item.ShowSeparator = showSeparators && item.Tag is Control;
         AddItem(item, ctrl);
+        item.ShowSeparator = showSeparators && item.Tag is Control;
         if (label != null)
         {
           mapControls[label] = item;
@@ -628,8 +626,8 @@ namespace SenseSDK.Util
         case DateTimePickerFormat.Short: item.DisplayStyle = SensePanelDateTimeItem.Style.Date; break;
         case DateTimePickerFormat.Time: item.DisplayStyle = SensePanelDateTimeItem.Style.Time; break;
         }
-        item.ShowSeparator = showSeparators && item.Tag is Control;
         AddItem(item, ctrl);
+        item.ShowSeparator = showSeparators && item.Tag is Control;
         if (label != null)
         {
           mapControls[label] = item;
@@ -654,8 +652,8 @@ namespace SenseSDK.Util
         // 10, Maximum 30, Value 15 gives (15-10)*100/20 = 25. A trackbar whose Maximum equals
         // Minimum makes the divisor zero.
         item.Value = (ctrl.Value - ctrl.Minimum) * 100 / (ctrl.Maximum - ctrl.Minimum);
-        item.ShowSeparator = showSeparators && item.Tag is Control;
         AddItem(item, ctrl);
+        item.ShowSeparator = showSeparators && item.Tag is Control;
         if (label != null)
         {
           mapControls[label] = item;
