@@ -349,7 +349,7 @@ namespace SenseSDK.Util
 			{
 				//is a file.
 				string ext = System.IO.Path.GetExtension(filePath);
-				if (!String.IsNullOrEmpty(ext))
+				if (String.IsNullOrEmpty(ext))
 				{
 					//not cached.
 					iconImg = GetFileIconAux(filePath);
@@ -467,6 +467,9 @@ namespace SenseSDK.Util
 						foreach (string file in files)
 						{
 							itemName = System.IO.Path.GetFileName(file);
+							//a file matched by an earlier filter is listed once.
+							if (m_listItems.ContainsKey(itemName))
+								continue;
 							if (m_multiSelect)
 							{
 								fileCheckbox = new StedySoft.SenseSDK.SensePanelCheckboxItem(itemName);
