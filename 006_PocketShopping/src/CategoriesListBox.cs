@@ -199,13 +199,16 @@ namespace PocketShopping
             set
             {
                 // Assigning the same instance is ignored. A different list is bound and its
-                // ListChanged is subscribed.
+                // ListChanged is subscribed instead of the old one's; null clears the list.
                 if (categories != value)
                 {
+                    if (categories != null)
+                        categories.ListChanged -= new ListChangedEventHandler(categories_ListChanged);
                     categories = value;
                     DataSource = value;
 
-                    categories.ListChanged += new ListChangedEventHandler(categories_ListChanged);
+                    if (categories != null)
+                        categories.ListChanged += new ListChangedEventHandler(categories_ListChanged);
                 }
             }
         }
@@ -232,8 +235,9 @@ namespace PocketShopping
 
         public override bool NavigateForward()
         {
-            // An empty list or an out-of-range selection means no navigation and a false result.
-            if (categories.Count == 0 || categories.Count <= 0 || (SelectedItemIndex < 0 || SelectedItemIndex >= categories.Count))
+            // No list, an empty list or an out-of-range selection means no navigation and a false
+            // result.
+            if (categories == null || categories.Count == 0 || categories.Count <= 0 || (SelectedItemIndex < 0 || SelectedItemIndex >= categories.Count))
             {
                 return false;
             }

@@ -40,6 +40,13 @@ namespace PocketShopping.Tests
                 Assert.Equal(1, app.Pages.SelectedIndex);
                 Assert.Equal(new object[] { ListBuilder.Instance.AllProducts, app.List.FindCategory("Dairy"), app.List.FindCategory("Fruit") },
                     app.Pages.Categories.Cast<object>().Where(o => !(o is GroupHeader)));
+                // Clearing the category list empties the page; Right then opens nothing.
+                CategoriesListBox categoriesList = (CategoriesListBox)app.PageList(1);
+                NotifyList shown = categoriesList.Categories;
+                categoriesList.Categories = null;
+                Assert.Equal(0, categoriesList.ItemCount);
+                categoriesList.OnKeyDown(new KeyEventArgs(Keys.Right));
+                categoriesList.Categories = shown;
 
                 // J12: a new category in this store, its default unit typed in.
                 OnDialog<frmCategory>(f => { f.tbName.Text = "Snacks"; f.tbDefaultUnit.Text = "bag"; Ok(f); });
