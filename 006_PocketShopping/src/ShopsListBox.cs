@@ -59,9 +59,10 @@ namespace PocketShopping
             set
             {
                 // Assigning the same list again does nothing, so the change handler is not
-                // attached twice.
+                // attached twice; a new list takes it over from the old one.
                 if (shops != value)
                 {
+                    shops.ListChanged -= new System.ComponentModel.ListChangedEventHandler(shops_ListChanged);
                     shops = value;
                     this.DataSource = value;
                     shops.ListChanged += new System.ComponentModel.ListChangedEventHandler(shops_ListChanged);
