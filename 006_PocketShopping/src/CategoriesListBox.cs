@@ -181,6 +181,7 @@ namespace PocketShopping
             if (template != null)
                 template.Dispose();
             template = new CategoryTemplate();
+            template.EditMode = editMode;
             Template = this.template;
         }
 

@@ -35,6 +35,7 @@ namespace PocketShopping
                 template.Dispose();
             }
             template = new ProductTemplate();
+			template.EditMode = editMode;
 			Template = template;
 		}
 

@@ -47,6 +47,7 @@ namespace PocketShopping
             if (template != null)
                 template.Dispose();
             template = new PocketShopping.Templates.ShopTemplate();
+            template.EditMode = editMode;
             this.Template = template;
         }
 
