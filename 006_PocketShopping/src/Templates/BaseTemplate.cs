@@ -36,6 +36,7 @@ namespace PocketShopping.Templates
         /// </summary>
         public override void Dispose()
         {
+            m_timer.Dispose();
             base.Dispose();
         }
 
