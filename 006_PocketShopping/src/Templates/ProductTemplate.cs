@@ -578,8 +578,8 @@ namespace PocketShopping.Templates
 			else
 			{
 				editBtn.Visible = false;
-				qtyLabel.Visible = true;
-				priceLabel.Visible = true;
+				qtyLabel.Visible = AppSettings.GetValue("ShowUnits", true);
+				priceLabel.Visible = AppSettings.GetValue("ShowPrices", true);
 			}
 			EndInit();
 		}
