@@ -305,8 +305,9 @@ namespace PocketShopping.Templates
                     }
                     else
                     {
+                        // A category with no counted products stays greyed.
                         label.Font = normalFont;
-                        label.ForeColor = Color.Empty;
+                        label.ForeColor = (count == 0) ? Theme.Current.GrayTextColor : Color.Empty;
                     }
                 }
 

@@ -373,8 +373,9 @@ namespace PocketShopping.Templates
 					}
 					else
 					{
+						// A shop with no counted products stays grayed, except in edit mode.
 						label.Font = normalFont;
-						label.ForeColor = Color.Empty;
+						label.ForeColor = (all == 0 && !editMode) ? Theme.Current.GrayTextColor : Color.Empty;
 					}
 				}
 
