@@ -20,13 +20,16 @@ namespace PocketShopping
 		protected override void OnPaint(PaintEventArgs pe)
 		{
 			base.OnPaint(pe);
+			// Each read of a resource image makes a new Bitmap, so it is read once and disposed.
 			if (Checked)
 			{
-				pe.Graphics.DrawImage(Resources.checkbox_checked, pe.ClipRectangle, new Rectangle(0, 0, Resources.checkbox_checked.Width, Resources.checkbox_checked.Height), GraphicsUnit.Pixel);
+				using (Bitmap image = Resources.checkbox_checked)
+					pe.Graphics.DrawImage(image, ClientRectangle, new Rectangle(0, 0, image.Width, image.Height), GraphicsUnit.Pixel);
 			}
 			else
 			{
-				pe.Graphics.DrawImage(Resources.checkbox_unchecked, pe.ClipRectangle, new Rectangle(0, 0, Resources.checkbox_unchecked.Width, Resources.checkbox_unchecked.Height), GraphicsUnit.Pixel);
+				using (Bitmap image = Resources.checkbox_unchecked)
+					pe.Graphics.DrawImage(image, ClientRectangle, new Rectangle(0, 0, image.Width, image.Height), GraphicsUnit.Pixel);
 			}
 		}
 		public bool Checked
