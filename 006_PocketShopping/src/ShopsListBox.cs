@@ -47,6 +47,7 @@ namespace PocketShopping
             if (template != null)
                 template.Dispose();
             template = new PocketShopping.Templates.ShopTemplate();
+            template.EditMode = editMode;
             this.Template = template;
         }
 
@@ -59,9 +60,10 @@ namespace PocketShopping
             set
             {
                 // Assigning the same list again does nothing, so the change handler is not
-                // attached twice.
+                // attached twice; a new list takes it over from the old one.
                 if (shops != value)
                 {
+                    shops.ListChanged -= new System.ComponentModel.ListChangedEventHandler(shops_ListChanged);
                     shops = value;
                     this.DataSource = value;
                     shops.ListChanged += new System.ComponentModel.ListChangedEventHandler(shops_ListChanged);
