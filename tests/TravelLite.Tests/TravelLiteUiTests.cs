@@ -231,12 +231,16 @@ public class TravelLiteUiTests : IDisposable
 
         ListBoxBase fareForm = F<ListBoxBase>(fare, "twrailwaySearchTickFeeListBox");
         ListBoxBase stations = F<ListBoxBase>(fare, "twraiwayGroupStatrionListBox");
+        TapWhileInsertFails("tb_TWStationGroup", fareForm, 0);
+        Count("drop trigger fail");
         TapRow(fareForm, 0);
         Until(() => fare.SelectedIndex == 1);
         TapRow(stations, 6);   // 台北
         TapRow(fareForm, 1);
         TapRow(stations, 1, 37 + 55);   // 中區
         TapRow(stations, 6);   // 台中
+        TapWhileInsertFails("tb_TWTrainTickFee", fareForm, 3);
+        Count("drop trigger fail");
         TapRow(fareForm, 3);   // 查詢
         Until(() => fare.SelectedIndex == 4);
         Assert.Contains(F<ListBoxBase>(fare, "twTickPricListBox").DataSource.OfType<TrainPriceExcel>(), f => f.TrainType == "自強" && f.NewPrice == "377");
@@ -260,6 +264,13 @@ public class TravelLiteUiTests : IDisposable
             TapRow(stations, row);
             Assert.Equal(0, search.SelectedIndex);
         }
+    }
+
+    void TapWhileInsertFails(string table, ListBoxBase list, int row)   // the worker fails as on a dropped network
+    {
+        Count("create trigger fail before insert on " + table + " begin select raise(abort, 'offline'); end");
+        TapRow(list, row);
+        Tap(F<FluidButton>(Until(() => Dialogs().FirstOrDefault(d => d.Message.StartsWith("網路連線錯誤"))), "okButton"));
     }
 
     List<Train> SearchOnline()

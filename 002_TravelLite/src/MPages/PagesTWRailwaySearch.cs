@@ -434,7 +434,7 @@ namespace TravelLite.MPages
 		{
 			Fluid.Controls.ProgressDialog.CloseShow();
 
-			if (e.Result != null && e.Cancelled != true)
+			if (e.Error == null && e.Result != null && e.Cancelled != true)
 			{
 				// A zero count keeps the user on the search page. Otherwise it goes to the
 				// timetable page (index 3).
@@ -523,7 +523,7 @@ namespace TravelLite.MPages
 
 		private void mBWEventInserTimeTableToDB_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
-			if (e.Result != null && e.Cancelled != true)
+			if (e.Error == null && e.Result != null && e.Cancelled != true)
 			{
 				
 			}
@@ -562,7 +562,7 @@ namespace TravelLite.MPages
 		{
 			Fluid.Controls.ProgressDialog.CloseShow();
 
-			if (e.Result != null && e.Cancelled != true)
+			if (e.Error == null && e.Result != null && e.Cancelled != true)
 			{
 				int nCount = Convert.ToInt32(e.Result.ToString());
 				if (nCount == 0)
@@ -773,7 +773,7 @@ namespace TravelLite.MPages
 		{
 			Fluid.Controls.ProgressDialog.CloseShow();
 
-			if (e.Result != null && e.Cancelled != true)
+			if (e.Error == null && e.Result != null && e.Cancelled != true)
 			{
 				int nCount = Convert.ToInt32(e.Result.ToString());
 				if (nCount == 0)
@@ -846,7 +846,7 @@ namespace TravelLite.MPages
 				}
 			}
 
-			if (e.Result != null && e.Cancelled != true)
+			if (e.Error == null && e.Result != null && e.Cancelled != true)
 			{
 				IList<Train> _trainTimeTableList = (IList<Train>)e.Result;
 				if (_trainTimeTableList.Count == 0)
@@ -899,7 +899,7 @@ namespace TravelLite.MPages
 		private void mBWEventStationGroup_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
 			Fluid.Controls.ProgressDialog.CloseShow();
-			if (e.Result != null && e.Cancelled != true)
+			if (e.Error == null && e.Result != null && e.Cancelled != true)
 			{
 				int nResult;
 				nResult = (int)e.Result;

@@ -125,7 +125,7 @@ namespace TravelLite.MPages
             ProgressDialog.CloseShow();
             // An exception in DoWork leaves Result unusable and lands here, so any load failure is
             // reported as a network error.
-            if (e.Result != null && !e.Cancelled)
+            if (e.Error == null && e.Result != null && !e.Cancelled)
             {
                 int result = (int)e.Result;
 
@@ -188,11 +188,11 @@ namespace TravelLite.MPages
         {
 
             ProgressDialog.CloseShow();
-            if (e.Result != null && !e.Cancelled)
+            if (e.Error == null && e.Result != null && !e.Cancelled)
             {
 
                 // Zero rows is a valid answer and gets its own message, unlike a failure, which
-                // leaves Result null.
+                // sets Error.
                 int result = Convert.ToInt32(e.Result.ToString());
 
                 if (result == 0)
