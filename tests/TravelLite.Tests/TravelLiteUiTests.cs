@@ -153,6 +153,9 @@ public class TravelLiteUiTests : IDisposable
     [Fact]
     public void J10_J11_SyncThenOfflineSearch()
     {
+        TapWhileInsertFails("tb_twnotedb2temp", form0, 7);   // a failed sync is reported, not shown as done
+        Assert.ThrowsAny<Exception>(() => ListBuilder.Instance.RunSyncStationTimeTableOffline());
+        Count("drop trigger fail");
         TapRow(form0, 7);   // 同步時刻表, before the station list was ever opened
         MessageDialog done = Until(() => Dialogs().FirstOrDefault(d => d.Message.StartsWith("同步完成")));
         Tap(F<FluidButton>(done, "okButton"));

@@ -100,6 +100,7 @@ namespace TravelLite.AppCode
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {

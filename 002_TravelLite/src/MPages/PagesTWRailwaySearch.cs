@@ -349,7 +349,7 @@ namespace TravelLite.MPages
 			{
 
 				cMsg = ex.Message.ToString();
-
+				throw;
 			}
 			finally
 			{
@@ -377,8 +377,8 @@ namespace TravelLite.MPages
 
 			Fluid.Controls.ProgressDialog.CloseShow();
 
-			// A missing or cancelled result falls into the network-error message.
-			if (e.Result != null && e.Cancelled != true)
+			// A failed, missing or cancelled result falls into the network-error message.
+			if (e.Error == null && e.Result != null && e.Cancelled != true)
 			{
 				DateTime[] _timeResult = (DateTime[])e.Result;
 				TimeSpan _timeSync = _timeResult[1].Subtract(_timeResult[0]);
