@@ -253,6 +253,16 @@ public class TravelLiteUiTests : IDisposable
         Assert.False(fare.Visible);
     }
 
+    [Fact]
+    public void DatePicker_YearStepOutOfRange_KeepsTheDate()
+    {
+        DateTimeListBox picker = new DateTimeListBox();
+        MethodInfo up = typeof(DateTimeListBox).GetMethod("_template_ClickUp", BindingFlags.NonPublic | BindingFlags.Instance);
+        up.Invoke(picker, new object[] { 2, EventArgs.Empty });   // day + 1
+        up.Invoke(picker, new object[] { 0, EventArgs.Empty });   // year + 1, past the allowed days
+        Assert.Equal(DateTime.Today.AddDays(1).Day.ToString(), ((KeyValueItem)picker.DataSource[2]).ItemValue2);
+    }
+
     // --- the user's moves ---
 
     void PickStations(string start, int startArea, string end, int endArea)

@@ -78,6 +78,9 @@ namespace TravelLite.ListBoxes
 
             switch (nIndex)
             {
+                case 0:
+                    newTime = dateTimeValue.AddYears(nValue);
+                    break;
                 case 1:
                     // AddMonths clamps to the month's last day, e.g. 31 Jan plus one month gives
                     // 28 or 29 Feb.
@@ -115,7 +118,7 @@ namespace TravelLite.ListBoxes
             // today 1 Mar and maxDay 40, the last date allowed is 10 Apr.
             DateTime dToday = Convert.ToDateTime(DateTime.Now.ToString("yyyy/MM/dd"));
             DateTime dTarget = Convert.ToDateTime(DateTime.Now.AddDays(maxDay).ToString("yyyy/MM/dd"));
-            if (dTime > dTarget) return false;
+            if (dTime.Date > dTarget) return false;
             if (dTime < dToday) return false;
 
             return true;
