@@ -813,13 +813,6 @@ namespace TravelLite.MPages
 		{
 			IList<Train> _trainTimeTableList = ListBuilder.Instance.queryTWRailwayTimeTable(this.startStationItem.Value, this.endStationItem.Value, this.trainType.ItemValue2, System.Convert.ToDateTime(this.queryDate), this.queryTime);
 
-			if (_trainTimeTableList.Count != 0)
-			{
-				this.twrailwayTimeTablePage.Title = this.startStationItem.Name + "-" + this.endStationItem.Name;
-				this.twrailwayTimeTableListBox.SetDataSrouce(_trainTimeTableList);
-			}
-
-
 			e.Result = _trainTimeTableList;
 			if (mBWEventStaionTimeTable.CancellationPending)
 			{
@@ -855,6 +848,8 @@ namespace TravelLite.MPages
 				}
 				else
 				{
+					this.twrailwayTimeTablePage.Title = this.startStationItem.Name + "-" + this.endStationItem.Name;
+					this.twrailwayTimeTableListBox.SetDataSrouce(_trainTimeTableList);
 					this.Forward(3);
 				}
 			}
