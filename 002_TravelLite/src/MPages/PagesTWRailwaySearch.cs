@@ -1203,6 +1203,7 @@ namespace TravelLite.MPages
 				}
 				else
 				{
+					this.twrailwayGroupStationPage.Title = twrailwaySelectedItem.ItemValue2 == "StartStation" ? "選擇起程站" : "選擇到達站";
 					try
 					{
 						InitBWEventStationGroup();

@@ -355,6 +355,7 @@ namespace TravelLite.MPages
                     this.Forward();
                     return;
                 }
+                twrailwayGroupStationPage.Title = twrailwaySelectedItem.ItemValue2 == "StartStation" ? "選擇起程站" : "選擇到達站";
                 try
                 {
                     InitBWEventStationGroup();
