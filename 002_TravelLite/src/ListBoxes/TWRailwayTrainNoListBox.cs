@@ -44,16 +44,13 @@ namespace TravelLite.ListBoxes
 
         public void SetDataSrouce(Train trainItem, IList<TrainNo> listSource)
         {
-            if (listSource.Count != 0)
+            if (trainItem.QueryDataType == Train.DataType.Offline)
             {
-                if (trainItem.QueryDataType == Train.DataType.Offline)
-                {
-                    this._template.IsOnline = false;
-                }
-                else
-                {
-                    this._template.IsOnline = true;
-                }
+                this._template.IsOnline = false;
+            }
+            else
+            {
+                this._template.IsOnline = true;
             }
 
             NotifyList dataSource = new NotifyList();

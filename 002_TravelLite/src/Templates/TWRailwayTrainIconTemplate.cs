@@ -53,9 +53,8 @@ namespace TravelLite.Templates
             }
             else
             {
-                // Only the text is cleared here, so the icon from the row's previous binding stays
-                // on screen.
                 label.Text = string.Empty;
+                imgIcon.Image = null;
             }
         }
     }
