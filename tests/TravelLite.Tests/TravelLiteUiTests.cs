@@ -153,6 +153,9 @@ public class TravelLiteUiTests : IDisposable
     [Fact]
     public void J10_J11_SyncThenOfflineSearch()
     {
+        TapWhileInsertFails("tb_twnotedb2temp", form0, 7);   // a failed sync is reported, not shown as done
+        Assert.ThrowsAny<Exception>(() => ListBuilder.Instance.RunSyncStationTimeTableOffline());
+        Count("drop trigger fail");
         TapRow(form0, 7);   // 同步時刻表, before the station list was ever opened
         MessageDialog done = Until(() => Dialogs().FirstOrDefault(d => d.Message.StartsWith("同步完成")));
         Tap(F<FluidButton>(done, "okButton"));
@@ -231,12 +234,16 @@ public class TravelLiteUiTests : IDisposable
 
         ListBoxBase fareForm = F<ListBoxBase>(fare, "twrailwaySearchTickFeeListBox");
         ListBoxBase stations = F<ListBoxBase>(fare, "twraiwayGroupStatrionListBox");
+        TapWhileInsertFails("tb_TWStationGroup", fareForm, 0);
+        Count("drop trigger fail");
         TapRow(fareForm, 0);
         Until(() => fare.SelectedIndex == 1);
         TapRow(stations, 6);   // 台北
         TapRow(fareForm, 1);
         TapRow(stations, 1, 37 + 55);   // 中區
         TapRow(stations, 6);   // 台中
+        TapWhileInsertFails("tb_TWTrainTickFee", fareForm, 3);
+        Count("drop trigger fail");
         TapRow(fareForm, 3);   // 查詢
         Until(() => fare.SelectedIndex == 4);
         Assert.Contains(F<ListBoxBase>(fare, "twTickPricListBox").DataSource.OfType<TrainPriceExcel>(), f => f.TrainType == "自強" && f.NewPrice == "377");
@@ -244,6 +251,16 @@ public class TravelLiteUiTests : IDisposable
         ButtonPanel_Command("A");
         Assert.True(search.Visible);
         Assert.False(fare.Visible);
+    }
+
+    [Fact]
+    public void DatePicker_YearStepOutOfRange_KeepsTheDate()
+    {
+        DateTimeListBox picker = new DateTimeListBox();
+        MethodInfo up = typeof(DateTimeListBox).GetMethod("_template_ClickUp", BindingFlags.NonPublic | BindingFlags.Instance);
+        up.Invoke(picker, new object[] { 2, EventArgs.Empty });   // day + 1
+        up.Invoke(picker, new object[] { 0, EventArgs.Empty });   // year + 1, past the allowed days
+        Assert.Equal(DateTime.Today.AddDays(1).Day.ToString(), ((KeyValueItem)picker.DataSource[2]).ItemValue2);
     }
 
     // --- the user's moves ---
@@ -260,6 +277,13 @@ public class TravelLiteUiTests : IDisposable
             TapRow(stations, row);
             Assert.Equal(0, search.SelectedIndex);
         }
+    }
+
+    void TapWhileInsertFails(string table, ListBoxBase list, int row)   // the worker fails as on a dropped network
+    {
+        Count("create trigger fail before insert on " + table + " begin select raise(abort, 'offline'); end");
+        TapRow(list, row);
+        Tap(F<FluidButton>(Until(() => Dialogs().FirstOrDefault(d => d.Message.StartsWith("網路連線錯誤"))), "okButton"));
     }
 
     List<Train> SearchOnline()

@@ -349,7 +349,7 @@ namespace TravelLite.MPages
 			{
 
 				cMsg = ex.Message.ToString();
-
+				throw;
 			}
 			finally
 			{
@@ -377,8 +377,8 @@ namespace TravelLite.MPages
 
 			Fluid.Controls.ProgressDialog.CloseShow();
 
-			// A missing or cancelled result falls into the network-error message.
-			if (e.Result != null && e.Cancelled != true)
+			// A failed, missing or cancelled result falls into the network-error message.
+			if (e.Error == null && e.Result != null && e.Cancelled != true)
 			{
 				DateTime[] _timeResult = (DateTime[])e.Result;
 				TimeSpan _timeSync = _timeResult[1].Subtract(_timeResult[0]);
@@ -434,7 +434,7 @@ namespace TravelLite.MPages
 		{
 			Fluid.Controls.ProgressDialog.CloseShow();
 
-			if (e.Result != null && e.Cancelled != true)
+			if (e.Error == null && e.Result != null && e.Cancelled != true)
 			{
 				// A zero count keeps the user on the search page. Otherwise it goes to the
 				// timetable page (index 3).
@@ -523,7 +523,7 @@ namespace TravelLite.MPages
 
 		private void mBWEventInserTimeTableToDB_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
-			if (e.Result != null && e.Cancelled != true)
+			if (e.Error == null && e.Result != null && e.Cancelled != true)
 			{
 				
 			}
@@ -562,7 +562,7 @@ namespace TravelLite.MPages
 		{
 			Fluid.Controls.ProgressDialog.CloseShow();
 
-			if (e.Result != null && e.Cancelled != true)
+			if (e.Error == null && e.Result != null && e.Cancelled != true)
 			{
 				int nCount = Convert.ToInt32(e.Result.ToString());
 				if (nCount == 0)
@@ -773,7 +773,7 @@ namespace TravelLite.MPages
 		{
 			Fluid.Controls.ProgressDialog.CloseShow();
 
-			if (e.Result != null && e.Cancelled != true)
+			if (e.Error == null && e.Result != null && e.Cancelled != true)
 			{
 				int nCount = Convert.ToInt32(e.Result.ToString());
 				if (nCount == 0)
@@ -813,13 +813,6 @@ namespace TravelLite.MPages
 		{
 			IList<Train> _trainTimeTableList = ListBuilder.Instance.queryTWRailwayTimeTable(this.startStationItem.Value, this.endStationItem.Value, this.trainType.ItemValue2, System.Convert.ToDateTime(this.queryDate), this.queryTime);
 
-			if (_trainTimeTableList.Count != 0)
-			{
-				this.twrailwayTimeTablePage.Title = this.startStationItem.Name + "-" + this.endStationItem.Name;
-				this.twrailwayTimeTableListBox.SetDataSrouce(_trainTimeTableList);
-			}
-
-
 			e.Result = _trainTimeTableList;
 			if (mBWEventStaionTimeTable.CancellationPending)
 			{
@@ -846,7 +839,7 @@ namespace TravelLite.MPages
 				}
 			}
 
-			if (e.Result != null && e.Cancelled != true)
+			if (e.Error == null && e.Result != null && e.Cancelled != true)
 			{
 				IList<Train> _trainTimeTableList = (IList<Train>)e.Result;
 				if (_trainTimeTableList.Count == 0)
@@ -855,6 +848,8 @@ namespace TravelLite.MPages
 				}
 				else
 				{
+					this.twrailwayTimeTablePage.Title = this.startStationItem.Name + "-" + this.endStationItem.Name;
+					this.twrailwayTimeTableListBox.SetDataSrouce(_trainTimeTableList);
 					this.Forward(3);
 				}
 			}
@@ -899,7 +894,7 @@ namespace TravelLite.MPages
 		private void mBWEventStationGroup_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
 			Fluid.Controls.ProgressDialog.CloseShow();
-			if (e.Result != null && e.Cancelled != true)
+			if (e.Error == null && e.Result != null && e.Cancelled != true)
 			{
 				int nResult;
 				nResult = (int)e.Result;
@@ -1208,6 +1203,7 @@ namespace TravelLite.MPages
 				}
 				else
 				{
+					this.twrailwayGroupStationPage.Title = twrailwaySelectedItem.ItemValue2 == "StartStation" ? "選擇起程站" : "選擇到達站";
 					try
 					{
 						InitBWEventStationGroup();
