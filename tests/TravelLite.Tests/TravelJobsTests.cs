@@ -33,6 +33,7 @@ public class TravelJobsTests : TravelDataTestBase
         Assert.Equal("太魯閣 408 台北至台東 07:30-09:45 2時15分 全車對號,無站票", Rows(east));
 
         Assert.Empty(Online("1402", "7000", "2", Monday, "0000|2359"));
+        Assert.Equal("區間車 4051 宜蘭至花蓮 07:00-08:55 1時55分 ", Rows(Online("7190", "7000", "1", Monday, "0000|2359")));   // no memo
     }
 
     [Fact]

@@ -1328,7 +1328,7 @@ namespace TravelLiteLib.DAO
                     item = new ValueObject.Train();
                     item.EndStation = records[j]["EndStation"].FirstChild.Value;
                     item.EndTime = records[j]["EndTime"].FirstChild.Value;
-                    item.Memo = records[j]["Memo"].FirstChild.Value;
+                    item.Memo = getXMLNodeValue(records[j]["Memo"]);
                     item.Number = records[j]["Number"].FirstChild.Value;
                     item.ParmURL = records[j]["ParmURL"].FirstChild.Value;
                     item.SEStation = records[j]["SEStation"].FirstChild.Value;
@@ -1404,7 +1404,7 @@ namespace TravelLiteLib.DAO
                 for (int i = 0; i < nodeList.Count; i++)
                 {
                     item = new ValueObject.StationGroup();
-                    item.Memo = nodeList[i]["Memo"].FirstChild.Value;
+                    item.Memo = getXMLNodeValue(nodeList[i]["Memo"]);
                     item.AreaName = nodeList[i]["AreaName"].FirstChild.Value;
                     item.StationList = new List<ValueObject.StationItem>();
 
