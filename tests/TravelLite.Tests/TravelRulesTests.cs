@@ -1,4 +1,6 @@
 using System;
+using TravelLiteLib.DAO;
+using TravelLiteLib.ValueObject;
 using Xunit;
 
 /// <summary>The rules the data jobs rest on: search filters, cache batches, staging to production.</summary>
@@ -54,5 +56,16 @@ public class TravelRulesTests : TravelDataTestBase
         Assert.Equal(1, Count("select count(*) from tb_prdtwstationdb2 where StationName = ? and StationCode = ?", "台北", "1008"));
         Assert.Equal(1, Count("select count(*) from tb_prdtwtraindb2 where TrainNumber = ? and StartStationCode = ? and EndStationCode = ?", "408", "1008", "6000"));
         Assert.Equal(1, Count("select count(*) from tb_prdtwnotedb2 where TrainNumber = ? and RunDay = ?", "511", "1111100"));
+    }
+
+    [Fact]
+    public void StationStaging_KeepsTheCallersCodeOfAStationNotInTheGroups()
+    {
+        GroupStations();
+        StationOffline known = new StationOffline { StationName = "台北", TrainNumber = "101" };
+        StationOffline unknown = new StationOffline { StationName = "南港", TrainNumber = "101", StationCode = "1005" };
+        new TWRailwayOffLineDAO(Dao.conn).InsertStationDB2("1", new[] { known, unknown });
+        Assert.Equal("1008 1005", known.StationCode + " " + unknown.StationCode);
+        Assert.Equal(1, Count("select count(*) from tb_TWStationDB2temp where StationName = ? and StationCode = ?", "南港", "1005"));
     }
 }

@@ -925,7 +925,7 @@ namespace TravelLiteLib.DAO
 
                         // When the name is unknown the code stays whatever the caller set; the
                         // item is changed in place.
-                        string sStationCode = Convert.ToString(this.TrainStationCode[item.StationName]);
+                        string sStationCode = (string)this.TrainStationCode[item.StationName];
                         if (sStationCode != null)
                         {
                             item.StationCode = sStationCode;
