@@ -135,8 +135,9 @@ namespace TravelLiteLib.DAO
                 ido_DataReader.Close();
                 this.conn.Close();
 
-                // Drops the trailing comma before splitting; with no rows the builder is empty and
-                // Substring(0, -1) throws.
+                // Drops the trailing comma before splitting; with no rows the list is empty.
+                if (sbSql.Length == 0)
+                    return new string[0];
                 sResult = sbSql.ToString().Substring(0, sbSql.Length - 1);
 
                 // Example: rows "1000" and "1010" give "1000,1010," which becomes ["1000","1010"].
