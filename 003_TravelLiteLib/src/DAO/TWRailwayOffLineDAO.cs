@@ -631,13 +631,19 @@ namespace TravelLiteLib.DAO
             }
             finally
             {
-                // As above, if the failure happens before the command exists, disposing it throws
-                // and replaces the original exception.
                 dsSource.Dispose();
                 dsSource = null;
 
-                ido_Command.Dispose();
-                ido_Command = null;
+                if (ido_DataReader != null && !ido_DataReader.IsClosed)
+                {
+                    ido_DataReader.Close();
+                }
+
+                if (ido_Command != null)
+                {
+                    ido_Command.Dispose();
+                    ido_Command = null;
+                }
             }
 
         }
