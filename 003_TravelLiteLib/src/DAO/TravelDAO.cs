@@ -430,7 +430,7 @@ namespace TravelLiteLib.DAO
                 {
                     item = new ValueObject.StationItem();
                     item.Value = reader.GetString(1);
-                    item.Name = reader.GetString(2);
+                    item.Name = reader.IsDBNull(2) ? string.Empty : reader.GetString(2);
 
                     items.Add(item);
 
