@@ -1065,6 +1065,7 @@ namespace TravelLiteLib.DAO
 
                 foreach (ValueObject.Train item in listSource)
                 {
+                    cmd.Dispose();
                     cmd = new System.Data.SQLite.SQLiteCommand();
                     cmdText.Remove(0, cmdText.Length);
                     cmdText.Append(" INSERT INTO tb_TWTrainTimeTable ");
@@ -1093,6 +1094,7 @@ namespace TravelLiteLib.DAO
 
                     foreach (ValueObject.TrainIconType childItem in item.IconList)
                     {
+                        cmd.Dispose();
                         cmd = new System.Data.SQLite.SQLiteCommand();
                         cmdText.Remove(0, cmdText.Length);
                         cmdText.Append(" INSERT INTO tb_TWTrainICONTimeTable ");
@@ -1117,6 +1119,7 @@ namespace TravelLiteLib.DAO
                 cmdText.Append(" Delete from  tb_TWTrainParmTimeTable Where BatchNumber <> '" + thisBatchNumber + "'; ");
                 cmdText.Append(" Delete from  tb_TWTrainTimeTable Where BatchNumber <> '" + thisBatchNumber + "'; ");
                 cmdText.Append(" Delete from  tb_TWTrainICONTimeTable Where BatchNumber <> '" + thisBatchNumber + "'; ");
+                cmd.Dispose();
                 cmd = new System.Data.SQLite.SQLiteCommand();
                 cmd.Connection = this.conn;
                 cmd.CommandType = CommandType.Text;
@@ -1187,6 +1190,7 @@ namespace TravelLiteLib.DAO
                 cmdText.Append(" Where BatchNumber = '" + thisBatchNumber + "' ");
                 cmdText.Append(" and TrainParmID = '" + TrainParmID + "' ");
 
+                cmd.Dispose();
                 cmd = new System.Data.SQLite.SQLiteCommand();
                 cmd.Connection = this.conn;
                 cmd.CommandType = CommandType.Text;
@@ -1236,6 +1240,8 @@ namespace TravelLiteLib.DAO
                         item.IconList.Add(iconItem);
                     }
                     reader2.Close();
+                    cmd2.Dispose();
+                    cmd2 = null;
 
                     items.Add(item);
                 }
