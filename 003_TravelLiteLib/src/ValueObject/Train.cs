@@ -201,18 +201,18 @@ namespace TravelLiteLib.ValueObject
 
 
         /// <summary>
-        /// Orders trains by StartTime as an ordinal-like string comparison, so times must be
-        /// zero-padded "HH:mm" for the order to be chronological.
+        /// Orders trains by StartTime, then EndTime, as an ordinal-like string comparison, so times
+        /// must be zero-padded "HH:mm" for the order to be chronological.
         /// </summary>
         public int CompareTo(object obj)
         {
             // Throws InvalidCastException for a non-Train argument and NullReferenceException when
-            // either StartTime is null.
+            // either StartTime (or, on a tie, EndTime) is null.
             Train train = (Train)obj;
             int config = this.StartTime.CompareTo(train.StartTime);            
             if (config == 0)
             {
-                config = this.StartTime.CompareTo(train.StartTime);
+                config = this.EndTime.CompareTo(train.EndTime);
             }
             return config;
         }
