@@ -63,49 +63,61 @@ namespace TravelLiteLib.AppCode
             //打開檔案
             FileStream r = new FileStream(f, FileMode.Open, FileAccess.Read);
             StreamReader b = new StreamReader(File.OpenRead(f), Encoding.Default);//建立StreamRead物件，Encoding.Default 主要是問題編碼集。
-            //讀取資料
-            while ((strLine = b.ReadLine()) != null)
+            try
             {
-                //TYCT300,行憲紀念日（10月24日）紀念列車或一百二因年甲子國慶北上司慶列車,C,2202,Y※常-車站※,常-板橋※,常-龍潭※,常-桃園※,常-新竹※,常-內壢※,常-苗栗※,常-后里※,常-豐原※,常-台中※,常-彰化※,常-泰安※,常-雲林※,常-嘉義※, 常-台南※, 常-新營※, 常-路竹※, 常-左營※, 常-高雄
-                string str = strLine;
-                //TYCT300
-                //行憲紀念日（10月24日）紀念列車或一百二因年甲子國慶北上司慶列車
-                //C
-                string trainNumber, typeName, trainType, timeTableType, startStationName, endStationName;
+                //讀取資料
+                while ((strLine = b.ReadLine()) != null)
+                {
+                    //TYCT300,行憲紀念日（10月24日）紀念列車或一百二因年甲子國慶北上司慶列車,C,2202,Y※常-車站※,常-板橋※,常-龍潭※,常-桃園※,常-新竹※,常-內壢※,常-苗栗※,常-后里※,常-豐原※,常-台中※,常-彰化※,常-泰安※,常-雲林※,常-嘉義※, 常-台南※, 常-新營※, 常-路竹※, 常-左營※, 常-高雄
+                    string str = strLine;
+                    //TYCT300
+                    //行憲紀念日（10月24日）紀念列車或一百二因年甲子國慶北上司慶列車
+                    //C
+                    string trainNumber, typeName, trainType, timeTableType, startStationName, endStationName;
 
-                e = str.Split(new char[] { ',' });
-                trainNumber = e[0];            //車次
-                typeName = e[1];               //車種名稱
-                trainType = e[2];              //車種類別
-                timeTableType = e[3];          //時刻表類型
-                startStationName = e[4].ToString();//起始站名稱
-                // Takes the third field from the end as the terminus, not the last one, so the
-                // line's layout must keep two trailing fields after the final station.
-                endStationName = e[e.Length - 3].ToString();//終點站名稱
+                    e = str.Split(new char[] { ',' });
+                    trainNumber = e[0];            //車次
+                    typeName = e[1];               //車種名稱
+                    trainType = e[2];              //車種類別
+                    timeTableType = e[3];          //時刻表類型
+                    startStationName = e[4].ToString();//起始站名稱
+                    // Takes the third field from the end as the terminus, not the last one, so the
+                    // line's layout must keep two trailing fields after the final station.
+                    endStationName = e[e.Length - 3].ToString();//終點站名稱
 
-                string replaceStr = trainNumber + "," + typeName + "," + trainType + "," + timeTableType + ",";
-                // Replace removes every occurrence of the rebuilt prefix, not only the first one,
-                // so the stop list keeps whatever follows the four header fields, e.g.
-                // "A,B,C,D,X,Y" gives "X,Y".
-                string stationList = strLine.Replace(replaceStr, string.Empty);//站序
+                    string replaceStr = trainNumber + "," + typeName + "," + trainType + "," + timeTableType + ",";
+                    // Replace removes every occurrence of the rebuilt prefix, not only the first one,
+                    // so the stop list keeps whatever follows the four header fields, e.g.
+                    // "A,B,C,D,X,Y" gives "X,Y".
+                    string stationList = strLine.Replace(replaceStr, string.Empty);//站序
 
-                a = new TrainOffline();
-                a.TrainNumber = trainNumber;           //車次
-                a.TypeName = typeName;                 //車種名稱
-                a.TrainType = trainType;               //車種類別
-                a.TimeTableType = timeTableType;       //時刻表類型
-                a.StationList = stationList;           //站序
-                a.StartStationName = startStationName; //起始站名稱
-                a.EndStationName = endStationName;     //終點站名稱
-                l.Add(a);
-                Console.WriteLine(strLine);
+                    a = new TrainOffline();
+                    a.TrainNumber = trainNumber;           //車次
+                    a.TypeName = typeName;                 //車種名稱
+                    a.TrainType = trainType;               //車種類別
+                    a.TimeTableType = timeTableType;       //時刻表類型
+                    a.StationList = stationList;           //站序
+                    a.StartStationName = startStationName; //起始站名稱
+                    a.EndStationName = endStationName;     //終點站名稱
+                    l.Add(a);
+                    Console.WriteLine(strLine);
+                }
+                b.DiscardBufferedData();
+                b.Close();
+                b = null;
+                r.Close();
+                r = null;
+                return l;
             }
-            b.DiscardBufferedData();
-            b.Close();
-            b = null;
-            r.Close();
-            r = null;
-            return l;
+            finally
+            {
+                // A line too short for the indexing above throws inside the loop; both files are
+                // closed all the same.
+                if (b != null)
+                    b.Close();
+                if (r != null)
+                    r.Close();
+            }
         }
 
         /// <summary>
