@@ -38,14 +38,23 @@ namespace TravelLiteLib.AppCode
 			switch (e.ListChangedType)
 			{
 				case ListChangedType.ItemAdded:
-					// Only added items get their List set. Removal or Reset leaves List pointing
-					// at this list.
+				case ListChangedType.ItemChanged:
+					// Added and replacing items get their List set; RemoveItem clears it. Reset
+					// (Clear) leaves List pointing at this list.
 					PrepareItem(this[e.NewIndex]);
 					break;
 			}
 
 			// Every change type, including Reset, marks the list as modified.
 			this.Modified = true;
+		}
+
+		protected override void RemoveItem(int index)
+		{
+			NotifyItemBase nif = this[index] as NotifyItemBase;
+			base.RemoveItem(index);
+			if (nif != null)
+				nif.List = null;
 		}
 
 		private void PrepareItem(object item)
