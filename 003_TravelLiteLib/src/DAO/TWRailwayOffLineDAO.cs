@@ -135,8 +135,9 @@ namespace TravelLiteLib.DAO
                 ido_DataReader.Close();
                 this.conn.Close();
 
-                // Drops the trailing comma before splitting; with no rows the builder is empty and
-                // Substring(0, -1) throws.
+                // Drops the trailing comma before splitting; with no rows the list is empty.
+                if (sbSql.Length == 0)
+                    return new string[0];
                 sResult = sbSql.ToString().Substring(0, sbSql.Length - 1);
 
                 // Example: rows "1000" and "1010" give "1000,1010," which becomes ["1000","1010"].
@@ -630,13 +631,19 @@ namespace TravelLiteLib.DAO
             }
             finally
             {
-                // As above, if the failure happens before the command exists, disposing it throws
-                // and replaces the original exception.
                 dsSource.Dispose();
                 dsSource = null;
 
-                ido_Command.Dispose();
-                ido_Command = null;
+                if (ido_DataReader != null && !ido_DataReader.IsClosed)
+                {
+                    ido_DataReader.Close();
+                }
+
+                if (ido_Command != null)
+                {
+                    ido_Command.Dispose();
+                    ido_Command = null;
+                }
             }
 
         }
@@ -925,7 +932,7 @@ namespace TravelLiteLib.DAO
 
                         // When the name is unknown the code stays whatever the caller set; the
                         // item is changed in place.
-                        string sStationCode = Convert.ToString(this.TrainStationCode[item.StationName]);
+                        string sStationCode = (string)this.TrainStationCode[item.StationName];
                         if (sStationCode != null)
                         {
                             item.StationCode = sStationCode;

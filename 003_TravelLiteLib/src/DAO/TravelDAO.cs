@@ -430,7 +430,7 @@ namespace TravelLiteLib.DAO
                 {
                     item = new ValueObject.StationItem();
                     item.Value = reader.GetString(1);
-                    item.Name = reader.GetString(2);
+                    item.Name = reader.IsDBNull(2) ? string.Empty : reader.GetString(2);
 
                     items.Add(item);
 
@@ -1065,6 +1065,7 @@ namespace TravelLiteLib.DAO
 
                 foreach (ValueObject.Train item in listSource)
                 {
+                    cmd.Dispose();
                     cmd = new System.Data.SQLite.SQLiteCommand();
                     cmdText.Remove(0, cmdText.Length);
                     cmdText.Append(" INSERT INTO tb_TWTrainTimeTable ");
@@ -1093,6 +1094,7 @@ namespace TravelLiteLib.DAO
 
                     foreach (ValueObject.TrainIconType childItem in item.IconList)
                     {
+                        cmd.Dispose();
                         cmd = new System.Data.SQLite.SQLiteCommand();
                         cmdText.Remove(0, cmdText.Length);
                         cmdText.Append(" INSERT INTO tb_TWTrainICONTimeTable ");
@@ -1117,6 +1119,7 @@ namespace TravelLiteLib.DAO
                 cmdText.Append(" Delete from  tb_TWTrainParmTimeTable Where BatchNumber <> '" + thisBatchNumber + "'; ");
                 cmdText.Append(" Delete from  tb_TWTrainTimeTable Where BatchNumber <> '" + thisBatchNumber + "'; ");
                 cmdText.Append(" Delete from  tb_TWTrainICONTimeTable Where BatchNumber <> '" + thisBatchNumber + "'; ");
+                cmd.Dispose();
                 cmd = new System.Data.SQLite.SQLiteCommand();
                 cmd.Connection = this.conn;
                 cmd.CommandType = CommandType.Text;
@@ -1187,6 +1190,7 @@ namespace TravelLiteLib.DAO
                 cmdText.Append(" Where BatchNumber = '" + thisBatchNumber + "' ");
                 cmdText.Append(" and TrainParmID = '" + TrainParmID + "' ");
 
+                cmd.Dispose();
                 cmd = new System.Data.SQLite.SQLiteCommand();
                 cmd.Connection = this.conn;
                 cmd.CommandType = CommandType.Text;
@@ -1236,6 +1240,8 @@ namespace TravelLiteLib.DAO
                         item.IconList.Add(iconItem);
                     }
                     reader2.Close();
+                    cmd2.Dispose();
+                    cmd2 = null;
 
                     items.Add(item);
                 }
@@ -1328,7 +1334,7 @@ namespace TravelLiteLib.DAO
                     item = new ValueObject.Train();
                     item.EndStation = records[j]["EndStation"].FirstChild.Value;
                     item.EndTime = records[j]["EndTime"].FirstChild.Value;
-                    item.Memo = records[j]["Memo"].FirstChild.Value;
+                    item.Memo = getXMLNodeValue(records[j]["Memo"]);
                     item.Number = records[j]["Number"].FirstChild.Value;
                     item.ParmURL = records[j]["ParmURL"].FirstChild.Value;
                     item.SEStation = records[j]["SEStation"].FirstChild.Value;
@@ -1404,7 +1410,7 @@ namespace TravelLiteLib.DAO
                 for (int i = 0; i < nodeList.Count; i++)
                 {
                     item = new ValueObject.StationGroup();
-                    item.Memo = nodeList[i]["Memo"].FirstChild.Value;
+                    item.Memo = getXMLNodeValue(nodeList[i]["Memo"]);
                     item.AreaName = nodeList[i]["AreaName"].FirstChild.Value;
                     item.StationList = new List<ValueObject.StationItem>();
 
