@@ -441,7 +441,6 @@ namespace PocketShopping
                 }
                 categories.Add(product);
             }
-            categories.ModifyChanged += ListModifyChanged;
             return categories;
         }
 

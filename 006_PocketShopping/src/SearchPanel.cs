@@ -67,8 +67,11 @@ namespace PocketShopping
 
 		public override  void Close(ShowTransition transition)
 		{
-			// Cleared first so the next Show starts with an empty entry.
-			Text = "";
+			// Cleared first so the next Show starts with an empty entry. An empty entry has no
+			// filter to undo, so closing the hidden panel before a page change leaves the list
+			// alone.
+			if (Text.Length > 0)
+				Text = "";
 			base.Close(transition);
 			Browser.Instance.Focus();
 		}

@@ -211,6 +211,27 @@ namespace PocketShopping.Tests
         }
 
         [Fact]
+        public void SearchInABoughtCategoryWithHeadersGoesBackOnePage()
+        {
+            using (PocketShoppingApp app = new PocketShoppingApp())
+            {
+                ShoppingList.Category bread = app.List.FindCategory("Bread");
+                bread.Products.ForEach(p => p.Buy = p.Bought = true);
+                Menu(app, "menuItemGoShopping");
+                Open(app, 0, app.List.FindShop("Bakery"));
+                Open(app, 1, bread);
+                app.Tap(app.Form.Browser.ButtonPanel.btnSearch);
+                app.Tap(SearchPanel.Instance.Buttons[1]);   // "2" = A B C: the list changes once
+                Settle();
+                Assert.Equal(1, app.Pages.SelectedIndex);
+                Assert.Equal("Shopping in Bakery is finished.", app.AnswerMessage());
+                // Opening it again: the hidden search panel leaves the new list alone.
+                Open(app, 1, bread);
+                Assert.Equal(2, app.Pages.SelectedIndex);
+            }
+        }
+
+        [Fact]
         public void ReorderAndEditModeCopyPasteDelete()
         {
             using (PocketShoppingApp app = new PocketShoppingApp())
