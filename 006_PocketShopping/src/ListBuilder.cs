@@ -543,6 +543,7 @@ namespace PocketShopping
                     currentShop.RemoveProduct(product);
                 }
                 currentProducts.Remove(product);
+                productCopy.Remove(product);
             }
         }
 
@@ -594,6 +595,7 @@ namespace PocketShopping
                 // Added to the page last: the change it signals updates the totals, which must
                 // already count the product in its shops.
                 currentProducts.Add(product);
+                productCopy.Add(product);
             }
         }
 

@@ -61,7 +61,7 @@ namespace PocketShopping
 		public override void Show(ShowTransition transition)
 		{
 			Height = ScaleY(120);
-			Bounds = new Rectangle( 0, 0, 240, 120 );
+			Bounds = new Rectangle( 0, 0, ScaleX(240), Height );
 			base.Show(transition);
 		}
 

@@ -317,6 +317,26 @@ namespace PocketShopping.Tests
                 app.Tap(SearchPanel.Instance.Buttons[3]);   // Clear
                 Assert.Equal(7, app.Pages.Products.Cast<object>().OfType<ShoppingList.Product>().Count());
                 app.Tap(SearchPanel.Instance.Buttons[15]);
+
+                // A deleted product stays away when the filter is typed and cleared again.
+                ShoppingList.Product apple = app.List.FindCategory("Fruit").FindProduct("Apple");
+                AssertMenuAction(app, app.PageList(2), apple, "deleteBtn_Click");
+                app.AnswerMessage();
+                app.Tap(app.Form.Browser.ButtonPanel.btnSearch);
+                app.Tap(SearchPanel.Instance.Buttons[1]);
+                app.Tap(SearchPanel.Instance.Buttons[3]);
+                Assert.DoesNotContain(apple, app.Pages.Products.Cast<object>());
+                Assert.Equal(6, app.Pages.Products.Cast<object>().OfType<ShoppingList.Product>().Count());
+                app.Tap(SearchPanel.Instance.Buttons[15]);
+
+                // On a screen of twice the density the panel is twice as wide and high.
+                System.Reflection.FieldInfo scale = typeof(FluidControl).GetField("ScaleFactor", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+                object oldScale = scale.GetValue(null);
+                scale.SetValue(null, new System.Drawing.SizeF(2, 2));
+                try { app.Tap(app.Form.Browser.ButtonPanel.btnSearch); }
+                finally { scale.SetValue(null, oldScale); }
+                Assert.Equal(new System.Drawing.Rectangle(0, SearchPanel.Instance.Top, 480, 240), SearchPanel.Instance.Bounds);
+                SearchPanel.Instance.Close(ShowTransition.None);
             }
         }
 
