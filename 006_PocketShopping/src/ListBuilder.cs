@@ -622,9 +622,9 @@ namespace PocketShopping
                 return;
             }
             // Only category rows can be moved or displaced, so the all-products entry and headers
-            // stay in place.
+            // stay in place. A newIndex equal to the count appends at the end.
             if (!(currentCategories[index] is ShoppingList.Category) ||
-                !(currentCategories[newIndex] is ShoppingList.Category))
+                (newIndex < currentCategories.Count && !(currentCategories[newIndex] is ShoppingList.Category)))
             {
                 return;
             }
@@ -700,8 +700,9 @@ namespace PocketShopping
             {
                 return;
             }
-            if (!(listBoxShops[index] is ShoppingList.Shop) 
-                 || !(listBoxShops[newIndex] is ShoppingList.Shop))
+            if (!(listBoxShops[index] is ShoppingList.Shop) || listBoxShops[index] == allShops
+                 || (newIndex < listBoxShops.Count &&
+                     (!(listBoxShops[newIndex] is ShoppingList.Shop) || listBoxShops[newIndex] == allShops)))
             {
                 return;
             }
