@@ -228,8 +228,10 @@ namespace PocketShopping
                 category.Name = this.Name.Substring(0);
                 category.Description = this.Description.Substring(0);
                 category.DefaultUnitType = this.DefaultUnitType.Substring(0);
+                // Product.Clone sets the clone's category, whose setter adds it to
+                // category.Products.
                 foreach (Product product in this.Products)
-                    category.Products.Add(product.Clone(category));
+                    product.Clone(category);
                 return category;
             }
 
