@@ -67,8 +67,8 @@ namespace PocketShopping
 			}
 
 			// Null leaves the selection unchanged. The category's default unit is filled in only
-			// when the unit box is empty, so set the product's own unit before the category if
-			// that unit should win.
+			// when the unit box is empty or holds the first unit that UpdateUnits preselected, so
+			// set the product's own unit after the category if that unit should win.
 			set
 			{
             if (value == null)
@@ -80,7 +80,7 @@ namespace PocketShopping
 						rb.Checked = true;
 				}
 
-				if (string.IsNullOrEmpty(this.tbUnitType.Text))
+				if (string.IsNullOrEmpty(this.tbUnitType.Text) || this.tbUnitType.Items.IndexOf(this.tbUnitType.Text) == 0)
 					this.tbUnitType.Text = value.DefaultUnitType;
 			}
 		}
