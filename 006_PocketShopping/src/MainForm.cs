@@ -31,7 +31,7 @@ namespace PocketShopping
 		public enum SpecialFolder
 		{
 			Personal = 5, //My Documents
-			AppData = 35,
+			AppData = 26,
 			ProgramFiles = 38,
 		};
 		public static string GetSpecialFolderPath(SpecialFolder folder)

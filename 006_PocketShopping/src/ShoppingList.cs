@@ -965,10 +965,10 @@ namespace PocketShopping
             }
 
             // Ulozit XML strukturu
-            FileStream f = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None);
-            // The stream was opened with FileMode.Create, so an existing file is overwritten.
-            xml.Save(f);
-            f.Close();
+            // The stream is opened with FileMode.Create, so an existing file is overwritten. It is
+            // closed even when writing fails.
+            using (FileStream f = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None))
+                xml.Save(f);
         }
 
         /// <summary>
@@ -1085,9 +1085,8 @@ namespace PocketShopping
                 }
             }
             // Ulozit XML strukturu
-            FileStream f = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None);
-            xml.Save(f);
-            f.Close();
+            using (FileStream f = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None))
+                xml.Save(f);
         }
 
         public ModeType Mode
@@ -1165,51 +1164,84 @@ namespace PocketShopping
 
             string[] columns = line.Split(splitCharacter);
 
-            while ((line = file.ReadLine()) != null)
+            // The reader is closed also when a malformed cell makes a conversion throw.
+            try
             {
-                string[] rawContents = line.Split(splitCharacter);
-
-                // Nacist produkt
-                ShoppingList.Product product = new ShoppingList.Product();
-                string[] shops = null;
-                string[] prices = null;
-
-                // Cells beyond the header are ignored. A row shorter than the header leaves the
-                // remaining fields at their defaults.
-                for (int i = 0; i < rawContents.Length && i < columns.Length; i++)
+                while ((line = file.ReadLine()) != null)
                 {
-                    string type = columns[i].ToLower();
-                    string value = rawContents[i];
+                    string[] rawContents = line.Split(splitCharacter);
 
-                    // Analyzovat prvek
-                    if (type == productColumn)
-                        product.Name = value;
-                    else if (type == measureColumn)
-                        product.UnitType = value;
-                    else if (type == quantityColumn)
+                    // Nacist produkt
+                    ShoppingList.Product product = new ShoppingList.Product();
+                    string[] shops = null;
+                    string[] prices = null;
+
+                    // Cells beyond the header are ignored. A row shorter than the header leaves the
+                    // remaining fields at their defaults.
+                    for (int i = 0; i < rawContents.Length && i < columns.Length; i++)
                     {
-                        // Writes into whichever object is current at this column. If the category
-                        // column came earlier and matched an existing product, that product's
-                        // quantity and default are overwritten. If the category column comes later
-                        // and matches, only the unit type is carried over and this quantity is
-                        // lost with the discarded object.
-                        product.Quantity = Convert.ToDouble(value);
-                        product.DefaultQty = product.Quantity;
-                    }
-                    else if (type == categoryColumn)
-                    {
-                        // Zjistit, zda kategorie existuje
-                        Category category = FindCategory(value);
-                        if(category == null)
+                        string type = columns[i].ToLower();
+                        string value = rawContents[i];
+
+                        // Analyzovat prvek
+                        if (type == productColumn)
+                            product.Name = value;
+                        else if (type == measureColumn)
+                            product.UnitType = value;
+                        else if (type == quantityColumn)
                         {
-                            category = new Category();
-                            category.Name = value;
-                            // A new category takes the unit type read so far, so a measure column
-                            // placed before the category column sets its default unit.
-                            category.DefaultUnitType = product.UnitType;
-                            AddCategory(category);
+                            // Writes into whichever object is current at this column. If the category
+                            // column came earlier and matched an existing product, that product's
+                            // quantity and default are overwritten. If the category column comes later
+                            // and matches, only the unit type is carried over and this quantity is
+                            // lost with the discarded object.
+                            product.Quantity = Convert.ToDouble(value);
+                            product.DefaultQty = product.Quantity;
                         }
+                        else if (type == categoryColumn)
+                        {
+                            // Zjistit, zda kategorie existuje
+                            Category category = FindCategory(value);
+                            if(category == null)
+                            {
+                                category = new Category();
+                                category.Name = value;
+                                // A new category takes the unit type read so far, so a measure column
+                                // placed before the category column sets its default unit.
+                                category.DefaultUnitType = product.UnitType;
+                                AddCategory(category);
+                            }
 
+                            // Vlozit produkt do kategorie
+                            Product currentProduct = category.FindProduct(product.Name);
+                            if (currentProduct != null)
+                            {
+                                // Prepsat hodnoty v aktualnim
+                                currentProduct.UnitType = product.UnitType;
+                                product = currentProduct;
+                            }
+                            else
+                                product.Category = category;
+                        }
+                        else if (type == storesColumn && value.Length > 0)
+                        {
+                            // Shop names split on '|' or ',', prices only on '|', and price i belongs
+                            // to shop i. For example, "A,B" with "12|8" gives 12 at A and 8 at B. An
+                            // empty cell means no stores or no prices.
+                            shops = value.Split(new char[] { '|', ',' });
+                        }
+                        else if (type == pricesColumn && value.Length > 0)
+                        {
+                            prices = value.Split(new char[] { '|' });
+                        }
+                    }
+
+                    // Overit zda je definovana kategorie
+                    if (product.Category == null && Categories.Count > 0)
+                    {
+                        // Rows without a category column go into the first category. When no category
+                        // exists at all, the row is skipped below.
+                        Category category = Categories[0];
                         // Vlozit produkt do kategorie
                         Product currentProduct = category.FindProduct(product.Name);
                         if (currentProduct != null)
@@ -1221,71 +1253,44 @@ namespace PocketShopping
                         else
                             product.Category = category;
                     }
-                    else if (type == storesColumn && value.Length > 0)
-                    {
-                        // Shop names split on '|' or ',', prices only on '|', and price i belongs
-                        // to shop i. For example, "A,B" with "12|8" gives 12 at A and 8 at B. An
-                        // empty cell means no stores or no prices.
-                        shops = value.Split(new char[] { '|', ',' });
-                    }
-                    else if (type == pricesColumn && value.Length > 0)
-                    {
-                        prices = value.Split(new char[] { '|' });
-                    }
-                }
 
-                // Overit zda je definovana kategorie
-                if (product.Category == null && Categories.Count > 0)
-                {
-                    // Rows without a category column go into the first category. When no category
-                    // exists at all, the row is skipped below.
-                    Category category = Categories[0];
-                    // Vlozit produkt do kategorie
-                    Product currentProduct = category.FindProduct(product.Name);
-                    if (currentProduct != null)
+                    // Importovat produkt
+                    if (!string.IsNullOrEmpty(product.Name) && product.Category != null)
                     {
-                        // Prepsat hodnoty v aktualnim
-                        currentProduct.UnitType = product.UnitType;
-                        product = currentProduct;
-                    }
-                    else
-                        product.Category = category;
-                }
+                        // Vlozit ho do seznamu
+                        AddProduct(product);
 
-                // Importovat produkt
-                if (!string.IsNullOrEmpty(product.Name) && product.Category != null)
-                {
-                    // Vlozit ho do seznamu
-                    AddProduct(product);
-
-                    // Vyskytnuti produktu v obchodech
-                    if(shops != null)
-                        for(int i=0;i<shops.Length;i++)
-                        {
-                            string shopName = shops[i];
-                            Shop shop = FindShop(shopName);
-                            if(shop == null)
+                        // Vyskytnuti produktu v obchodech
+                        if(shops != null)
+                            for(int i=0;i<shops.Length;i++)
                             {
-                                shop = new Shop();
-                                shop.Name = shopName;
-                                AddShop(shop);
-                            }
+                                string shopName = shops[i];
+                                Shop shop = FindShop(shopName);
+                                if(shop == null)
+                                {
+                                    shop = new Shop();
+                                    shop.Name = shopName;
+                                    AddShop(shop);
+                                }
 
-                            // Ulozit produkt
-                            shop.AddProduct(product);
+                                // Ulozit produkt
+                                shop.AddProduct(product);
 
-                            // Nastavit ceny
-                            if(prices!=null && i< prices.Length)
-                            {
-                                // A price of 0 removes this shop's price instead of storing it.
-                                product.SetPrice(shop, Convert.ToDouble(prices[i]));
+                                // Nastavit ceny
+                                if(prices!=null && i< prices.Length)
+                                {
+                                    // A price of 0 removes this shop's price instead of storing it.
+                                    product.SetPrice(shop, Convert.ToDouble(prices[i]));
+                                }
                             }
-                        }
+                    }
                 }
             }
-
-            // Zavrit soubor
-            file.Dispose();
+            finally
+            {
+                // Zavrit soubor
+                file.Dispose();
+            }
         }
 
         /// <summary>
