@@ -441,7 +441,6 @@ namespace PocketShopping
                 }
                 categories.Add(product);
             }
-            categories.ModifyChanged += ListModifyChanged;
             return categories;
         }
 
@@ -544,6 +543,7 @@ namespace PocketShopping
                     currentShop.RemoveProduct(product);
                 }
                 currentProducts.Remove(product);
+                productCopy.Remove(product);
             }
         }
 
@@ -595,6 +595,7 @@ namespace PocketShopping
                 // Added to the page last: the change it signals updates the totals, which must
                 // already count the product in its shops.
                 currentProducts.Add(product);
+                productCopy.Add(product);
             }
         }
 
@@ -621,9 +622,9 @@ namespace PocketShopping
                 return;
             }
             // Only category rows can be moved or displaced, so the all-products entry and headers
-            // stay in place.
+            // stay in place. A newIndex equal to the count appends at the end.
             if (!(currentCategories[index] is ShoppingList.Category) ||
-                !(currentCategories[newIndex] is ShoppingList.Category))
+                (newIndex < currentCategories.Count && !(currentCategories[newIndex] is ShoppingList.Category)))
             {
                 return;
             }
@@ -699,8 +700,9 @@ namespace PocketShopping
             {
                 return;
             }
-            if (!(listBoxShops[index] is ShoppingList.Shop) 
-                 || !(listBoxShops[newIndex] is ShoppingList.Shop))
+            if (!(listBoxShops[index] is ShoppingList.Shop) || listBoxShops[index] == allShops
+                 || (newIndex < listBoxShops.Count &&
+                     (!(listBoxShops[newIndex] is ShoppingList.Shop) || listBoxShops[newIndex] == allShops)))
             {
                 return;
             }
