@@ -80,8 +80,8 @@ namespace Fluid.Controls
         private event EventHandler m_ClieckClose;
         public event EventHandler ClieckClose
         {
-            add { this.m_ClieckClose = (EventHandler)Delegate.Combine(this.m_ClieckClose, value); }
-            remove { this.m_ClieckClose = (EventHandler)Delegate.Remove(this.m_ClieckClose, value); }
+            add { m_ClieckClose += value; }
+            remove { m_ClieckClose -= value; }
         }
         private void cancelBtn_Click(object sender, EventArgs e)
         {
@@ -217,8 +217,8 @@ namespace Fluid.Controls
         private event EventHandler<DialogEventArgs> m_Result;
         public event EventHandler<DialogEventArgs> Result
         {
-            add { this.m_Result = (EventHandler<DialogEventArgs>)Delegate.Combine(this.m_Result, value); }
-            remove { this.m_Result = (EventHandler<DialogEventArgs>)Delegate.Remove(this.m_Result, value); }
+            add { m_Result += value; }
+            remove { m_Result -= value; }
         }
         /// <summary>
         /// Reuses the open dialog if there is one, so repeated calls update its text instead of
