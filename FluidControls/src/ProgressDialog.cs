@@ -77,17 +77,17 @@ namespace Fluid.Controls
             this.Controls.Add(cancelBtn);
         }
 
-        private event EventHandler m_ClieckClose;
-        public event EventHandler ClieckClose
+        private event EventHandler m_ClickClose;
+        public event EventHandler ClickClose
         {
-            add { m_ClieckClose += value; }
-            remove { m_ClieckClose -= value; }
+            add { m_ClickClose += value; }
+            remove { m_ClickClose -= value; }
         }
         private void cancelBtn_Click(object sender, EventArgs e)
         {
-            if (m_ClieckClose != null)
+            if (m_ClickClose != null)
             {
-                m_ClieckClose(this, EventArgs.Empty);
+                m_ClickClose(this, EventArgs.Empty);
             }
         }
 

@@ -68,7 +68,7 @@ public class DialogTests
             ProgressDialog dlg = new ProgressDialog();
             dlg.Message = "Working";
             int cancelled = 0;
-            dlg.ClieckClose += delegate { cancelled++; };
+            dlg.ClickClose += delegate { cancelled++; };
             dlg.Show();
             Assert.Same(dlg, Find<ProgressDialog>(host));
 

@@ -468,7 +468,7 @@ namespace TravelLite.MPages
 				if (_progressDilog == null)
 				{
 					_progressDilog = new Fluid.Controls.ProgressDialog();
-					_progressDilog.ClieckClose += new EventHandler(_progressDilog_ClieckClose);
+					_progressDilog.ClickClose += new EventHandler(_progressDilog_ClieckClose);
 				}
 				return _progressDilog;
 			}
