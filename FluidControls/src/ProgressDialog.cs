@@ -146,19 +146,19 @@ namespace Fluid.Controls
 
             // Layout is recomputed on every show because the widths it centres on are only known
             // once the panel is built.
-            this.CenterButtonIfSingle();
+            this.LayoutParts();
 
             this.ShowModal(ShowTransition.FromBottom);
         }
 
         public override void Show(ShowTransition transition)
         {
-            this.CenterButtonIfSingle();
+            this.LayoutParts();
 
             base.Show(transition);
         }
 
-        private void CenterButtonIfSingle()
+        private void LayoutParts()
         {
             // Centres everything on the divider's width: with a 240 wide panel and a 200 wide
             // divider, cx is (240 - 200) / 2 = 20.
