@@ -247,9 +247,9 @@ namespace Fluid.Controls
 
             // The close button is hidden after showing, so dialogs opened through this static path
             // cannot be dismissed by the user; the caller must call CloseShow.
-            dialog.CloseButtonHidden();
+            dialog.HideCloseButton();
         }
-        public void CloseButtonHidden()
+        public void HideCloseButton()
         {
             cancelBtn.Visible = false;
         }
