@@ -110,8 +110,7 @@ namespace Fluid.Controls
         {
             // Fixed 17 pixels per character: a 5-character message gives 85, the same width the
             // label starts with. A null message throws here.
-            int itempPixSize = sMessage.Length * 17;
-            return itempPixSize;
+            return sMessage.Length * 17;
         }
         public void ShowModal2(ShowTransition transition)
         {
