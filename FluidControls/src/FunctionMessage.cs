@@ -103,7 +103,7 @@ namespace Fluid.Controls
             int iPanelX = (funMsg.Bounds.Width / 2) - (PreLength / 2);
             int iPanelY = 0;
             funMsg.SetFontBounds(iPanelX, iPanelY, PreLength, 20);
-            funMsg.ShowModal2(ShowTransition.None);
+            funMsg.ShowAnchored(ShowTransition.None);
 
         }
         private static int getMsgPixSize(string sMessage)
@@ -112,7 +112,7 @@ namespace Fluid.Controls
             // label starts with. A null message throws here.
             return sMessage.Length * 17;
         }
-        public void ShowModal2(ShowTransition transition)
+        public void ShowAnchored(ShowTransition transition)
         {
             this.Show(transition);
 
