@@ -4,7 +4,7 @@ using System.Drawing;
 namespace Fluid.Controls
 {
     /// <summary>
-    /// Fluid's own images (blank placeholders of the original art).
+    /// Fluid's own images (blank bitmaps).
     /// </summary>
     internal static class Resource
     {
