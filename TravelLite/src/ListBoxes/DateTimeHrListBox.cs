@@ -2,7 +2,6 @@ namespace TravelLite.ListBoxes
 {
     using Fluid.Controls;
     using System;
-    using System.Threading;
     using TravelLite.Templates;
     using TravelLiteLib.AppCode;
     using TravelLiteLib.ValueObject;
@@ -16,37 +15,7 @@ namespace TravelLite.ListBoxes
         private DateTimeHrTemplate _template;
 
         private NotifyList _dataSource;
-        private EventHandler OnSelectedItemChanged;
-
-        public event EventHandler SelectedItemChanged
-        {
-            add
-            {
-                EventHandler handler;
-                EventHandler onSelectedItemChanged = this.OnSelectedItemChanged;
-                // Lock-free add: retry until no other thread has replaced the delegate between the
-                // read and the CompareExchange.
-                do
-                {
-                    handler = onSelectedItemChanged;
-                    EventHandler handler3 = (EventHandler)Delegate.Combine(handler, value);
-                    onSelectedItemChanged = Interlocked.CompareExchange(ref this.OnSelectedItemChanged, handler3, handler);
-                }
-                while (onSelectedItemChanged != handler);
-            }
-            remove
-            {
-                EventHandler handler;
-                EventHandler onSelectedItemChanged = this.OnSelectedItemChanged;
-                do
-                {
-                    handler = onSelectedItemChanged;
-                    EventHandler handler3 = (EventHandler)Delegate.Remove(handler, value);
-                    onSelectedItemChanged = Interlocked.CompareExchange(ref this.OnSelectedItemChanged, handler3, handler);
-                }
-                while (onSelectedItemChanged != handler);
-            }
-        }
+        public event EventHandler SelectedItemChanged;
 
         /// <summary>
         /// Defaults to 0, so reading it before any selection gives midnight.
@@ -125,10 +94,10 @@ namespace TravelLite.ListBoxes
             // not a row index.
             SelectItem = int.Parse(result.ItemValue);
 
-            if (result != null && OnSelectedItemChanged != null)
+            if (result != null && SelectedItemChanged != null)
             {
 
-                OnSelectedItemChanged(this, EventArgs.Empty);
+                SelectedItemChanged(this, EventArgs.Empty);
 
             }
 

@@ -2,7 +2,6 @@ namespace TravelLite.ListBoxes
 {
     using Fluid.Controls;
     using System;
-    using System.Threading;
     using TravelLite.Templates;
     using TravelLiteLib.AppCode;
     using TravelLiteLib.ValueObject;
@@ -18,66 +17,10 @@ namespace TravelLite.ListBoxes
 
         public event EventHandler ClickSyncOfflineTimeTable;
 
-        private EventHandler OnClickSearch;
-        private EventHandler OnClickSearchOffline;
-        private EventHandler OnClickClear;
-        private EventHandler OnSelectedItemChanged;
-
-        public event EventHandler ClickSearch
-        {
-            add
-            {
-                EventHandler handler;
-                EventHandler onClickSearch = this.OnClickSearch;
-                do
-                {
-                    handler = onClickSearch;
-                    EventHandler handler3 = (EventHandler)Delegate.Combine(handler, value);
-                    onClickSearch = Interlocked.CompareExchange(ref this.OnClickSearch, handler3, handler);
-                }
-                while (onClickSearch != handler);
-            }
-            remove
-            {
-                EventHandler handler;
-                EventHandler onClickSearch = this.OnClickSearch;
-                do
-                {
-                    handler = onClickSearch;
-                    EventHandler handler3 = (EventHandler)Delegate.Remove(handler, value);
-                    onClickSearch = Interlocked.CompareExchange(ref this.OnClickSearch, handler3, handler);
-                }
-                while (onClickSearch != handler);
-            }
-        }
-
-        public event EventHandler ClickClear
-        {
-            add
-            {
-                EventHandler handler;
-                EventHandler onClickClear = this.OnClickClear;
-                do
-                {
-                    handler = onClickClear;
-                    EventHandler handler3 = (EventHandler)Delegate.Combine(handler, value);
-                    onClickClear = Interlocked.CompareExchange(ref this.OnClickClear, handler3, handler);
-                }
-                while (onClickClear != handler);
-            }
-            remove
-            {
-                EventHandler handler;
-                EventHandler onClickClear = this.OnClickClear;
-                do
-                {
-                    handler = onClickClear;
-                    EventHandler handler3 = (EventHandler)Delegate.Remove(handler, value);
-                    onClickClear = Interlocked.CompareExchange(ref this.OnClickClear, handler3, handler);
-                }
-                while (onClickClear != handler);
-            }
-        }
+        public event EventHandler ClickSearch;
+        public event EventHandler ClickSearchOffline;
+        public event EventHandler ClickClear;
+        public event EventHandler SelectedItemChanged;
 
 
         /// <summary>
@@ -86,52 +29,24 @@ namespace TravelLite.ListBoxes
         /// </summary>
         private void _template_OnClickSearch(object sender ,EventArgs e)
         {
-            if (OnClickSearch != null)
+            if (ClickSearch != null)
             {
-                OnClickSearch(this, EventArgs.Empty);
+                ClickSearch(this, EventArgs.Empty);
             }
         }
         private void _template_OnClickClear(object sender, EventArgs e)
         {
-            if (OnClickClear != null)
+            if (ClickClear != null)
             {
-                OnClickClear(this, EventArgs.Empty);
-            }
-        }
-
-        public event EventHandler ClickSearchOffline
-        {
-            add
-            {
-                EventHandler handler;
-                EventHandler onClickSearchOffline = this.OnClickSearchOffline;
-                do
-                {
-                    handler = onClickSearchOffline;
-                    EventHandler handler3 = (EventHandler)Delegate.Combine(handler, value);
-                    onClickSearchOffline = Interlocked.CompareExchange(ref this.OnClickSearchOffline, handler3, handler);
-                }
-                while (onClickSearchOffline != handler);
-            }
-            remove
-            {
-                EventHandler handler;
-                EventHandler onClickSearchOffline = this.OnClickSearchOffline;
-                do
-                {
-                    handler = onClickSearchOffline;
-                    EventHandler handler3 = (EventHandler)Delegate.Remove(handler, value);
-                    onClickSearchOffline = Interlocked.CompareExchange(ref this.OnClickSearchOffline, handler3, handler);
-                }
-                while (onClickSearchOffline != handler);
+                ClickClear(this, EventArgs.Empty);
             }
         }
 
         private void _template_ClickSearchOffline(object sender, EventArgs e)
         {
-            if (OnClickSearchOffline != null)
+            if (ClickSearchOffline != null)
             {
-                OnClickSearchOffline(this, EventArgs.Empty);
+                ClickSearchOffline(this, EventArgs.Empty);
             }
         }
 
@@ -281,41 +196,14 @@ namespace TravelLite.ListBoxes
             // list entry.
             SelectItem = result;
 
-            if (result != null && OnSelectedItemChanged != null)
+            if (result != null && SelectedItemChanged != null)
             {
-                OnSelectedItemChanged(this, EventArgs.Empty);
+                SelectedItemChanged(this, EventArgs.Empty);
             }
 
             return true;
         }
 
-        public event EventHandler SelectedItemChanged
-        {
-            add
-            {
-                EventHandler handler;
-                EventHandler onSelectedItemChanged = this.OnSelectedItemChanged;
-                do
-                {
-                    handler = onSelectedItemChanged;
-                    EventHandler handler3 = (EventHandler)Delegate.Combine(handler, value);
-                    onSelectedItemChanged = Interlocked.CompareExchange(ref this.OnSelectedItemChanged, handler3, handler);
-                }
-                while (onSelectedItemChanged != handler);
-            }
-            remove
-            {
-                EventHandler handler;
-                EventHandler onSelectedItemChanged = this.OnSelectedItemChanged;
-                do
-                {
-                    handler = onSelectedItemChanged;
-                    EventHandler handler3 = (EventHandler)Delegate.Remove(handler, value);
-                    onSelectedItemChanged = Interlocked.CompareExchange(ref this.OnSelectedItemChanged, handler3, handler);
-                }
-                while (onSelectedItemChanged != handler);
-            }
-        }
         // 因為會寫成全域變數，所以使用屬性
         private KeyValueItem _SelectItem = null; 
 
