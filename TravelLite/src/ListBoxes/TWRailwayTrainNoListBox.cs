@@ -36,7 +36,7 @@ namespace TravelLite.ListBoxes
 
         private void _template_ViewICONDescription(object sender, EventArgs e)
         {
-            if (!(this.ViewICONDescription == null))
+            if (this.ViewICONDescription != null)
             {
                 this.ViewICONDescription(this, EventArgs.Empty);
             }

@@ -129,7 +129,7 @@ namespace TravelLite.Templates
 
         private void bItemCancel_Click(object sender, EventArgs e)
         {
-            if (!(this.ClickCancel == null))
+            if (this.ClickCancel != null)
             {
                 this.ClickCancel(this, EventArgs.Empty);
             }
@@ -137,7 +137,7 @@ namespace TravelLite.Templates
 
         private void bItemSet_Click(object sender, EventArgs e)
         {
-            if (!(this.ClickSet == null))
+            if (this.ClickSet != null)
             {
                 this.ClickSet(this, EventArgs.Empty);
             }
@@ -149,7 +149,7 @@ namespace TravelLite.Templates
 
         private void bDown_Click(object sender, EventArgs e)
         {
-            if (!(this.ClickDown == null))
+            if (this.ClickDown != null)
             {
                 this.ClickDown(base.ItemIndex, EventArgs.Empty);
             }
@@ -157,7 +157,7 @@ namespace TravelLite.Templates
 
         private void bUp_Click(object sender, EventArgs e)
         {
-            if (!(this.ClickUp == null))
+            if (this.ClickUp != null)
             {
                 this.ClickUp(base.ItemIndex, EventArgs.Empty);
             }

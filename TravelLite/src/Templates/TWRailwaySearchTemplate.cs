@@ -46,7 +46,7 @@ namespace TravelLite.Templates
             this.lblSelectData = label2;
             label2.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
             base.Controls.Add(label2);
-            FluidLabel label3 = new FluidLabel("", 0xc8, 0, 0x24, 0x2a);
+            FluidLabel label3 = new FluidLabel("", 200, 0, 36, 42);
             label3.Alignment = StringAlignment.Far;
             label3.LineAlignment = StringAlignment.Center;
             label3.ForeColor = Theme.Current.ListSecondaryForeColor;
@@ -58,7 +58,7 @@ namespace TravelLite.Templates
             // Centers the two 107-wide buttons with their 5-pixel gap (107 + 5 + 107 = 219). With
             // the 240 width this gives x = 10.
             int Xpoint = (base.Width - 219) / 2;
-            FluidButton btnSearch1 = new FluidButton("Search", Xpoint, 5, 0x6b, 30);
+            FluidButton btnSearch1 = new FluidButton("Search", Xpoint, 5, 107, 30);
             btnSearch1.Alignment = StringAlignment.Center;
             btnSearch1.LineAlignment = StringAlignment.Center;
             btnSearch1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
@@ -70,7 +70,7 @@ namespace TravelLite.Templates
             btnSearch1.ForeColor = Color.White;
             this.btnSearch = btnSearch1;
             base.Controls.Add(btnSearch1);
-            FluidButton fluidButton = new FluidButton("離線查詢", btnSearch1.Right + 5, 5, 0x6b, 30);
+            FluidButton fluidButton = new FluidButton("離線查詢", btnSearch1.Right + 5, 5, 107, 30);
             fluidButton.Alignment = StringAlignment.Center;
             fluidButton.LineAlignment = StringAlignment.Center;
             fluidButton.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;

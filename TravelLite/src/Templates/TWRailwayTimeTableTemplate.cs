@@ -89,7 +89,6 @@ namespace TravelLite.Templates
         protected override void InitControl()
         {
             base.InitControl();
-            new Font(FontFamily.GenericSansSerif, 8f, FontStyle.Bold);
             // Layout is fixed for a 240 by 50 row; the label and icon positions below are absolute
             // within it.
             base.Bounds = new Rectangle(0, 0, 240, 50);
@@ -101,8 +100,8 @@ namespace TravelLite.Templates
             label1 = label;
             this.label1.Font = new Font(FontFamily.GenericSansSerif, 10f, FontStyle.Bold);
             base.Controls.Add(this.label1);
-            // label2 is 105 pixels wide (0x69), and the icon strip starts one pixel to its right.
-            FluidLabel label2 = new FluidLabel("", 3, this.label1.Bottom + 5, 0x69, 20);
+            // label2 is 105 pixels wide, and the icon strip starts one pixel to its right.
+            FluidLabel label2 = new FluidLabel("", 3, this.label1.Bottom + 5, 105, 20);
             label2.Anchor = ((AnchorStyles.Right | AnchorStyles.Left) | (AnchorStyles.Bottom | AnchorStyles.Top));
             label2.ForeColor = System.Drawing.Color.Red;
             this.label2 = label2;

@@ -40,7 +40,7 @@ namespace TravelLite.UIControl
             base.Bounds = new Rectangle(0, 0, 240, 40);
             this.BackColor = tt.ButtonsBackColor;
             base.GradientFill = tt.ButtonsGradianted;
-            base.GradientFillOffset = 0x19;
+            base.GradientFillOffset = 25;
             // Buttons sit 58 pixels apart (50 wide plus 8 of space): x = 8, 66, 124, 182, and the
             // last ends at 232 inside the 240-wide panel.
             this.buttons[0] = this.btn1 = new FluidButton("", 8, 8, 50, 0x24);
@@ -100,7 +100,7 @@ namespace TravelLite.UIControl
             base.OnSizeChanged(oldSize, newSize);
             // OnSizeChanged can fire before InitControl has created the buttons, so the layout is
             // skipped until btn1 exists.
-            if (!(this.btn1 == null))
+            if (this.btn1 != null)
             {
                 int buttonWidth = this.ScaleX(50);
                 int buttonHeight = this.ScaleY(0x24);
