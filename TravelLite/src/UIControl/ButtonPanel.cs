@@ -35,18 +35,18 @@ namespace TravelLite.UIControl
 
         protected override void InitControl()
         {
-            Theme tt = Theme.Current;
+            Theme theme = Theme.Current;
             base.InitControl();
             base.Bounds = new Rectangle(0, 0, 240, 40);
-            this.BackColor = tt.ButtonsBackColor;
-            base.GradientFill = tt.ButtonsGradianted;
+            this.BackColor = theme.ButtonsBackColor;
+            base.GradientFill = theme.ButtonsGradianted;
             base.GradientFillOffset = 25;
             // Buttons sit 58 pixels apart (50 wide plus 8 of space): x = 8, 66, 124, 182, and the
             // last ends at 232 inside the 240-wide panel.
-            this.buttons[0] = this.btn1 = new FluidButton("", 8, 8, 50, 0x24);
-            this.buttons[1] = this.btn2 = new FluidButton("", 8 + 58, 8, 50, 0x24);
-            this.buttons[2] = this.btn3 = new FluidButton("", 8 + 116, 8, 50, 0x24);
-            this.buttons[3] = this.btn4 = new FluidButton("", 8 + 174, 8, 50, 0x24);
+            this.buttons[0] = this.btn1 = new FluidButton("", Space, ButtonTop, ButtonWidth, ButtonHeight);
+            this.buttons[1] = this.btn2 = new FluidButton("", Space + (Space + ButtonWidth), ButtonTop, ButtonWidth, ButtonHeight);
+            this.buttons[2] = this.btn3 = new FluidButton("", Space + (Space + ButtonWidth) * 2, ButtonTop, ButtonWidth, ButtonHeight);
+            this.buttons[3] = this.btn4 = new FluidButton("", Space + (Space + ButtonWidth) * 3, ButtonTop, ButtonWidth, ButtonHeight);
             this.buttons[0].Image = ImageResource.getImage("props.bmp");
             this.buttons[1].Image = ImageResource.getImage("testMoney01.png");
             this.buttons[1].LineAlignment = StringAlignment.Center;
@@ -57,12 +57,11 @@ namespace TravelLite.UIControl
             this.btn2.Command = "B";
             this.btn3.Command = "C";
             this.btn4.Command = "D";
-            Color bgColor = tt.ButtonsButtonBackColor;
+            Color bgColor = theme.ButtonsButtonBackColor;
             foreach (FluidButton b in this.buttons)
             {
                 b.Anchor = AnchorStyles.None;
-                // The shape is cast from a raw value because no named member is used here.
-                b.Shape = (ButtonShape)1;
+                b.Shape = ButtonShape.Custom;
                 b.BackColor = bgColor;
                 b.ForeColor = Color.White;
             }
@@ -102,14 +101,14 @@ namespace TravelLite.UIControl
             // skipped until btn1 exists.
             if (this.btn1 != null)
             {
-                int buttonWidth = this.ScaleX(50);
-                int buttonHeight = this.ScaleY(0x24);
-                int buttonTop = this.ScaleY(8);
+                int buttonWidth = this.ScaleX(ButtonWidth);
+                int buttonHeight = this.ScaleY(ButtonHeight);
+                int buttonTop = this.ScaleY(ButtonTop);
                 // Wider than tall lays the buttons out in a row; otherwise they are stacked in a
                 // column down the left edge.
                 if (base.Width > base.Height)
                 {
-                    int itemspace = this.ScaleX(8);
+                    int itemspace = this.ScaleX(Space);
                     this.btn1.Bounds = new Rectangle(itemspace, buttonTop, buttonWidth, buttonHeight);
                     // The step per button is space plus width; unscaled that gives x = 8, 66, 124,
                     // 182.
@@ -119,13 +118,13 @@ namespace TravelLite.UIControl
                 }
                 else
                 {
-                    int itemspace2 = this.ScaleY(8);
-                    this.btn1.Bounds = new Rectangle(this.ScaleY(8), buttonTop, buttonWidth, buttonHeight);
+                    int itemspace2 = this.ScaleY(Space);
+                    this.btn1.Bounds = new Rectangle(this.ScaleY(Space), buttonTop, buttonWidth, buttonHeight);
                     // The vertical step is space plus height; unscaled that gives y = 8, 52, 96,
                     // 140.
-                    this.btn2.Bounds = new Rectangle(this.ScaleY(8), buttonTop + (itemspace2 + buttonHeight), buttonWidth, buttonHeight);
-                    this.btn3.Bounds = new Rectangle(this.ScaleY(8), buttonTop + (itemspace2 + buttonHeight) * 2, buttonWidth, buttonHeight);
-                    this.btn4.Bounds = new Rectangle(this.ScaleY(8), buttonTop + (itemspace2 + buttonHeight) * 3, buttonWidth, buttonHeight);
+                    this.btn2.Bounds = new Rectangle(this.ScaleY(Space), buttonTop + (itemspace2 + buttonHeight), buttonWidth, buttonHeight);
+                    this.btn3.Bounds = new Rectangle(this.ScaleY(Space), buttonTop + (itemspace2 + buttonHeight) * 2, buttonWidth, buttonHeight);
+                    this.btn4.Bounds = new Rectangle(this.ScaleY(Space), buttonTop + (itemspace2 + buttonHeight) * 3, buttonWidth, buttonHeight);
                 }
             }
 
