@@ -37,7 +37,7 @@ namespace TravelLite.ListBoxes
         /// Copies the items into a new NotifyList and swaps it in, rather than editing the current
         /// list. A null listSource throws in the foreach.
         /// </summary>
-        public void SetDataSrouce(IList<StationItem> listSource)
+        public void SetDataSource(IList<StationItem> listSource)
         {
             NotifyList list = new NotifyList();
 

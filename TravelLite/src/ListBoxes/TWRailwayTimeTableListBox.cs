@@ -36,7 +36,7 @@ namespace TravelLite.ListBoxes
 
         }
 
-        public void SetDataSrouce(System.Collections.Generic.IList<Train> listSource) {
+        public void SetDataSource(System.Collections.Generic.IList<Train> listSource) {
             // Copies the items into a NotifyList, so later changes to the caller's list do not
             // reach the list box.
             NotifyList list = new NotifyList();

@@ -42,7 +42,7 @@ namespace TravelLite.ListBoxes
             }
         }
 
-        public void SetDataSrouce(Train trainItem, IList<TrainNo> listSource)
+        public void SetDataSource(Train trainItem, IList<TrainNo> listSource)
         {
             if (trainItem.QueryDataType == Train.DataType.Offline)
             {

@@ -32,11 +32,11 @@ namespace TravelLite.ListBoxes
         /// The title goes in at index 0 because the fare template decides title or fare row by
         /// ItemIndex. An empty listSource still gives a title-only list.
         /// </summary>
-        public void SetDataSrouce(string sStratStation, string sEndStation, string sQryDate, IList<TrainPriceExcel> listSource)
+        public void SetDataSource(string sStartStation, string sEndStation, string sQryDate, IList<TrainPriceExcel> listSource)
         {
             NotifyList temp = new NotifyList();
             KeyValueItem title = new KeyValueItem();
-            title.ItemValue = sStratStation + " - " + sEndStation + ",日期:" + sQryDate;
+            title.ItemValue = sStartStation + " - " + sEndStation + ",日期:" + sQryDate;
             temp.Add(title);
             foreach (TrainPriceExcel item in listSource)
             {

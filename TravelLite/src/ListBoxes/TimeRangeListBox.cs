@@ -29,7 +29,7 @@ namespace TravelLite.ListBoxes
             _template = new TimeRangeTemplate();
             _template.ClickHr += new EventHandler(_template_ClickHr);
             _template.ClickSet += new EventHandler(_template_ClickSet);
-            _template.ClickCacnel += new EventHandler(_template_ClickCacnel);
+            _template.ClickCancel += new EventHandler(_template_ClickCancel);
             
             base.Template = _template;
 
@@ -38,11 +38,11 @@ namespace TravelLite.ListBoxes
             base.EnableInsertDeleteAnimation = true;
         }
 
-        void _template_ClickCacnel(object sender, EventArgs e)
+        void _template_ClickCancel(object sender, EventArgs e)
         {
-            if (ClickCacnel != null)
+            if (ClickCancel != null)
             {
-                ClickCacnel(this, EventArgs.Empty);
+                ClickCancel(this, EventArgs.Empty);
             }
         }
 
@@ -63,7 +63,7 @@ namespace TravelLite.ListBoxes
         }
 
         public event EventHandler ClickSet;
-        public event EventHandler ClickCacnel;
+        public event EventHandler ClickCancel;
 
         public NotifyList DataSource
         {

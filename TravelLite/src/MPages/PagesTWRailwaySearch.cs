@@ -174,7 +174,7 @@ namespace TravelLite.MPages
 			timeRangeListBox = timeRangePage.Control as TimeRangeListBox;
 			timeRangeListBox.ClickHr += new EventHandler(timeRangeListBox_ClickHr);
 			timeRangeListBox.ClickSet += new EventHandler(timeRangeListBox_ClickSet);
-			timeRangeListBox.ClickCacnel += new EventHandler(timeRangeListBox_ClickCacnel);
+			timeRangeListBox.ClickCancel += new EventHandler(timeRangeListBox_ClickCancel);
 			this.Pages.Add(timeRangePage);
 
 			// Create various page controls
@@ -419,7 +419,7 @@ namespace TravelLite.MPages
 			IList<Train> _trainTimeTableList = ListBuilder.Instance.queryTWRailwayTimeTableOffliceLine(this.startStationItem.Value, this.endStationItem.Value, this.trainType.ItemValue2, System.Convert.ToDateTime(this.queryDate), this.queryTime);
 
 			this.twrailwayTimeTablePage.Title = this.startStationItem.Name + "-" + this.endStationItem.Name;
-			this.twrailwayTimeTableListBox.SetDataSrouce(_trainTimeTableList);
+			this.twrailwayTimeTableListBox.SetDataSource(_trainTimeTableList);
 			// 儲存該筆常用車站
 			ListBuilder.Instance.CreateCommStation(this.startStationItem.Value, this.endStationItem.Value);
 
@@ -549,7 +549,7 @@ namespace TravelLite.MPages
 			// The fee lookup uses month and day only. For example, "2018/03/05" becomes "03/05".
 			cQueryDate = Convert.ToDateTime(this.queryDate.ToString()).ToString("MM/dd");
 			IList<TrainPriceExcel> _trainTickPriceList = ListBuilder.Instance.GetTrainTicketFee(cStartStation, cEndStation, cQueryDate);
-			this.twTickPricListBox.SetDataSrouce(cStartStation, cEndStation, cQueryDate, _trainTickPriceList);
+			this.twTickPricListBox.SetDataSource(cStartStation, cEndStation, cQueryDate, _trainTickPriceList);
 
 			e.Result = _trainTickPriceList.Count.ToString();
 			if (mBWEventTrainTickPrice.CancellationPending)
@@ -606,7 +606,7 @@ namespace TravelLite.MPages
 					MessageDialog.Show("無合適的試算結果", "OK");
 					return;
 				}
-				this.twTickPricListBox.SetDataSrouce(cStartStation, cEndStation, cQueryDate, _trainTickPriceList);
+				this.twTickPricListBox.SetDataSource(cStartStation, cEndStation, cQueryDate, _trainTickPriceList);
 				this.Forward(10);
 
 			}
@@ -665,7 +665,7 @@ namespace TravelLite.MPages
 		{
 			// 重新查詢常用的站名
 			IList<StationItem> _stationItemList = ListBuilder.Instance.getTWRailwayCommuseStation();
-			this.twStationCommuseListBox.SetDataSrouce(_stationItemList);
+			this.twStationCommuseListBox.SetDataSource(_stationItemList);
 			this.twStationCommuseListBox.Refresh();
 			// Index 9 is the frequent-stations page. The list is reloaded each time, so stations
 			// added by recent searches appear.
@@ -673,7 +673,7 @@ namespace TravelLite.MPages
 		}
 
 		// 時間到達站選擇器
-		private void timeRangeListBox_ClickCacnel(object sender, EventArgs e)
+		private void timeRangeListBox_ClickCancel(object sender, EventArgs e)
 		{
 			this.GoBack(0);
 		}
@@ -757,7 +757,7 @@ namespace TravelLite.MPages
 
 			if (_trainNoTimeTableList.Count != 0)
 			{
-				this.twrailwayNoTimeTableListBox.SetDataSrouce(_train, _trainNoTimeTableList);
+				this.twrailwayNoTimeTableListBox.SetDataSource(_train, _trainNoTimeTableList);
 				this.twrailwayNoTimeTablePage.Title = "車次:" + _train.Number;
 			}
 
@@ -849,7 +849,7 @@ namespace TravelLite.MPages
 				else
 				{
 					this.twrailwayTimeTablePage.Title = this.startStationItem.Name + "-" + this.endStationItem.Name;
-					this.twrailwayTimeTableListBox.SetDataSrouce(_trainTimeTableList);
+					this.twrailwayTimeTableListBox.SetDataSource(_trainTimeTableList);
 					this.Forward(3);
 				}
 			}
@@ -989,7 +989,7 @@ namespace TravelLite.MPages
 				IList<Train> _trainTimeTableList = ListBuilder.Instance.queryTWRailwayTimeTable(this.startStationItem.Value,
 					this.endStationItem.Value, this.trainType.ItemValue2, System.Convert.ToDateTime(this.queryDate), this.queryTime);
 				this.twrailwayTimeTablePage.Title = this.startStationItem.Name + "-" + this.endStationItem.Name;
-				this.twrailwayTimeTableListBox.SetDataSrouce(_trainTimeTableList);
+				this.twrailwayTimeTableListBox.SetDataSource(_trainTimeTableList);
 				this.Forward(3);
 			}
 		}
@@ -1033,7 +1033,7 @@ namespace TravelLite.MPages
 			ListBuilder.Instance.CreateCommStation(this.startStationItem.Value, this.endStationItem.Value);
 
 			this.twrailwayTimeTablePage.Title = this.startStationItem.Name + "-" + this.endStationItem.Name;
-			this.twrailwayTimeTableListBox.SetDataSrouce(_trainTimeTableList);
+			this.twrailwayTimeTableListBox.SetDataSource(_trainTimeTableList);
 			this.Forward(3);
 
 		}
@@ -1063,7 +1063,7 @@ namespace TravelLite.MPages
 				if (nCountTrainTimeTable != 0)
 				{
 					IList<TrainNo> _trainNoTimeTableList = ListBuilder.Instance.queryTWRailwayTrainNoTimeTableByDB(_train.Number, _train.ParmURL);
-					this.twrailwayNoTimeTableListBox.SetDataSrouce(_train, _trainNoTimeTableList);
+					this.twrailwayNoTimeTableListBox.SetDataSource(_train, _trainNoTimeTableList);
 					this.twrailwayNoTimeTablePage.Title = "車次:" + _train.Number;
 					this.Forward(4);
 				}
@@ -1089,7 +1089,7 @@ namespace TravelLite.MPages
 			else
 			{
 				IList<TrainNo> _trainNoTimeTableList = ListBuilder.Instance.queryTWRailwayTrainNoTimeTableOffline(_train.Number);
-				this.twrailwayNoTimeTableListBox.SetDataSrouce(_train, _trainNoTimeTableList);
+				this.twrailwayNoTimeTableListBox.SetDataSource(_train, _trainNoTimeTableList);
 				this.twrailwayNoTimeTablePage.Title = "車次:" + _train.Number;
 				this.Forward(4);
 			}

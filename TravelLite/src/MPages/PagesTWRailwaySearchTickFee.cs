@@ -172,7 +172,7 @@ namespace TravelLite.MPages
             // e.g. 2024-03-05 becomes "03/05".
             string searchDay = Convert.ToDateTime(((KeyValueItem)twrailwaySearchTickFeeListBox.DataSource[2]).ItemValue3).ToString("MM/dd");
             IList<TrainPriceExcel> result = ListBuilder.Instance.GetTrainTicketFee(startstion, endstion, searchDay);
-            twTickPricListBox.SetDataSrouce(startstion, endstion, searchDay, result);
+            twTickPricListBox.SetDataSource(startstion, endstion, searchDay, result);
 
             // The count is passed as a string so the completed handler can tell zero results from
             // a failed fetch.
@@ -296,7 +296,7 @@ namespace TravelLite.MPages
 
             // The frequently used list is rebuilt on each visit so it reflects current data.
             IList<StationItem> citys = ListBuilder.Instance.getTWRailwayCommuseStation();
-            twStationCommuseListBox.SetDataSrouce(citys);
+            twStationCommuseListBox.SetDataSource(citys);
             twStationCommuseListBox.Refresh();
             this.Forward(3);
         }
@@ -427,7 +427,7 @@ namespace TravelLite.MPages
                     MessageDialog.Show("無合適的試算結果", "OK");
                     return;
                 }
-                twTickPricListBox.SetDataSrouce(startstion, endstion,searchDay,searchresult);                
+                twTickPricListBox.SetDataSource(startstion, endstion,searchDay,searchresult);                
                 this.Forward(4);
             }
             else

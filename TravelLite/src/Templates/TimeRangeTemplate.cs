@@ -63,11 +63,11 @@ namespace TravelLite.Templates
         /// <summary>
         /// 點擊取消按鈕觸發的事件
         /// </summary>
-        public event EventHandler ClickCacnel;
+        public event EventHandler ClickCancel;
         private void bItemCancel_Click(object sender, EventArgs e)
         {
-            if (ClickCacnel != null)
-                ClickCacnel(this, EventArgs.Empty);
+            if (ClickCancel != null)
+                ClickCancel(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace TravelLite.Templates
         /// </summary>
         public event EventHandler ClickHr;
         /// <summary>
-        /// Unlike ClickSet and ClickCacnel, the sender passed here is the row's ItemIndex, not the
+        /// Unlike ClickSet and ClickCancel, the sender passed here is the row's ItemIndex, not the
         /// template, so handlers must cast it to int.
         /// </summary>
         private void bHrTime_Click(object sender, EventArgs e)
