@@ -137,8 +137,7 @@ namespace TravelLite.MPages
 
 			// The fee button sits on the timetable page (index 3). It uses the start and end
 			// stations and the date of the search that led there.
-			FluidButton bTicketFeeButton = null;
-			bTicketFeeButton = new FluidButton();
+			FluidButton bTicketFeeButton = new FluidButton();
 			bTicketFeeButton.Text = "票價";
 			bTicketFeeButton.ForeColor = System.Drawing.Color.White;
 			bTicketFeeButton.BackColor = System.Drawing.Color.Red;
@@ -178,13 +177,13 @@ namespace TravelLite.MPages
 			this.Pages.Add(timeRangePage);
 
 			// Create various page controls
-			timeRangePage = new PageControl("選擇搭車時段");
+			timeRangeHrPage = new PageControl("選擇搭車時段");
 
-			timeRangePage.Control = new DateTimeHrListBox();
-			timeRangeHrListBox = timeRangePage.Control as DateTimeHrListBox;
+			timeRangeHrPage.Control = new DateTimeHrListBox();
+			timeRangeHrListBox = timeRangeHrPage.Control as DateTimeHrListBox;
 			timeRangeHrListBox.Click += new EventHandler(timeRangeHrListBox_Click);
 			// Add the pages to the page collection
-			this.Pages.Add(timeRangePage);
+			this.Pages.Add(timeRangeHrPage);
 
 			// 常用的台鐵車站
 			twStationCommusePage = new PageControl("常用的車站");
@@ -225,9 +224,7 @@ namespace TravelLite.MPages
 			}
 			catch (Exception ex)
 			{
-				string cMsg;
-				cMsg = ex.Message.ToString();
-				Fluid.Controls.MessageDialog.Show(cMsg, "", null);
+				Fluid.Controls.MessageDialog.Show(ex.Message, "", null);
 			}
 		}
 
@@ -248,7 +245,6 @@ namespace TravelLite.MPages
 		/// </summary>
 		void mBWEventSyncTimeTableOffline_ProgressChanged(object sender, ProgressChangedEventArgs e)
 		{
-			int percentage = e.ProgressPercentage;
 			var txtProcess = (string)e.UserState;
 		
 			Fluid.Controls.ProgressDialog.UpdateMessage(txtProcess);
@@ -265,11 +261,8 @@ namespace TravelLite.MPages
 			dStart = System.DateTime.Now;
 			StringBuilder sbProcess = new StringBuilder();
 
-			String cMsg;
-
 			// dtTime is a single stamp taken once, formatted like "201801311405". All three
 			// inserts and the final sync receive the same value, so they act on one batch.
-			var cDateTime = DateTime.Now.ToString("s");
 			var dtTime = System.DateTime.Now.ToString("yyyyMMddHHmm");
 
 			try
@@ -331,24 +324,19 @@ namespace TravelLite.MPages
 
 				
 				mBWEventSyncTimeTableOffline.ReportProgress(3, "Setup 1/3 : 同步資料庫..");
-				var trainNoteTable = trainNoteFile;
-				dao.InsertTrainNoteDB2(dtTime, trainNoteTable);
+				dao.InsertTrainNoteDB2(dtTime, trainNoteFile);
 
 				mBWEventSyncTimeTableOffline.ReportProgress(4, "Setup 2/3 : 同步資料庫, 約1分半..");
-				var trainTable = trainFile;
-				dao.InsertTrainDB2(dtTime, trainTable);
+				dao.InsertTrainDB2(dtTime, trainFile);
 				
 				mBWEventSyncTimeTableOffline.ReportProgress(5, "Setup 3/3 : 同步資料庫..");
-				var stationTable = stationFile;
-				dao.InsertStationDB2(dtTime, stationTable);
+				dao.InsertStationDB2(dtTime, stationFile);
 				
 				// 執行存檔程序	
 				dao.SyncTrainStationOffline(dtTime);
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-
-				cMsg = ex.Message.ToString();
 				throw;
 			}
 			finally
@@ -547,7 +535,7 @@ namespace TravelLite.MPages
 			cEndStation = this.endStationItem.Name;
 
 			// The fee lookup uses month and day only. For example, "2018/03/05" becomes "03/05".
-			cQueryDate = Convert.ToDateTime(this.queryDate.ToString()).ToString("MM/dd");
+			cQueryDate = Convert.ToDateTime(this.queryDate).ToString("MM/dd");
 			IList<TrainPriceExcel> _trainTickPriceList = ListBuilder.Instance.GetTrainTicketFee(cStartStation, cEndStation, cQueryDate);
 			this.twTickPricListBox.SetDataSource(cStartStation, cEndStation, cQueryDate, _trainTickPriceList);
 
@@ -589,7 +577,7 @@ namespace TravelLite.MPages
 			cStartStation = this.startStationItem.Name;
 			cEndStation = this.endStationItem.Name;
 
-			cQueryDate = Convert.ToDateTime(this.queryDate.ToString()).ToString("MM/dd");
+			cQueryDate = Convert.ToDateTime(this.queryDate).ToString("MM/dd");
 
 			// A cached fee result is shown straight away. Otherwise the fee is fetched in the
 			// background worker.
@@ -624,9 +612,7 @@ namespace TravelLite.MPages
 				}
 				catch (Exception ex)
 				{
-					string cMsg;
-					cMsg = ex.Message.ToString();
-					MessageDialog.Show(cMsg, "", null);
+					MessageDialog.Show(ex.Message, "", null);
 				}
 			}
 		}
@@ -682,7 +668,7 @@ namespace TravelLite.MPages
 		{
 			// The time-range page passes the finished "start|end" string as the sender.
 			string strRelation = (string)sender;
-			((KeyValueItem)this.twrailwaySearchListBox.DataSource[4]).ItemValue3 = strRelation.ToString();
+			((KeyValueItem)this.twrailwaySearchListBox.DataSource[4]).ItemValue3 = strRelation;
 			this.twrailwaySearchListBox.Refresh();
 			this.GoBack(0);
 		}
@@ -896,9 +882,6 @@ namespace TravelLite.MPages
 			Fluid.Controls.ProgressDialog.CloseShow();
 			if (e.Error == null && e.Result != null && e.Cancelled != true)
 			{
-				int nResult;
-				nResult = (int)e.Result;
-
 				// The group list is only bound once loading has finished. It then moves forward to
 				// the station page (index 1).
 				this.twraiwayGroupStatrionListBox.DataBind();
@@ -956,11 +939,11 @@ namespace TravelLite.MPages
 			}
 
 			// Row 3 must hold a DateTime and row 4 a string, or these casts throw.
-			DateTime selectStart6 = (DateTime)((KeyValueItem)this.twrailwaySearchListBox.DataSource[3]).ItemValue3;
-			string selectEnd7 = (string)((KeyValueItem)this.twrailwaySearchListBox.DataSource[4]).ItemValue3;
+			DateTime selectedDate = (DateTime)((KeyValueItem)this.twrailwaySearchListBox.DataSource[3]).ItemValue3;
+			string selectedTime = (string)((KeyValueItem)this.twrailwaySearchListBox.DataSource[4]).ItemValue3;
 
-			this.queryDate = selectStart6.ToString("yyyy/MM/dd");
-			this.queryTime = selectEnd7;
+			this.queryDate = selectedDate.ToString("yyyy/MM/dd");
+			this.queryTime = selectedTime;
 
 			// 先執行查詢，若為空資料再上網查詢
 			int nCountTrainTimeTable = ListBuilder.Instance.queryTWRailwayTimeTableCountByDB(this.startStationItem.Value, this.endStationItem.Value, this.trainType.ItemValue2, System.Convert.ToDateTime(this.queryDate), this.queryTime);
@@ -977,9 +960,7 @@ namespace TravelLite.MPages
 				}
 				catch (Exception ex)
 				{
-					string cMsg;
-					cMsg = ex.Message.ToString();
-					MessageDialog.Show(cMsg, "", null);
+					MessageDialog.Show(ex.Message, "", null);
 				}
 			}
 			else // directly get from the sql server
@@ -1003,11 +984,11 @@ namespace TravelLite.MPages
 				return;
 			}
 
-			DateTime selectStart6 = (DateTime)((KeyValueItem)this.twrailwaySearchListBox.DataSource[3]).ItemValue3;
-			string selectEnd7 = (string)((KeyValueItem)this.twrailwaySearchListBox.DataSource[4]).ItemValue3;
+			DateTime selectedDate = (DateTime)((KeyValueItem)this.twrailwaySearchListBox.DataSource[3]).ItemValue3;
+			string selectedTime = (string)((KeyValueItem)this.twrailwaySearchListBox.DataSource[4]).ItemValue3;
 
-			this.queryDate = selectStart6.ToString("yyyy/MM/dd");
-			this.queryTime = selectEnd7;
+			this.queryDate = selectedDate.ToString("yyyy/MM/dd");
+			this.queryTime = selectedTime;
 
 			// Offline search. It always navigates to the timetable page, even when the list is
 			// empty.
@@ -1079,9 +1060,7 @@ namespace TravelLite.MPages
 					}
 					catch (Exception ex)
 					{
-						string cMsg;
-						cMsg = ex.Message.ToString();
-						MessageDialog.Show(cMsg, "", null);
+						MessageDialog.Show(ex.Message, "", null);
 					}
 
 				}
@@ -1214,9 +1193,7 @@ namespace TravelLite.MPages
 					}
 					catch (Exception ex)
 					{
-						string cMsg;
-						cMsg = ex.Message.ToString();
-						MessageDialog.Show(cMsg, "", null);
+						MessageDialog.Show(ex.Message, "", null);
 					}
 				}
 			}

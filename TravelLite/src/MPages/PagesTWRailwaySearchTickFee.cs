@@ -127,8 +127,6 @@ namespace TravelLite.MPages
             // reported as a network error.
             if (e.Error == null && e.Result != null && !e.Cancelled)
             {
-                int result = (int)e.Result;
-
                 twraiwayGroupStatrionListBox.DataBind();
                 twraiwayGroupStatrionListBox.Refresh();
                 this.Forward();
@@ -367,8 +365,7 @@ namespace TravelLite.MPages
                 }
                 catch (Exception ex)
                 {
-                    string ss = ex.Message;
-                    MessageDialog.Show(ss);
+                    MessageDialog.Show(ex.Message);
                 }
 
             }
@@ -442,8 +439,7 @@ namespace TravelLite.MPages
                 }
                 catch (Exception ex)
                 {
-                    string ss = ex.Message;
-                    MessageDialog.Show(ss);
+                    MessageDialog.Show(ex.Message);
                 }
             }
         }
