@@ -119,7 +119,7 @@ public abstract class TravelDataTestBase : IDisposable
         dao.SyncTrainStationOffline(batch);
     }
 
-    // ListBuilder.queryTWRailwayTimeTableOffliceLine + the sort of RunSearchTrainStationTimeTableOffLine
+    // ListBuilder.queryTWRailwayTimeTableOffline + the sort of RunSearchTrainStationTimeTableOffLine
     protected IList<Train> Offline(string begin, string end, string type, DateTime date, string time)
     {
         string[] t = time.Split('|');

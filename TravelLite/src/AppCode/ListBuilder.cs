@@ -48,19 +48,19 @@ namespace TravelLite.AppCode
             return dao.getTWTrainNoTimetable(trainNo);
         }
 
-        public IList<Train> queryTWRailwayTimeTableOffliceLine(string beginStaion, string endStaion, string trainType, DateTime trainDate, string trainTime)
+        public IList<Train> queryTWRailwayTimeTableOffline(string beginStaion, string endStaion, string trainType, DateTime trainDate, string trainTime)
         {
             TWRailwayOffLineDAO dao = null;
 
             dao = new TWRailwayOffLineDAO(this.travelDAO.conn);
 
-            string str1 = trainTime.Split(new char[] { '|' })[0].ToString();
-            str1 = str1.Substring(0, 2) + ":" + str1.Substring(2, 2);
+            string startTime = trainTime.Split(new char[] { '|' })[0];
+            startTime = startTime.Substring(0, 2) + ":" + startTime.Substring(2, 2);
 
-            string str2 = trainTime.Split(new char[] { '|' })[1].ToString();
-            str2 = str2.Substring(0, 2) + ":" + str2.Substring(2, 2);
+            string endTime = trainTime.Split(new char[] { '|' })[1];
+            endTime = endTime.Substring(0, 2) + ":" + endTime.Substring(2, 2);
 
-            IList<Train> result = dao.getTWTimeTable(beginStaion, endStaion, trainType, trainDate, str1, str2);
+            IList<Train> result = dao.getTWTimeTable(beginStaion, endStaion, trainType, trainDate, startTime, endTime);
             return result;
         }
 
@@ -73,15 +73,15 @@ namespace TravelLite.AppCode
             {
                 this.DownloadSyncTrainOfflineData();
                 string directoryName = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
-                string path = System.IO.Path.Combine(directoryName, "sourcefile1.txt");
-                string path1 = System.IO.Path.Combine(directoryName, "sourcefile2.txt");
-                string path2 = System.IO.Path.Combine(directoryName, "sourcefile3.txt");
-                string[] existFile = new string[] { path, path1, path2 };
+                string notePath = System.IO.Path.Combine(directoryName, "sourcefile1.txt");
+                string trainPath = System.IO.Path.Combine(directoryName, "sourcefile2.txt");
+                string stationPath = System.IO.Path.Combine(directoryName, "sourcefile3.txt");
+                string[] existFile = new string[] { notePath, trainPath, stationPath };
 
                 sync = new SyncTWRailway();
-                IList<string> listNote = sync.getTrainNoteFileList2(path);
-                IList<TrainOffline> listTrain = sync.getTrainFileList2(path1);
-                IList<StationOffline> listStation = sync.getStationFileList2(path2);
+                IList<string> listNote = sync.getTrainNoteFileList2(notePath);
+                IList<TrainOffline> listTrain = sync.getTrainFileList2(trainPath);
+                IList<StationOffline> listStation = sync.getStationFileList2(stationPath);
 
                 foreach (string existIndex in existFile)
                 {
@@ -111,20 +111,20 @@ namespace TravelLite.AppCode
 
         public void DownloadSyncTrainOfflineData()
         {
-            object[] objArray = this.travelDAO.getSyncDataSourceFileWebCall();
-            byte[] serializationData = (byte[])objArray[0];
-            byte[] buffer2 = (byte[])objArray[1];
-            byte[] buffer3 = (byte[])objArray[2];
-            string str = (string)MobileUtility.ObjectBinaryFormate.ChangeBytesToObject(serializationData);
-            string str2 = (string)MobileUtility.ObjectBinaryFormate.ChangeBytesToObject(buffer2);
-            string str3 = (string)MobileUtility.ObjectBinaryFormate.ChangeBytesToObject(buffer3);
+            object[] files = this.travelDAO.getSyncDataSourceFileWebCall();
+            byte[] noteData = (byte[])files[0];
+            byte[] trainData = (byte[])files[1];
+            byte[] stationData = (byte[])files[2];
+            string noteText = (string)MobileUtility.ObjectBinaryFormate.ChangeBytesToObject(noteData);
+            string trainText = (string)MobileUtility.ObjectBinaryFormate.ChangeBytesToObject(trainData);
+            string stationText = (string)MobileUtility.ObjectBinaryFormate.ChangeBytesToObject(stationData);
             string directoryName = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
-            string path = System.IO.Path.Combine(directoryName, "sourcefile1.txt");
-            string str6 = System.IO.Path.Combine(directoryName, "sourcefile2.txt");
-            string str7 = System.IO.Path.Combine(directoryName, "sourcefile3.txt");
-            MobileUtility.MobileFile.SaveFile(path, str);
-            MobileUtility.MobileFile.SaveFile(str6, str2);
-            MobileUtility.MobileFile.SaveFile(str7, str3);
+            string notePath = System.IO.Path.Combine(directoryName, "sourcefile1.txt");
+            string trainPath = System.IO.Path.Combine(directoryName, "sourcefile2.txt");
+            string stationPath = System.IO.Path.Combine(directoryName, "sourcefile3.txt");
+            MobileUtility.MobileFile.SaveFile(notePath, noteText);
+            MobileUtility.MobileFile.SaveFile(trainPath, trainText);
+            MobileUtility.MobileFile.SaveFile(stationPath, stationText);
         }
 
         public string GUID

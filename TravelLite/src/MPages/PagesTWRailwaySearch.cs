@@ -404,7 +404,7 @@ namespace TravelLite.MPages
 		{
 			// Offline variant. It reads the local copy, saves the station pair as a frequent
 			// station, and returns the count as a string.
-			IList<Train> _trainTimeTableList = ListBuilder.Instance.queryTWRailwayTimeTableOffliceLine(this.startStationItem.Value, this.endStationItem.Value, this.trainType.ItemValue2, System.Convert.ToDateTime(this.queryDate), this.queryTime);
+			IList<Train> _trainTimeTableList = ListBuilder.Instance.queryTWRailwayTimeTableOffline(this.startStationItem.Value, this.endStationItem.Value, this.trainType.ItemValue2, System.Convert.ToDateTime(this.queryDate), this.queryTime);
 
 			this.twrailwayTimeTablePage.Title = this.startStationItem.Name + "-" + this.endStationItem.Name;
 			this.twrailwayTimeTableListBox.SetDataSource(_trainTimeTableList);
@@ -992,7 +992,7 @@ namespace TravelLite.MPages
 
 			// Offline search. It always navigates to the timetable page, even when the list is
 			// empty.
-			IList<Train> _trainTimeTableList = ListBuilder.Instance.queryTWRailwayTimeTableOffliceLine(this.startStationItem.Value, this.endStationItem.Value, this.trainType.ItemValue2, System.Convert.ToDateTime(this.queryDate), this.queryTime);
+			IList<Train> _trainTimeTableList = ListBuilder.Instance.queryTWRailwayTimeTableOffline(this.startStationItem.Value, this.endStationItem.Value, this.trainType.ItemValue2, System.Convert.ToDateTime(this.queryDate), this.queryTime);
 
 			// 進行排序 new arraylist
 			ArrayList sortArray = new ArrayList();
