@@ -18,7 +18,6 @@ namespace TravelLite.Templates
         protected override void InitControl()
         {
             base.InitControl();
-            var fnt = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Bold);
             base.Bounds = new Rectangle(0, 0, 240, 40);
             lblLabel = new FluidLabel("", 0, 3, 240, 40);
             lblLabel.LineAlignment = StringAlignment.Center;

@@ -26,12 +26,6 @@ namespace TravelLite.Templates
         {
             base.InitControl();
 
-            Font fontYear = new Font(
-                FontFamily.GenericSansSerif,
-                8F,
-                FontStyle.Bold
-            );
-
             Rectangle r = new Rectangle(0, 0, 240, 60);
             this.Bounds = r;
 

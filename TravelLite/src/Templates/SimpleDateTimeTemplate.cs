@@ -27,7 +27,6 @@ namespace TravelLite.Templates
         {
             base.InitControl();
 
-            Font nomFont = new Font(FontFamily.GenericSansSerif, 8F, FontStyle.Bold);
             this.Bounds = new Rectangle(0, 0, 240, 40);
 
 

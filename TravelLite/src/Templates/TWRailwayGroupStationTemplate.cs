@@ -30,7 +30,6 @@ namespace TravelLite.Templates
         protected override void InitControl()
         {
             base.InitControl();
-            Font _font = new Font(FontFamily.GenericSansSerif, 8f, FontStyle.Bold);
             Bounds = new System.Drawing.Rectangle(0, 0, 240, 40);
 
             label = new FluidLabel("", 8, 0, 224, 40);

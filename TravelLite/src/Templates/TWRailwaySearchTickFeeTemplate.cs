@@ -28,7 +28,6 @@ namespace TravelLite.Templates
         protected override void InitControl()
         {
             base.InitControl();
-            Font font = new System.Drawing.Font(FontFamily.GenericSansSerif, 8, FontStyle.Bold);
           
             // The layout assumes a 240x40 row; the anchors stretch the labels and buttons when the
             // row is wider.

@@ -20,7 +20,6 @@ namespace TravelLite.Templates
         protected override void InitControl()
         {
             base.InitControl();
-            var fnt = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Bold);
             // Layout is set for a 240 pixel wide row; anchors let the labels stretch or stay right
             // when the width changes.
             base.Bounds = new Rectangle(0, 0, 240, 50);

@@ -55,7 +55,6 @@ namespace TravelLite.Templates
         protected override void InitControl()
         {
             base.InitControl();
-            Font arialBold = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Bold);
             // Horizontal layout of the stop row: station 8–68, "到" 71–89, arrival 90–140, "發"
             // 144–162, departure 163–213.
             this.Bounds = new Rectangle(0, 0, 240, 40);

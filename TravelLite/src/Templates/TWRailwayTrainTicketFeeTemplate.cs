@@ -24,7 +24,6 @@ namespace TravelLite.Templates
         protected override void InitControl()
         {
             base.InitControl();
-            Font font = new Font(FontFamily.GenericSansSerif, 8f, FontStyle.Bold);
             base.Bounds = new Rectangle(0, 0, 240, 40);
             FluidLabel label1 = new FluidLabel("", 0, 3, 230, 40);
             label1.LineAlignment = StringAlignment.Center;

@@ -29,7 +29,6 @@ namespace TravelLite.Templates
         {
             base.InitControl();
 
-            Font nomFont = new Font(FontFamily.GenericSansSerif, 8F, FontStyle.Bold);
             this.Bounds = new Rectangle(0, 0, 240, 60);
 
             lblLabel = new FluidLabel("年", 8, 10, 90, 40) { LineAlignment = StringAlignment.Center, Anchor = AnchorStyles.Left|AnchorStyles.Top|AnchorStyles.Bottom|AnchorStyles.Right, Font = new Font(FontFamily.GenericSansSerif, 14F, FontStyle.Bold) };
