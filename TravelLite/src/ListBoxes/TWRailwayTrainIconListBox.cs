@@ -38,7 +38,7 @@ namespace TravelLite.ListBoxes
             // Must stay in the same order and length as values, since both arrays are read with
             // one index.
             Image[] trainIconImgs = new Image[] { ImageResource.TrainAddtrain,ImageResource.TrainBike,ImageResource.TrainFood,ImageResource.TrainMood,ImageResource.TrainPeople,ImageResource.TrainEveryday};
-            IList<KeyValueItem> personArray =new List<KeyValueItem>();
+            IList<KeyValueItem> itemList =new List<KeyValueItem>();
             NotifyList notiyList = new NotifyList();
             KeyValueItem item = null;
             for (int i = 0; i < values.Length; i++)
@@ -47,12 +47,12 @@ namespace TravelLite.ListBoxes
                 item.ItemKey = "";
                 item.ItemValue = values[i].ToString();
                 item.ItemValue3 = trainIconImgs[i];
-                personArray.Add(item);
+                itemList.Add(item);
             }
 
-            foreach (KeyValueItem person in personArray)
+            foreach (KeyValueItem listItem in itemList)
             {
-                notiyList.Add(person);
+                notiyList.Add(listItem);
             }
             setDataSource(notiyList);
         }

@@ -125,20 +125,20 @@ namespace TravelLite.ListBoxes
 
         void _template_ClickSubtractMin(object sender, EventArgs e)
         {
-            int min = int.Parse(sender.ToString());
-            ((KeyValueItem)_dataSource[min]).ItemValue3 = "59";
+            int listindex = int.Parse(sender.ToString());
+            ((KeyValueItem)_dataSource[listindex]).ItemValue3 = "59";
             this.DataSource = _dataSource;
-            base.SelectedItemIndex = min;
+            base.SelectedItemIndex = listindex;
             base.Refresh();
             base.ClearDBuffer();
         }
 
         void _template_ClickAddMin(object sender, EventArgs e)
         {
-            int min = int.Parse(sender.ToString());
-            ((KeyValueItem)_dataSource[min]).ItemValue3 = "00";
+            int listindex = int.Parse(sender.ToString());
+            ((KeyValueItem)_dataSource[listindex]).ItemValue3 = "00";
             this.DataSource = _dataSource;
-            base.SelectedItemIndex = min;
+            base.SelectedItemIndex = listindex;
             base.Refresh();
             base.ClearDBuffer();
         }

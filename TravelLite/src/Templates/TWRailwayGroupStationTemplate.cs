@@ -98,10 +98,10 @@ namespace TravelLite.Templates
 
             // Centres the 230x30 button in the 240x40 row: left is (240-230)/2 = 5 and top is
             // (40-30)/2 = 5.
-            int lef_1 = (this.Width - 230) / 2;
-            int top_1 = (this.Height - 30) / 2;
+            int commUseLeft = (this.Width - 230) / 2;
+            int commUseTop = (this.Height - 30) / 2;
 
-            btnCommUseStation = new FluidButton("常用的車站", lef_1, top_1, 230, 30);
+            btnCommUseStation = new FluidButton("常用的車站", commUseLeft, commUseTop, 230, 30);
             btnCommUseStation.Alignment = StringAlignment.Center;
             btnCommUseStation.LineAlignment = StringAlignment.Center;
             btnCommUseStation.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top;

@@ -32,17 +32,17 @@ namespace TravelLite.Themes
         /// </summary>
         private Color getColor(string colorKey)
         {
-            string str = Config.DefaultThemeSettings[colorKey];
-            if (str.IndexOf(",") == -1)
+            string setting = Config.DefaultThemeSettings[colorKey];
+            if (setting.IndexOf(",") == -1)
             {
-                return MobileColor.GetColor(str);
+                return MobileColor.GetColor(setting);
             }
-            Color color = MobileColor.GetColor(str.Split(new char[] { ',' })[0]);
-            Color color2 = MobileColor.GetColor(str.Split(new char[] { ',' })[1]);
+            Color firstColor = MobileColor.GetColor(setting.Split(new char[] { ',' })[0]);
+            Color secondColor = MobileColor.GetColor(setting.Split(new char[] { ',' })[1]);
             // Only the alpha part is trimmed; the colour parts are passed to GetColor as they are,
             // spaces included.
-            string s = str.Split(new char[] { ',' })[2];
-            return MobileColor.AlphaBlendColor(color, color2, int.Parse(s.Trim()));
+            string alpha = setting.Split(new char[] { ',' })[2];
+            return MobileColor.AlphaBlendColor(firstColor, secondColor, int.Parse(alpha.Trim()));
         }
 
         private void InitDefaultColorStype()
