@@ -91,9 +91,7 @@ namespace TravelLite.UIControl
         {
             base.OnSizeChanged(oldSize, newSize);
 
-            int _formwidth = this.Width;
-
-            this.okBtn.Left = (_formwidth - this.okBtn.Width) / 2;
+            this.okBtn.Left = (this.Width - this.okBtn.Width) / 2;
         }
     }
 }
