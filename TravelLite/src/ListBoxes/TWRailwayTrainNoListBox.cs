@@ -36,13 +36,13 @@ namespace TravelLite.ListBoxes
 
         private void _template_ViewICONDescription(object sender, EventArgs e)
         {
-            if (!(this.ViewICONDescription == null))
+            if (this.ViewICONDescription != null)
             {
                 this.ViewICONDescription(this, EventArgs.Empty);
             }
         }
 
-        public void SetDataSrouce(Train trainItem, IList<TrainNo> listSource)
+        public void SetDataSource(Train trainItem, IList<TrainNo> listSource)
         {
             if (trainItem.QueryDataType == Train.DataType.Offline)
             {

@@ -29,7 +29,7 @@ namespace TravelLite.ListBoxes
             _template = new TimeRangeTemplate();
             _template.ClickHr += new EventHandler(_template_ClickHr);
             _template.ClickSet += new EventHandler(_template_ClickSet);
-            _template.ClickCacnel += new EventHandler(_template_ClickCacnel);
+            _template.ClickCancel += new EventHandler(_template_ClickCancel);
             
             base.Template = _template;
 
@@ -38,11 +38,11 @@ namespace TravelLite.ListBoxes
             base.EnableInsertDeleteAnimation = true;
         }
 
-        void _template_ClickCacnel(object sender, EventArgs e)
+        void _template_ClickCancel(object sender, EventArgs e)
         {
-            if (ClickCacnel != null)
+            if (ClickCancel != null)
             {
-                ClickCacnel(this, EventArgs.Empty);
+                ClickCancel(this, EventArgs.Empty);
             }
         }
 
@@ -63,7 +63,7 @@ namespace TravelLite.ListBoxes
         }
 
         public event EventHandler ClickSet;
-        public event EventHandler ClickCacnel;
+        public event EventHandler ClickCancel;
 
         public NotifyList DataSource
         {
@@ -125,20 +125,20 @@ namespace TravelLite.ListBoxes
 
         void _template_ClickSubtractMin(object sender, EventArgs e)
         {
-            int min = int.Parse(sender.ToString());
-            ((KeyValueItem)_dataSource[min]).ItemValue3 = "59";
+            int listindex = int.Parse(sender.ToString());
+            ((KeyValueItem)_dataSource[listindex]).ItemValue3 = "59";
             this.DataSource = _dataSource;
-            base.SelectedItemIndex = min;
+            base.SelectedItemIndex = listindex;
             base.Refresh();
             base.ClearDBuffer();
         }
 
         void _template_ClickAddMin(object sender, EventArgs e)
         {
-            int min = int.Parse(sender.ToString());
-            ((KeyValueItem)_dataSource[min]).ItemValue3 = "00";
+            int listindex = int.Parse(sender.ToString());
+            ((KeyValueItem)_dataSource[listindex]).ItemValue3 = "00";
             this.DataSource = _dataSource;
-            base.SelectedItemIndex = min;
+            base.SelectedItemIndex = listindex;
             base.Refresh();
             base.ClearDBuffer();
         }

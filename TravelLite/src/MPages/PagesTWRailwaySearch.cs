@@ -137,8 +137,7 @@ namespace TravelLite.MPages
 
 			// The fee button sits on the timetable page (index 3). It uses the start and end
 			// stations and the date of the search that led there.
-			FluidButton bTicketFeeButton = null;
-			bTicketFeeButton = new FluidButton();
+			FluidButton bTicketFeeButton = new FluidButton();
 			bTicketFeeButton.Text = "票價";
 			bTicketFeeButton.ForeColor = System.Drawing.Color.White;
 			bTicketFeeButton.BackColor = System.Drawing.Color.Red;
@@ -174,17 +173,17 @@ namespace TravelLite.MPages
 			timeRangeListBox = timeRangePage.Control as TimeRangeListBox;
 			timeRangeListBox.ClickHr += new EventHandler(timeRangeListBox_ClickHr);
 			timeRangeListBox.ClickSet += new EventHandler(timeRangeListBox_ClickSet);
-			timeRangeListBox.ClickCacnel += new EventHandler(timeRangeListBox_ClickCacnel);
+			timeRangeListBox.ClickCancel += new EventHandler(timeRangeListBox_ClickCancel);
 			this.Pages.Add(timeRangePage);
 
 			// Create various page controls
-			timeRangePage = new PageControl("選擇搭車時段");
+			timeRangeHrPage = new PageControl("選擇搭車時段");
 
-			timeRangePage.Control = new DateTimeHrListBox();
-			timeRangeHrListBox = timeRangePage.Control as DateTimeHrListBox;
+			timeRangeHrPage.Control = new DateTimeHrListBox();
+			timeRangeHrListBox = timeRangeHrPage.Control as DateTimeHrListBox;
 			timeRangeHrListBox.Click += new EventHandler(timeRangeHrListBox_Click);
 			// Add the pages to the page collection
-			this.Pages.Add(timeRangePage);
+			this.Pages.Add(timeRangeHrPage);
 
 			// 常用的台鐵車站
 			twStationCommusePage = new PageControl("常用的車站");
@@ -225,9 +224,7 @@ namespace TravelLite.MPages
 			}
 			catch (Exception ex)
 			{
-				string cMsg;
-				cMsg = ex.Message.ToString();
-				Fluid.Controls.MessageDialog.Show(cMsg, "", null);
+				Fluid.Controls.MessageDialog.Show(ex.Message, "", null);
 			}
 		}
 
@@ -248,7 +245,6 @@ namespace TravelLite.MPages
 		/// </summary>
 		void mBWEventSyncTimeTableOffline_ProgressChanged(object sender, ProgressChangedEventArgs e)
 		{
-			int percentage = e.ProgressPercentage;
 			var txtProcess = (string)e.UserState;
 		
 			Fluid.Controls.ProgressDialog.UpdateMessage(txtProcess);
@@ -265,11 +261,8 @@ namespace TravelLite.MPages
 			dStart = System.DateTime.Now;
 			StringBuilder sbProcess = new StringBuilder();
 
-			String cMsg;
-
 			// dtTime is a single stamp taken once, formatted like "201801311405". All three
 			// inserts and the final sync receive the same value, so they act on one batch.
-			var cDateTime = DateTime.Now.ToString("s");
 			var dtTime = System.DateTime.Now.ToString("yyyyMMddHHmm");
 
 			try
@@ -331,24 +324,19 @@ namespace TravelLite.MPages
 
 				
 				mBWEventSyncTimeTableOffline.ReportProgress(3, "Setup 1/3 : 同步資料庫..");
-				var trainNoteTable = trainNoteFile;
-				dao.InsertTrainNoteDB2(dtTime, trainNoteTable);
+				dao.InsertTrainNoteDB2(dtTime, trainNoteFile);
 
 				mBWEventSyncTimeTableOffline.ReportProgress(4, "Setup 2/3 : 同步資料庫, 約1分半..");
-				var trainTable = trainFile;
-				dao.InsertTrainDB2(dtTime, trainTable);
+				dao.InsertTrainDB2(dtTime, trainFile);
 				
 				mBWEventSyncTimeTableOffline.ReportProgress(5, "Setup 3/3 : 同步資料庫..");
-				var stationTable = stationFile;
-				dao.InsertStationDB2(dtTime, stationTable);
+				dao.InsertStationDB2(dtTime, stationFile);
 				
 				// 執行存檔程序	
 				dao.SyncTrainStationOffline(dtTime);
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-
-				cMsg = ex.Message.ToString();
 				throw;
 			}
 			finally
@@ -416,10 +404,10 @@ namespace TravelLite.MPages
 		{
 			// Offline variant. It reads the local copy, saves the station pair as a frequent
 			// station, and returns the count as a string.
-			IList<Train> _trainTimeTableList = ListBuilder.Instance.queryTWRailwayTimeTableOffliceLine(this.startStationItem.Value, this.endStationItem.Value, this.trainType.ItemValue2, System.Convert.ToDateTime(this.queryDate), this.queryTime);
+			IList<Train> _trainTimeTableList = ListBuilder.Instance.queryTWRailwayTimeTableOffline(this.startStationItem.Value, this.endStationItem.Value, this.trainType.ItemValue2, System.Convert.ToDateTime(this.queryDate), this.queryTime);
 
 			this.twrailwayTimeTablePage.Title = this.startStationItem.Name + "-" + this.endStationItem.Name;
-			this.twrailwayTimeTableListBox.SetDataSrouce(_trainTimeTableList);
+			this.twrailwayTimeTableListBox.SetDataSource(_trainTimeTableList);
 			// 儲存該筆常用車站
 			ListBuilder.Instance.CreateCommStation(this.startStationItem.Value, this.endStationItem.Value);
 
@@ -547,9 +535,9 @@ namespace TravelLite.MPages
 			cEndStation = this.endStationItem.Name;
 
 			// The fee lookup uses month and day only. For example, "2018/03/05" becomes "03/05".
-			cQueryDate = Convert.ToDateTime(this.queryDate.ToString()).ToString("MM/dd");
+			cQueryDate = Convert.ToDateTime(this.queryDate).ToString("MM/dd");
 			IList<TrainPriceExcel> _trainTickPriceList = ListBuilder.Instance.GetTrainTicketFee(cStartStation, cEndStation, cQueryDate);
-			this.twTickPricListBox.SetDataSrouce(cStartStation, cEndStation, cQueryDate, _trainTickPriceList);
+			this.twTickPricListBox.SetDataSource(cStartStation, cEndStation, cQueryDate, _trainTickPriceList);
 
 			e.Result = _trainTickPriceList.Count.ToString();
 			if (mBWEventTrainTickPrice.CancellationPending)
@@ -589,7 +577,7 @@ namespace TravelLite.MPages
 			cStartStation = this.startStationItem.Name;
 			cEndStation = this.endStationItem.Name;
 
-			cQueryDate = Convert.ToDateTime(this.queryDate.ToString()).ToString("MM/dd");
+			cQueryDate = Convert.ToDateTime(this.queryDate).ToString("MM/dd");
 
 			// A cached fee result is shown straight away. Otherwise the fee is fetched in the
 			// background worker.
@@ -606,7 +594,7 @@ namespace TravelLite.MPages
 					MessageDialog.Show("無合適的試算結果", "OK");
 					return;
 				}
-				this.twTickPricListBox.SetDataSrouce(cStartStation, cEndStation, cQueryDate, _trainTickPriceList);
+				this.twTickPricListBox.SetDataSource(cStartStation, cEndStation, cQueryDate, _trainTickPriceList);
 				this.Forward(10);
 
 			}
@@ -624,9 +612,7 @@ namespace TravelLite.MPages
 				}
 				catch (Exception ex)
 				{
-					string cMsg;
-					cMsg = ex.Message.ToString();
-					MessageDialog.Show(cMsg, "", null);
+					MessageDialog.Show(ex.Message, "", null);
 				}
 			}
 		}
@@ -665,7 +651,7 @@ namespace TravelLite.MPages
 		{
 			// 重新查詢常用的站名
 			IList<StationItem> _stationItemList = ListBuilder.Instance.getTWRailwayCommuseStation();
-			this.twStationCommuseListBox.SetDataSrouce(_stationItemList);
+			this.twStationCommuseListBox.SetDataSource(_stationItemList);
 			this.twStationCommuseListBox.Refresh();
 			// Index 9 is the frequent-stations page. The list is reloaded each time, so stations
 			// added by recent searches appear.
@@ -673,7 +659,7 @@ namespace TravelLite.MPages
 		}
 
 		// 時間到達站選擇器
-		private void timeRangeListBox_ClickCacnel(object sender, EventArgs e)
+		private void timeRangeListBox_ClickCancel(object sender, EventArgs e)
 		{
 			this.GoBack(0);
 		}
@@ -682,7 +668,7 @@ namespace TravelLite.MPages
 		{
 			// The time-range page passes the finished "start|end" string as the sender.
 			string strRelation = (string)sender;
-			((KeyValueItem)this.twrailwaySearchListBox.DataSource[4]).ItemValue3 = strRelation.ToString();
+			((KeyValueItem)this.twrailwaySearchListBox.DataSource[4]).ItemValue3 = strRelation;
 			this.twrailwaySearchListBox.Refresh();
 			this.GoBack(0);
 		}
@@ -757,7 +743,7 @@ namespace TravelLite.MPages
 
 			if (_trainNoTimeTableList.Count != 0)
 			{
-				this.twrailwayNoTimeTableListBox.SetDataSrouce(_train, _trainNoTimeTableList);
+				this.twrailwayNoTimeTableListBox.SetDataSource(_train, _trainNoTimeTableList);
 				this.twrailwayNoTimeTablePage.Title = "車次:" + _train.Number;
 			}
 
@@ -849,7 +835,7 @@ namespace TravelLite.MPages
 				else
 				{
 					this.twrailwayTimeTablePage.Title = this.startStationItem.Name + "-" + this.endStationItem.Name;
-					this.twrailwayTimeTableListBox.SetDataSrouce(_trainTimeTableList);
+					this.twrailwayTimeTableListBox.SetDataSource(_trainTimeTableList);
 					this.Forward(3);
 				}
 			}
@@ -896,9 +882,6 @@ namespace TravelLite.MPages
 			Fluid.Controls.ProgressDialog.CloseShow();
 			if (e.Error == null && e.Result != null && e.Cancelled != true)
 			{
-				int nResult;
-				nResult = (int)e.Result;
-
 				// The group list is only bound once loading has finished. It then moves forward to
 				// the station page (index 1).
 				this.twraiwayGroupStatrionListBox.DataBind();
@@ -956,11 +939,11 @@ namespace TravelLite.MPages
 			}
 
 			// Row 3 must hold a DateTime and row 4 a string, or these casts throw.
-			DateTime selectStart6 = (DateTime)((KeyValueItem)this.twrailwaySearchListBox.DataSource[3]).ItemValue3;
-			string selectEnd7 = (string)((KeyValueItem)this.twrailwaySearchListBox.DataSource[4]).ItemValue3;
+			DateTime selectedDate = (DateTime)((KeyValueItem)this.twrailwaySearchListBox.DataSource[3]).ItemValue3;
+			string selectedTime = (string)((KeyValueItem)this.twrailwaySearchListBox.DataSource[4]).ItemValue3;
 
-			this.queryDate = selectStart6.ToString("yyyy/MM/dd");
-			this.queryTime = selectEnd7;
+			this.queryDate = selectedDate.ToString("yyyy/MM/dd");
+			this.queryTime = selectedTime;
 
 			// 先執行查詢，若為空資料再上網查詢
 			int nCountTrainTimeTable = ListBuilder.Instance.queryTWRailwayTimeTableCountByDB(this.startStationItem.Value, this.endStationItem.Value, this.trainType.ItemValue2, System.Convert.ToDateTime(this.queryDate), this.queryTime);
@@ -977,9 +960,7 @@ namespace TravelLite.MPages
 				}
 				catch (Exception ex)
 				{
-					string cMsg;
-					cMsg = ex.Message.ToString();
-					MessageDialog.Show(cMsg, "", null);
+					MessageDialog.Show(ex.Message, "", null);
 				}
 			}
 			else // directly get from the sql server
@@ -989,7 +970,7 @@ namespace TravelLite.MPages
 				IList<Train> _trainTimeTableList = ListBuilder.Instance.queryTWRailwayTimeTable(this.startStationItem.Value,
 					this.endStationItem.Value, this.trainType.ItemValue2, System.Convert.ToDateTime(this.queryDate), this.queryTime);
 				this.twrailwayTimeTablePage.Title = this.startStationItem.Name + "-" + this.endStationItem.Name;
-				this.twrailwayTimeTableListBox.SetDataSrouce(_trainTimeTableList);
+				this.twrailwayTimeTableListBox.SetDataSource(_trainTimeTableList);
 				this.Forward(3);
 			}
 		}
@@ -1003,15 +984,15 @@ namespace TravelLite.MPages
 				return;
 			}
 
-			DateTime selectStart6 = (DateTime)((KeyValueItem)this.twrailwaySearchListBox.DataSource[3]).ItemValue3;
-			string selectEnd7 = (string)((KeyValueItem)this.twrailwaySearchListBox.DataSource[4]).ItemValue3;
+			DateTime selectedDate = (DateTime)((KeyValueItem)this.twrailwaySearchListBox.DataSource[3]).ItemValue3;
+			string selectedTime = (string)((KeyValueItem)this.twrailwaySearchListBox.DataSource[4]).ItemValue3;
 
-			this.queryDate = selectStart6.ToString("yyyy/MM/dd");
-			this.queryTime = selectEnd7;
+			this.queryDate = selectedDate.ToString("yyyy/MM/dd");
+			this.queryTime = selectedTime;
 
 			// Offline search. It always navigates to the timetable page, even when the list is
 			// empty.
-			IList<Train> _trainTimeTableList = ListBuilder.Instance.queryTWRailwayTimeTableOffliceLine(this.startStationItem.Value, this.endStationItem.Value, this.trainType.ItemValue2, System.Convert.ToDateTime(this.queryDate), this.queryTime);
+			IList<Train> _trainTimeTableList = ListBuilder.Instance.queryTWRailwayTimeTableOffline(this.startStationItem.Value, this.endStationItem.Value, this.trainType.ItemValue2, System.Convert.ToDateTime(this.queryDate), this.queryTime);
 
 			// 進行排序 new arraylist
 			ArrayList sortArray = new ArrayList();
@@ -1033,7 +1014,7 @@ namespace TravelLite.MPages
 			ListBuilder.Instance.CreateCommStation(this.startStationItem.Value, this.endStationItem.Value);
 
 			this.twrailwayTimeTablePage.Title = this.startStationItem.Name + "-" + this.endStationItem.Name;
-			this.twrailwayTimeTableListBox.SetDataSrouce(_trainTimeTableList);
+			this.twrailwayTimeTableListBox.SetDataSource(_trainTimeTableList);
 			this.Forward(3);
 
 		}
@@ -1063,7 +1044,7 @@ namespace TravelLite.MPages
 				if (nCountTrainTimeTable != 0)
 				{
 					IList<TrainNo> _trainNoTimeTableList = ListBuilder.Instance.queryTWRailwayTrainNoTimeTableByDB(_train.Number, _train.ParmURL);
-					this.twrailwayNoTimeTableListBox.SetDataSrouce(_train, _trainNoTimeTableList);
+					this.twrailwayNoTimeTableListBox.SetDataSource(_train, _trainNoTimeTableList);
 					this.twrailwayNoTimeTablePage.Title = "車次:" + _train.Number;
 					this.Forward(4);
 				}
@@ -1079,9 +1060,7 @@ namespace TravelLite.MPages
 					}
 					catch (Exception ex)
 					{
-						string cMsg;
-						cMsg = ex.Message.ToString();
-						MessageDialog.Show(cMsg, "", null);
+						MessageDialog.Show(ex.Message, "", null);
 					}
 
 				}
@@ -1089,7 +1068,7 @@ namespace TravelLite.MPages
 			else
 			{
 				IList<TrainNo> _trainNoTimeTableList = ListBuilder.Instance.queryTWRailwayTrainNoTimeTableOffline(_train.Number);
-				this.twrailwayNoTimeTableListBox.SetDataSrouce(_train, _trainNoTimeTableList);
+				this.twrailwayNoTimeTableListBox.SetDataSource(_train, _trainNoTimeTableList);
 				this.twrailwayNoTimeTablePage.Title = "車次:" + _train.Number;
 				this.Forward(4);
 			}
@@ -1214,9 +1193,7 @@ namespace TravelLite.MPages
 					}
 					catch (Exception ex)
 					{
-						string cMsg;
-						cMsg = ex.Message.ToString();
-						MessageDialog.Show(cMsg, "", null);
+						MessageDialog.Show(ex.Message, "", null);
 					}
 				}
 			}

@@ -26,12 +26,6 @@ namespace TravelLite.Templates
         {
             base.InitControl();
 
-            Font fontYear = new Font(
-                FontFamily.GenericSansSerif,
-                8F,
-                FontStyle.Bold
-            );
-
             Rectangle r = new Rectangle(0, 0, 240, 60);
             this.Bounds = r;
 
@@ -129,7 +123,7 @@ namespace TravelLite.Templates
 
         private void bItemCancel_Click(object sender, EventArgs e)
         {
-            if (!(this.ClickCancel == null))
+            if (this.ClickCancel != null)
             {
                 this.ClickCancel(this, EventArgs.Empty);
             }
@@ -137,7 +131,7 @@ namespace TravelLite.Templates
 
         private void bItemSet_Click(object sender, EventArgs e)
         {
-            if (!(this.ClickSet == null))
+            if (this.ClickSet != null)
             {
                 this.ClickSet(this, EventArgs.Empty);
             }
@@ -149,7 +143,7 @@ namespace TravelLite.Templates
 
         private void bDown_Click(object sender, EventArgs e)
         {
-            if (!(this.ClickDown == null))
+            if (this.ClickDown != null)
             {
                 this.ClickDown(base.ItemIndex, EventArgs.Empty);
             }
@@ -157,7 +151,7 @@ namespace TravelLite.Templates
 
         private void bUp_Click(object sender, EventArgs e)
         {
-            if (!(this.ClickUp == null))
+            if (this.ClickUp != null)
             {
                 this.ClickUp(base.ItemIndex, EventArgs.Empty);
             }

@@ -24,37 +24,32 @@ namespace TravelLite.Templates
         protected override void InitControl()
         {
             base.InitControl();
-            Font font = new Font(FontFamily.GenericSansSerif, 8f, FontStyle.Bold);
             base.Bounds = new Rectangle(0, 0, 240, 40);
-            FluidLabel label1 = new FluidLabel("", 0, 3, 230, 40);
-            label1.LineAlignment = StringAlignment.Center;
-            label1.Alignment = StringAlignment.Center;
-            label1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            this.lblLabelTitle = label1;
-            label1.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
-            base.Controls.Add(label1);
-            FluidLabel label2 = new FluidLabel("", 10, 3, 115, 40);
-            label2.LineAlignment = StringAlignment.Center;
-            label2.Alignment = StringAlignment.Near;
-            label2.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            this.lblLabelTrainType = label2;
-            label2.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
-            base.Controls.Add(label2);
-            FluidLabel label3 = new FluidLabel("", label2.Right + 5, 3, 40, 40);
-            label3.LineAlignment = StringAlignment.Center;
-            label3.Alignment = StringAlignment.Near;
-            label3.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            this.lblLabelTickeType = label3;
-            label3.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
-            base.Controls.Add(label3);
-            FluidLabel label4 = new FluidLabel("", label3.Right + 5, 3, 75, 40);
-            label4.LineAlignment = StringAlignment.Center;
-            label4.Alignment = StringAlignment.Near;
-            label4.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            label4.ForeColor = Color.Red;
-            this.lblLabelNewPrice = label4;
-            label4.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
-            base.Controls.Add(label4);
+            this.lblLabelTitle = new FluidLabel("", 0, 3, 230, 40);
+            this.lblLabelTitle.LineAlignment = StringAlignment.Center;
+            this.lblLabelTitle.Alignment = StringAlignment.Center;
+            this.lblLabelTitle.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.lblLabelTitle.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
+            base.Controls.Add(this.lblLabelTitle);
+            this.lblLabelTrainType = new FluidLabel("", 10, 3, 115, 40);
+            this.lblLabelTrainType.LineAlignment = StringAlignment.Center;
+            this.lblLabelTrainType.Alignment = StringAlignment.Near;
+            this.lblLabelTrainType.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.lblLabelTrainType.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
+            base.Controls.Add(this.lblLabelTrainType);
+            this.lblLabelTickeType = new FluidLabel("", this.lblLabelTrainType.Right + 5, 3, 40, 40);
+            this.lblLabelTickeType.LineAlignment = StringAlignment.Center;
+            this.lblLabelTickeType.Alignment = StringAlignment.Near;
+            this.lblLabelTickeType.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.lblLabelTickeType.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
+            base.Controls.Add(this.lblLabelTickeType);
+            this.lblLabelNewPrice = new FluidLabel("", this.lblLabelTickeType.Right + 5, 3, 75, 40);
+            this.lblLabelNewPrice.LineAlignment = StringAlignment.Center;
+            this.lblLabelNewPrice.Alignment = StringAlignment.Near;
+            this.lblLabelNewPrice.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.lblLabelNewPrice.ForeColor = Color.Red;
+            this.lblLabelNewPrice.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
+            base.Controls.Add(this.lblLabelNewPrice);
         }
 
         private void InitTemplateControl()
