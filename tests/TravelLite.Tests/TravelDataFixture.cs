@@ -62,7 +62,7 @@ public abstract class TravelDataTestBase : IDisposable
     // ListBuilder.queryTWRailwayTimeTable
     protected IList<Train> Online(string begin, string end, string type, DateTime date, string time)
     {
-        if (Dao.querTWRailwayTimeTableCount(begin, end, type, date, time) == 0)
+        if (Dao.queryTWRailwayTimeTableCount(begin, end, type, date, time) == 0)
         {
             return Dao.queryTWRailwayTimeTableWebCall(begin, end, type, date, time);
         }
@@ -72,7 +72,7 @@ public abstract class TravelDataTestBase : IDisposable
     // ListBuilder.queryTWRailwayTrainNoTimeTable(trainNo, url)
     protected IList<TrainNo> Stops(string trainNo, string url)
     {
-        if (Dao.querTWRailwayTrainNoTimeTableCount(url, trainNo) == 0)
+        if (Dao.queryTWRailwayTrainNoTimeTableCount(url, trainNo) == 0)
         {
             IList<TrainNo> list = Dao.queryTrainNoTimeTableWebCall(url);
             Dao.insertTWRailwayTrainNoTimeTable(list, url, trainNo);
@@ -84,9 +84,9 @@ public abstract class TravelDataTestBase : IDisposable
     // ListBuilder.GetTrainTicketFee
     protected IList<TrainPriceExcel> Fees(string startName, string endName, string date)
     {
-        if (Dao.querTWRailwayTrainTicketFeeCount(startName, endName, date) == 0)
+        if (Dao.queryTWRailwayTrainTicketFeeCount(startName, endName, date) == 0)
         {
-            IList<TrainPriceExcel> list = Dao.querTWRailwayTrainTicketFeeWebCall(startName, endName, date);
+            IList<TrainPriceExcel> list = Dao.queryTWRailwayTrainTicketFeeWebCall(startName, endName, date);
             Dao.insertTWRailwayTrainTicketFee(startName, endName, date, list);
             return list;
         }

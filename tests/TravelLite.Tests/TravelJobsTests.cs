@@ -46,11 +46,11 @@ public class TravelJobsTests : TravelDataTestBase
         Assert.Equal(11, stops.Count);
         Assert.Equal("基隆 - 06:00", stops[0].Station + " " + stops[0].OnStationTime + " " + stops[0].StartTime);
         Assert.Equal("台中 09:00 09:03", stops[6].Station + " " + stops[6].OnStationTime + " " + stops[6].StartTime);
-        Assert.Equal(11, Dao.querTWRailwayTrainNoTimeTableCount(t101.ParmURL, t101.Number));
+        Assert.Equal(11, Dao.queryTWRailwayTrainNoTimeTableCount(t101.ParmURL, t101.Number));
         Assert.Equal(stops.Select(s => s.Station + s.StartTime), Stops(t101.Number, t101.ParmURL).Select(s => s.Station + s.StartTime));
 
         Assert.Equal(new[] { "台北", "宜蘭", "花蓮", "台東" }, Stops(t408.Number, t408.ParmURL).Select(s => s.Station));
-        Assert.Equal(4, Dao.querTWRailwayTrainNoTimeTableCount(t408.ParmURL, t408.Number));
+        Assert.Equal(4, Dao.queryTWRailwayTrainNoTimeTableCount(t408.ParmURL, t408.Number));
     }
 
     [Fact]
@@ -61,7 +61,7 @@ public class TravelJobsTests : TravelDataTestBase
         TrainPriceExcel go = west.Single(f => f.TrainType == "自強" && f.TickeType == "Go");
         Assert.Equal("377", go.NewPrice);    // 166 km
         Assert.Equal("754", west.Single(f => f.TrainType == "自強" && f.TickeType == "Back").NewPrice);
-        Assert.Equal(10, Dao.querTWRailwayTrainTicketFeeCount("台北", "台中", "01/07"));
+        Assert.Equal(10, Dao.queryTWRailwayTrainTicketFeeCount("台北", "台中", "01/07"));
         Assert.Equal(west.Select(f => f.TrainType + f.TickeType + f.NewPrice + f.OldPrice + f.NewDate + f.OldData),
                      Fees("台北", "台中", "01/07").Select(f => f.TrainType + f.TickeType + f.NewPrice + f.OldPrice + f.NewDate + f.OldData));
 
@@ -102,7 +102,7 @@ public class TravelJobsTests : TravelDataTestBase
             Offline(pair[0], pair[1], "2", Monday, "0000|2359");
             Dao.insertTWRailwayCommuseStation(pair[0], pair[1]);   // ListBuilder.CreateCommStation
         }
-        IList<StationItem> list = Dao.querTWRailwayCommuseStation();
+        IList<StationItem> list = Dao.queryTWRailwayCommuseStation();
         Assert.Equal(new[] { "花蓮 7000", "屏東 1402", "台北 1008" }, list.Select(s => s.Name + " " + s.Value));
         Assert.Equal(3, Count("select count(*) from tb_TWCommuseStation"));
     }

@@ -137,7 +137,7 @@ namespace TravelLite.AppCode
 
         public bool IsTrainTicketFeeCacheDB(string startStationName, string endStationName, string dtDate)
         {
-            if (this.travelDAO.querTWRailwayTrainTicketFeeCount(startStationName, endStationName, dtDate) > 0)
+            if (this.travelDAO.queryTWRailwayTrainTicketFeeCount(startStationName, endStationName, dtDate) > 0)
             {
                 return true;
             }
@@ -149,9 +149,9 @@ namespace TravelLite.AppCode
             this.queryTickCount++;
             IList<TrainPriceExcel> list = null;
 
-            if (this.travelDAO.querTWRailwayTrainTicketFeeCount(startStationName, endStationName, dtDate) == 0)
+            if (this.travelDAO.queryTWRailwayTrainTicketFeeCount(startStationName, endStationName, dtDate) == 0)
             {
-                list = this.travelDAO.querTWRailwayTrainTicketFeeWebCall(startStationName, endStationName, dtDate);
+                list = this.travelDAO.queryTWRailwayTrainTicketFeeWebCall(startStationName, endStationName, dtDate);
                 this.travelDAO.insertTWRailwayTrainTicketFee(startStationName, endStationName, dtDate, list);
             }
             else
@@ -163,12 +163,12 @@ namespace TravelLite.AppCode
 
         public IList<StationItem> getTWRailwayCommuseStation()
         {
-            return this.travelDAO.querTWRailwayCommuseStation();
+            return this.travelDAO.queryTWRailwayCommuseStation();
         }
 
         public int queryTWRailwayTrainNoTimeTableCountByDB(string trainNo, string sURL)
         {
-            return this.travelDAO.querTWRailwayTrainNoTimeTableCount(sURL, trainNo);
+            return this.travelDAO.queryTWRailwayTrainNoTimeTableCount(sURL, trainNo);
         }
 
         public IList<TrainNo> queryTWRailwayTrainNoTimeTableByDB(string trainNo, string sURL)
@@ -179,7 +179,7 @@ namespace TravelLite.AppCode
         public IList<TrainNo> queryTWRailwayTrainNoTimeTable(string trainNo, string sURL)
         {
             IList<TrainNo> list = null;
-            if (this.travelDAO.querTWRailwayTrainNoTimeTableCount(sURL, trainNo) == 0)
+            if (this.travelDAO.queryTWRailwayTrainNoTimeTableCount(sURL, trainNo) == 0)
             {
                 list = this.travelDAO.queryTrainNoTimeTableWebCall(sURL);
                 this.travelDAO.insertTWRailwayTrainNoTimeTable(list, sURL, trainNo);
@@ -193,7 +193,7 @@ namespace TravelLite.AppCode
 
         public int queryTWRailwayTimeTableCountByDB(string beginStaion, string endStaion, string trainType, DateTime trainDate, string trainTime)
         {
-            return this.travelDAO.querTWRailwayTimeTableCount(beginStaion, endStaion, trainType, trainDate, trainTime);
+            return this.travelDAO.queryTWRailwayTimeTableCount(beginStaion, endStaion, trainType, trainDate, trainTime);
         }
 
         public void insertTWRailwayTimeTable(string beginStaion, string endStaion, string trainType, DateTime trainDate, string trainTime, IList<Train> listSource)
@@ -211,7 +211,7 @@ namespace TravelLite.AppCode
         {
             this.queryTimeTableCount++;
             IList<Train> list = null;
-            if (this.travelDAO.querTWRailwayTimeTableCount(beginStaion, endStaion, trainType, trainDate, trainTime) == 0)
+            if (this.travelDAO.queryTWRailwayTimeTableCount(beginStaion, endStaion, trainType, trainDate, trainTime) == 0)
             {
                 list = this.travelDAO.queryTWRailwayTimeTableWebCall(beginStaion, endStaion, trainType, trainDate, trainTime);
             }

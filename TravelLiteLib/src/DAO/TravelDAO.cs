@@ -228,7 +228,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public int querTWRailwayTrainTicketFeeCount(string startStationName, string endStationName, string dtDat)
+        public int queryTWRailwayTrainTicketFeeCount(string startStationName, string endStationName, string dtDat)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -286,7 +286,7 @@ namespace TravelLiteLib.DAO
                     this.conn.Open();
                 }
 
-                int qryAmount = querTWRailwayTrainTicketFeeCount(startStationName, endStationName, dtDat);
+                int qryAmount = queryTWRailwayTrainTicketFeeCount(startStationName, endStationName, dtDat);
 
                 if (qryAmount > 0)
                 {
@@ -343,7 +343,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public IList<ValueObject.TrainPriceExcel> querTWRailwayTrainTicketFeeWebCall(string startStationName, string endStationName, string dtDate)
+        public IList<ValueObject.TrainPriceExcel> queryTWRailwayTrainTicketFeeWebCall(string startStationName, string endStationName, string dtDate)
         {
             XmlDocument doc = null;
             XmlNodeList records = null;
@@ -394,7 +394,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public IList<ValueObject.StationItem> querTWRailwayCommuseStation()
+        public IList<ValueObject.StationItem> queryTWRailwayCommuseStation()
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -537,7 +537,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public int querTWRailwayTrainNoTimeTableCount(string trainParmURL, string trainNo)
+        public int queryTWRailwayTrainNoTimeTableCount(string trainParmURL, string trainNo)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -597,7 +597,7 @@ namespace TravelLiteLib.DAO
 
                 string dtNow = System.DateTime.Now.ToString("s");
 
-                if (querTWRailwayTrainNoTimeTableCount(trainParmURL, trainNo) > 0)
+                if (queryTWRailwayTrainNoTimeTableCount(trainParmURL, trainNo) > 0)
                 {
                     return;
                 }
@@ -973,7 +973,7 @@ namespace TravelLiteLib.DAO
             return oItem.FirstChild.Value;
         }
 
-        public int querTWRailwayTimeTableCount(string beginStaion, string endStaion, string trainType, DateTime trainDate, string trainTime)
+        public int queryTWRailwayTimeTableCount(string beginStaion, string endStaion, string trainType, DateTime trainDate, string trainTime)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -1039,7 +1039,7 @@ namespace TravelLiteLib.DAO
 
                 dtNow = System.DateTime.Now.ToString("s");
 
-                if (querTWRailwayTimeTableCount(beginStaion, endStaion, trainType, trainDate, trainTime) > 0)
+                if (queryTWRailwayTimeTableCount(beginStaion, endStaion, trainType, trainDate, trainTime) > 0)
                 {
                     return;
                 }
