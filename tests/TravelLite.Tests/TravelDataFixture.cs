@@ -50,10 +50,10 @@ public abstract class TravelDataTestBase : IDisposable
     // ListBuilder.GetTWRailwayGroupStation
     protected IList<StationGroup> GroupStations()
     {
-        if (Dao.queryStatupGroupCount() == 0)
+        if (Dao.queryStationGroupCount() == 0)
         {
             IList<StationGroup> list = Dao.getTWRailwayGroupStationWebCall();
-            Dao.insertStatupGroup(list);
+            Dao.insertStationGroup(list);
             return list;
         }
         return Dao.queryStationGroupByDB();

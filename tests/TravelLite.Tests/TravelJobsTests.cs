@@ -10,7 +10,7 @@ public class TravelJobsTests : TravelDataTestBase
     [Fact]
     public void StationGroups_FetchedOnceThenReadFromCache()
     {
-        Assert.Equal(0, Dao.queryStatupGroupCount());
+        Assert.Equal(0, Dao.queryStationGroupCount());
         IList<StationGroup> first = GroupStations();
         Assert.Equal(new[] { "北區", "中區", "南區", "東區" }, first.Select(g => g.AreaName));
         Assert.Contains(first[0].StationList, s => s.Name == "台北" && s.Value == "1008");

@@ -31,7 +31,7 @@ public class TravelRulesTests : TravelDataTestBase
         Count("insert into tb_TWStationGroup values (?,?,?,?,?,?)", "200001", "舊區", "舊", "舊站", "9999", "2000-01-01T00:00:00");
         Count("insert into tb_TWTrainTickFee (BatchNumber,StartStation,EndStation,QryDate,TickeType,TrainType,OldPrice,NewPrice,OldData,NewDate,CreateDateTime) "
             + "values (?,?,?,?,?,?,?,?,?,?,?)", "200001", "台北", "台中", "01/07", "Go", "自強", "1", "1", "x", "x", "x");
-        Assert.Equal(0, Dao.queryStatupGroupCount());
+        Assert.Equal(0, Dao.queryStationGroupCount());
         Assert.Equal(0, Dao.queryTWRailwayTrainTicketFeeCount("台北", "台中", "01/07"));
 
         Assert.Equal(4, GroupStations().Count);

@@ -231,10 +231,10 @@ namespace TravelLite.AppCode
         {
             IList<StationGroup> list = null;
 
-            if (this.travelDAO.queryStatupGroupCount() == 0)
+            if (this.travelDAO.queryStationGroupCount() == 0)
             {
                 list = this.travelDAO.getTWRailwayGroupStationWebCall();
-                this.travelDAO.insertStatupGroup(list);
+                this.travelDAO.insertStationGroup(list);
 
             }
             else

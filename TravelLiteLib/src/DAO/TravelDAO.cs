@@ -805,7 +805,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public int queryStatupGroupCount()
+        public int queryStationGroupCount()
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -846,7 +846,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public void insertStatupGroup(IList<ValueObject.StationGroup> oGroupList)
+        public void insertStationGroup(IList<ValueObject.StationGroup> oGroupList)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -863,7 +863,7 @@ namespace TravelLiteLib.DAO
 
                 dtNow = (System.DateTime.Now).ToString("s");
                 thisBatchNumber = (System.DateTime.Now).ToString("yyyyMM");
-                if (queryStatupGroupCount() > 0)
+                if (queryStationGroupCount() > 0)
                 {
                     return;
                 }
