@@ -194,7 +194,7 @@ namespace TravelLiteLib.DAO
                     item.TrainType = reader.GetString(2);
                     item.OldPrice = reader.GetString(3);
                     item.NewPrice = reader.GetString(4);
-                    item.OldData = reader.GetString(5);
+                    item.OldDate = reader.GetString(5);
                     item.NewDate = reader.GetString(6);
 
                     items.Add(item);
@@ -310,7 +310,7 @@ namespace TravelLiteLib.DAO
                     cmdText.Append(" ," + addParameter(cmd, item.TrainType) + " ");
                     cmdText.Append(" ," + addParameter(cmd, item.OldPrice) + " ");
                     cmdText.Append(" ," + addParameter(cmd, item.NewPrice) + " ");
-                    cmdText.Append(" ," + addParameter(cmd, item.OldData) + " ");
+                    cmdText.Append(" ," + addParameter(cmd, item.OldDate) + " ");
                     cmdText.Append(" ," + addParameter(cmd, item.NewDate) + " ");
                     cmdText.Append(" ,'" + dtNow + "' ");
                     cmdText.Append(" ); ");
@@ -369,7 +369,7 @@ namespace TravelLiteLib.DAO
                     item = new ValueObject.TrainPriceExcel();
                     item.NewDate = getXMLNodeValue(records[i]["NewDate"]);
                     item.NewPrice = getXMLNodeValue(records[i]["NewPrice"]);
-                    item.OldData = getXMLNodeValue(records[i]["OldData"]);
+                    item.OldDate = getXMLNodeValue(records[i]["OldData"]);
                     item.OldPrice = getXMLNodeValue(records[i]["OldPrice"]);
                     item.TickeType = getXMLNodeValue(records[i]["TickeType"]);
                     item.TrainType = getXMLNodeValue(records[i]["TrainType"]);

@@ -61,15 +61,14 @@ namespace TravelLiteLib.ValueObject
 		/// <summary>
 		/// 舊票價生效日
 		/// </summary>
-        private string _OldData;
+        private string _OldDate;
         /// <summary>
         /// 舊票價生效日
         /// </summary>
-        public string OldData
+        public string OldDate
         {
-            // Holds the old price's effective date despite the spelling of the name.
-            get { return _OldData; }
-            set { _OldData = value; }
+            get { return _OldDate; }
+            set { _OldDate = value; }
         }
 
 		/// <summary>
