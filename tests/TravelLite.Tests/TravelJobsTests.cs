@@ -58,14 +58,14 @@ public class TravelJobsTests : TravelDataTestBase
     {
         IList<TrainPriceExcel> west = Fees("台北", "台中", "01/07");
         Assert.Equal(10, west.Count);
-        TrainPriceExcel go = west.Single(f => f.TrainType == "自強" && f.TickeType == "Go");
+        TrainPriceExcel go = west.Single(f => f.TrainType == "自強" && f.TicketType == "Go");
         Assert.Equal("377", go.NewPrice);    // 166 km
-        Assert.Equal("754", west.Single(f => f.TrainType == "自強" && f.TickeType == "Back").NewPrice);
+        Assert.Equal("754", west.Single(f => f.TrainType == "自強" && f.TicketType == "Back").NewPrice);
         Assert.Equal(10, Dao.queryTWRailwayTrainTicketFeeCount("台北", "台中", "01/07"));
-        Assert.Equal(west.Select(f => f.TrainType + f.TickeType + f.NewPrice + f.OldPrice + f.NewDate + f.OldDate),
-                     Fees("台北", "台中", "01/07").Select(f => f.TrainType + f.TickeType + f.NewPrice + f.OldPrice + f.NewDate + f.OldDate));
+        Assert.Equal(west.Select(f => f.TrainType + f.TicketType + f.NewPrice + f.OldPrice + f.NewDate + f.OldDate),
+                     Fees("台北", "台中", "01/07").Select(f => f.TrainType + f.TicketType + f.NewPrice + f.OldPrice + f.NewDate + f.OldDate));
 
-        Assert.Equal("443", Fees("台北", "花蓮", "01/07").Single(f => f.TrainType == "太魯閣" && f.TickeType == "Go").NewPrice);   // 195 km
+        Assert.Equal("443", Fees("台北", "花蓮", "01/07").Single(f => f.TrainType == "太魯閣" && f.TicketType == "Go").NewPrice);   // 195 km
         Assert.Empty(Fees("台北", "火星", "01/07"));
     }
 

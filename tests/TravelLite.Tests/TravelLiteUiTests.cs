@@ -195,7 +195,7 @@ public class TravelLiteUiTests : IDisposable
         Tap(F<PageControl>(search, "twrailwayTimeTablePage").Buttons[0]);   // 票價
         Until(() => search.SelectedIndex == 10);
         IList fees = F<ListBoxBase>(search, "twTickPricListBox").DataSource;
-        Assert.Contains(fees.OfType<TrainPriceExcel>(), f => f.TrainType == "自強" && f.TickeType == "Go" && f.NewPrice == "377");
+        Assert.Contains(fees.OfType<TrainPriceExcel>(), f => f.TrainType == "自強" && f.TicketType == "Go" && f.NewPrice == "377");
         Tap(search.BackButton);
         Assert.Equal(3, search.SelectedIndex);
     }

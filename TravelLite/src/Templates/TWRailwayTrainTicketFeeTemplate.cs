@@ -88,7 +88,7 @@ namespace TravelLite.Templates
                 {
                     this.InitTickPricTemplateControl();
                     this.lblLabelTrainType.Text = item.TrainType;
-                    this.lblLabelTickeType.Text = this.getTickType(item.TickeType);
+                    this.lblLabelTickeType.Text = this.getTickType(item.TicketType);
                     this.lblLabelNewPrice.Text = item.NewPrice + " 元";
                 }
             }

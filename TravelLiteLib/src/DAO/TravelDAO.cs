@@ -190,7 +190,7 @@ namespace TravelLiteLib.DAO
                 while (reader.Read())
                 {
                     item = new ValueObject.TrainPriceExcel();
-                    item.TickeType = reader.GetString(1);
+                    item.TicketType = reader.GetString(1);
                     item.TrainType = reader.GetString(2);
                     item.OldPrice = reader.GetString(3);
                     item.NewPrice = reader.GetString(4);
@@ -306,7 +306,7 @@ namespace TravelLiteLib.DAO
                     cmdText.Append(" ," + addParameter(cmd, startStationName) + " ");
                     cmdText.Append(" ," + addParameter(cmd, endStationName) + " ");
                     cmdText.Append(" ," + addParameter(cmd, dtDat) + " ");
-                    cmdText.Append(" ," + addParameter(cmd, item.TickeType) + " ");
+                    cmdText.Append(" ," + addParameter(cmd, item.TicketType) + " ");
                     cmdText.Append(" ," + addParameter(cmd, item.TrainType) + " ");
                     cmdText.Append(" ," + addParameter(cmd, item.OldPrice) + " ");
                     cmdText.Append(" ," + addParameter(cmd, item.NewPrice) + " ");
@@ -371,7 +371,7 @@ namespace TravelLiteLib.DAO
                     item.NewPrice = getXMLNodeValue(records[i]["NewPrice"]);
                     item.OldDate = getXMLNodeValue(records[i]["OldData"]);
                     item.OldPrice = getXMLNodeValue(records[i]["OldPrice"]);
-                    item.TickeType = getXMLNodeValue(records[i]["TickeType"]);
+                    item.TicketType = getXMLNodeValue(records[i]["TickeType"]);
                     item.TrainType = getXMLNodeValue(records[i]["TrainType"]);
 
                     items.Add(item);

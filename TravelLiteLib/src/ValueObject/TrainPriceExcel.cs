@@ -9,14 +9,14 @@ namespace TravelLiteLib.ValueObject
 		/// <summary>
 		/// 票別
 		/// </summary>
-        private string _TickeType;
+        private string _TicketType;
         /// <summary>
         /// 票別
         /// </summary>
-        public string TickeType
+        public string TicketType
         {
-            get { return _TickeType; }
-            set { _TickeType = value; }
+            get { return _TicketType; }
+            set { _TicketType = value; }
         }
 
 		/// <summary>
