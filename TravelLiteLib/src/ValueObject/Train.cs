@@ -209,12 +209,12 @@ namespace TravelLiteLib.ValueObject
             // Throws InvalidCastException for a non-Train argument and NullReferenceException when
             // either StartTime (or, on a tie, EndTime) is null.
             Train train = (Train)obj;
-            int config = this.StartTime.CompareTo(train.StartTime);            
-            if (config == 0)
+            int result = this.StartTime.CompareTo(train.StartTime);            
+            if (result == 0)
             {
-                config = this.EndTime.CompareTo(train.EndTime);
+                result = this.EndTime.CompareTo(train.EndTime);
             }
-            return config;
+            return result;
         }
 
         #endregion
