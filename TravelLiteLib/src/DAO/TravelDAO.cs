@@ -1026,7 +1026,7 @@ namespace TravelLiteLib.DAO
             DateTime dtBatch = System.DateTime.Now;
             string dtNow;
 
-            int trainTimeTableID, ICONTrainTimeTableID;
+            int trainParmID, trainTimeTableID;
 
             thisBatchNumber = dtBatch.ToString("yyyyMMddHH");
 
@@ -1061,7 +1061,7 @@ namespace TravelLiteLib.DAO
                 cmd.Connection = this.conn;
                 cmd.CommandType = CommandType.Text;
                 cmd.CommandText = cmdText.ToString();
-                trainTimeTableID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
+                trainParmID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 
                 foreach (ValueObject.Train item in listSource)
                 {
@@ -1071,7 +1071,7 @@ namespace TravelLiteLib.DAO
                     cmdText.Append(" INSERT INTO tb_TWTrainTimeTable ");
                     cmdText.Append(" (TrainParmID,BatchNumber,TypeName,Number,ParmURL,Type,StartTime,EndTime,StartStation,EndStation,TrainTime,Memo,SEStation,CreatDateTime) ");
                     cmdText.Append(" VALUES ( ");
-                    cmdText.Append(" '" + trainTimeTableID + "' ");
+                    cmdText.Append(" '" + trainParmID + "' ");
                     cmdText.Append(" ,'" + thisBatchNumber + "' ");
                     cmdText.Append(" ," + addParameter(cmd, item.TypeName) + " ");
                     cmdText.Append(" ," + addParameter(cmd, item.Number) + " ");
@@ -1090,7 +1090,7 @@ namespace TravelLiteLib.DAO
                     cmd.Connection = this.conn;
                     cmd.CommandType = CommandType.Text;
                     cmd.CommandText = cmdText.ToString();
-                    ICONTrainTimeTableID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
+                    trainTimeTableID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 
                     foreach (ValueObject.TrainIconType childItem in item.IconList)
                     {
@@ -1100,7 +1100,7 @@ namespace TravelLiteLib.DAO
                         cmdText.Append(" INSERT INTO tb_TWTrainICONTimeTable ");
                         cmdText.Append(" (TrainTimeTableID,BatchNumber,ImageName,Description,ICON,CreateDateTime) ");
                         cmdText.Append(" VALUES ( ");
-                        cmdText.Append(" '" + ICONTrainTimeTableID + "' ");
+                        cmdText.Append(" '" + trainTimeTableID + "' ");
                         cmdText.Append(" ,'" + thisBatchNumber + "' ");
                         cmdText.Append(" ," + addParameter(cmd, childItem.ImageName) + " ");
                         cmdText.Append(" ," + addParameter(cmd, childItem.Description) + " ");
