@@ -72,14 +72,14 @@ namespace TravelLiteLib.DAO
         }
 
         public void CreatePhoneQueryStateWebCall(string sGUID,
-                                                     DateTime stratDateTime,
+                                                     DateTime startDateTime,
                                                      DateTime endDateTime,
                                                      int qryTableTimeCount,
                                                      int qryTickCount)
         {
             try
             {
-                TWRailwayService.CreatePhoneLog(sGUID, stratDateTime, endDateTime, qryTableTimeCount, qryTickCount);
+                TWRailwayService.CreatePhoneLog(sGUID, startDateTime, endDateTime, qryTableTimeCount, qryTickCount);
             }
             catch (Exception e)
             {
@@ -155,7 +155,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public IList<ValueObject.TrainPriceExcel> queryTWRailwayTrainTicketFeeByDB(string startStationName, string endStationName, string dtDat)
+        public IList<ValueObject.TrainPriceExcel> queryTWRailwayTrainTicketFeeByDB(string startStationName, string endStationName, string dtDate)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -180,7 +180,7 @@ namespace TravelLiteLib.DAO
                 cmdText.Append(" Where BatchNumber = '" + thisBatchNumber + "' ");
                 cmdText.Append(" and StartStation = " + addParameter(cmd, startStationName) + " ");
                 cmdText.Append(" and EndStation = " + addParameter(cmd, endStationName) + " ");
-                cmdText.Append(" and QryDate = " + addParameter(cmd, dtDat) + "; ");
+                cmdText.Append(" and QryDate = " + addParameter(cmd, dtDate) + "; ");
 
                 cmd.Connection = this.conn;
                 cmd.CommandType = CommandType.Text;
@@ -228,7 +228,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public int queryTWRailwayTrainTicketFeeCount(string startStationName, string endStationName, string dtDat)
+        public int queryTWRailwayTrainTicketFeeCount(string startStationName, string endStationName, string dtDate)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -247,7 +247,7 @@ namespace TravelLiteLib.DAO
                 cmdText.Append(" Where BatchNumber = '" + thisBatchNumber + "' ");
                 cmdText.Append(" and StartStation = " + addParameter(cmd, startStationName) + " ");
                 cmdText.Append(" and EndStation = " + addParameter(cmd, endStationName) + " ");
-                cmdText.Append(" and QryDate = " + addParameter(cmd, dtDat) + " ");
+                cmdText.Append(" and QryDate = " + addParameter(cmd, dtDate) + " ");
 
                 cmd.Connection = this.conn;
                 cmd.CommandType = CommandType.Text;
@@ -271,7 +271,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public void insertTWRailwayTrainTicketFee(string startStationName, string endStationName, string dtDat, IList<ValueObject.TrainPriceExcel> listSource)
+        public void insertTWRailwayTrainTicketFee(string startStationName, string endStationName, string dtDate, IList<ValueObject.TrainPriceExcel> listSource)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -286,7 +286,7 @@ namespace TravelLiteLib.DAO
                     this.conn.Open();
                 }
 
-                int qryAmount = queryTWRailwayTrainTicketFeeCount(startStationName, endStationName, dtDat);
+                int qryAmount = queryTWRailwayTrainTicketFeeCount(startStationName, endStationName, dtDate);
 
                 if (qryAmount > 0)
                 {
@@ -305,7 +305,7 @@ namespace TravelLiteLib.DAO
                     cmdText.Append(" '" + thisBatchNumber + "' ");
                     cmdText.Append(" ," + addParameter(cmd, startStationName) + " ");
                     cmdText.Append(" ," + addParameter(cmd, endStationName) + " ");
-                    cmdText.Append(" ," + addParameter(cmd, dtDat) + " ");
+                    cmdText.Append(" ," + addParameter(cmd, dtDate) + " ");
                     cmdText.Append(" ," + addParameter(cmd, item.TicketType) + " ");
                     cmdText.Append(" ," + addParameter(cmd, item.TrainType) + " ");
                     cmdText.Append(" ," + addParameter(cmd, item.OldPrice) + " ");
@@ -481,7 +481,7 @@ namespace TravelLiteLib.DAO
 
         }
 
-        public void insertTWRailwayCommuseStation(string startStationValue, string endStationsValue)
+        public void insertTWRailwayCommuseStation(string startStationValue, string endStationValue)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -508,12 +508,12 @@ namespace TravelLiteLib.DAO
                 cmdText.Append(" ); ");
 
                 cmdText.Append(" Delete from tb_TWCommuseStation ");
-                cmdText.Append(" Where StationValue = " + addParameter(cmd, endStationsValue) + " ;");
+                cmdText.Append(" Where StationValue = " + addParameter(cmd, endStationValue) + " ;");
 
                 cmdText.Append(" INSERT INTO tb_TWCommuseStation ");
                 cmdText.Append(" (StationValue,CreateDateTime) ");
                 cmdText.Append(" VALUES ( ");
-                cmdText.Append(" " + addParameter(cmd, endStationsValue) + " ");
+                cmdText.Append(" " + addParameter(cmd, endStationValue) + " ");
                 cmdText.Append(" ,'" + dtNow + "' ");
                 cmdText.Append(" ); ");
 
