@@ -445,14 +445,14 @@ namespace TravelLiteLib.DAO
         /// <summary>
         /// 取回台鐵列車時刻表
         /// </summary>
-        /// <param name="beginStaion"></param>
-        /// <param name="endStaion"></param>
+        /// <param name="beginStation"></param>
+        /// <param name="endStation"></param>
         /// <param name="trainType"></param>
         /// <param name="trainDate"></param>
         /// <param name="strainTime"></param>
         /// <param name="etrainTime"></param>
         /// <returns></returns>
-        public IList<Train> getTWTimeTable(string beginStaion, string endStaion, string trainType, DateTime trainDate, string strainTime, string etrainTime)
+        public IList<Train> getTWTimeTable(string beginStation, string endStation, string trainType, DateTime trainDate, string strainTime, string etrainTime)
         {
             IDbCommand ido_Command = null;
             StringBuilder sbSql = new StringBuilder();
@@ -487,7 +487,7 @@ namespace TravelLiteLib.DAO
                 ido_Command.CommandText = sbSql.ToString();
                 ido_Command.CommandType = CommandType.Text;
                 ido_Command.Connection = (SQLiteConnection)this.conn;
-                this.AddParameter(ido_Command, "@StationCode", beginStaion);
+                this.AddParameter(ido_Command, "@StationCode", beginStation);
 
                 ido_DataReader = ido_Command.ExecuteReader();
 
@@ -560,8 +560,8 @@ namespace TravelLiteLib.DAO
                     string[] arrStationValue = sStationValue.Split(',');
                     // Lookups go through station names because StationValue stores names; an
                     // unknown code makes the indexer return null and ToString throws.
-                    string[] sbegin = getStationTimeValue(this.TrainStationName[beginStaion].ToString(), arrStationValue);
-                    string[] send = getStationTimeValue(this.TrainStationName[endStaion].ToString(), arrStationValue);
+                    string[] sbegin = getStationTimeValue(this.TrainStationName[beginStation].ToString(), arrStationValue);
+                    string[] send = getStationTimeValue(this.TrainStationName[endStation].ToString(), arrStationValue);
 
                     if (sbegin != null && send != null)
                     {

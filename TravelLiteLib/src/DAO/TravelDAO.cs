@@ -973,7 +973,7 @@ namespace TravelLiteLib.DAO
             return oItem.FirstChild.Value;
         }
 
-        public int queryTWRailwayTimeTableCount(string beginStaion, string endStaion, string trainType, DateTime trainDate, string trainTime)
+        public int queryTWRailwayTimeTableCount(string beginStation, string endStation, string trainType, DateTime trainDate, string trainTime)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -990,8 +990,8 @@ namespace TravelLiteLib.DAO
                 cmdText.Remove(0, cmdText.Length);
                 cmdText.Append(" Select Count(*) from tb_TWTrainParmTimeTable ");
                 cmdText.Append(" Where BatchNumber = '" + thisBatchNumber + "' ");
-                cmdText.Append(" and BeginStaion = " + addParameter(cmd, beginStaion) + " ");
-                cmdText.Append(" and EndStaion = " + addParameter(cmd, endStaion) + " ");
+                cmdText.Append(" and BeginStaion = " + addParameter(cmd, beginStation) + " ");
+                cmdText.Append(" and EndStaion = " + addParameter(cmd, endStation) + " ");
                 cmdText.Append(" and TrainType = " + addParameter(cmd, trainType) + " ");
                 cmdText.Append(" and TrainDate = " + addParameter(cmd, trainDate.ToString()) + " ");
                 cmdText.Append(" and TrainTime = " + addParameter(cmd, trainTime) + " ");
@@ -1018,7 +1018,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public void insertTWRailwayTimeTable(IList<ValueObject.Train> listSource, string beginStaion, string endStaion, string trainType, DateTime trainDate, string trainTime)
+        public void insertTWRailwayTimeTable(IList<ValueObject.Train> listSource, string beginStation, string endStation, string trainType, DateTime trainDate, string trainTime)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -1039,7 +1039,7 @@ namespace TravelLiteLib.DAO
 
                 dtNow = System.DateTime.Now.ToString("s");
 
-                if (queryTWRailwayTimeTableCount(beginStaion, endStaion, trainType, trainDate, trainTime) > 0)
+                if (queryTWRailwayTimeTableCount(beginStation, endStation, trainType, trainDate, trainTime) > 0)
                 {
                     return;
                 }
@@ -1050,8 +1050,8 @@ namespace TravelLiteLib.DAO
                 cmdText.Append(" (BatchNumber,BeginStaion,EndStaion,TrainType,TrainDate,TrainTime,CreateDateTime) ");
                 cmdText.Append(" VALUES ( ");
                 cmdText.Append(" '" + thisBatchNumber + "' ");
-                cmdText.Append(" ," + addParameter(cmd, beginStaion) + " ");
-                cmdText.Append(" ," + addParameter(cmd, endStaion) + " ");
+                cmdText.Append(" ," + addParameter(cmd, beginStation) + " ");
+                cmdText.Append(" ," + addParameter(cmd, endStation) + " ");
                 cmdText.Append(" ," + addParameter(cmd, trainType) + " ");
                 cmdText.Append(" ," + addParameter(cmd, trainDate.ToString()) + " ");
                 cmdText.Append(" ," + addParameter(cmd, trainTime) + " ");
@@ -1141,7 +1141,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public IList<ValueObject.Train> queryTWRailwayTimeTableByDB(string beginStaion, string endStaion, string trainType, DateTime trainDate, string trainTime)
+        public IList<ValueObject.Train> queryTWRailwayTimeTableByDB(string beginStation, string endStation, string trainType, DateTime trainDate, string trainTime)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -1171,8 +1171,8 @@ namespace TravelLiteLib.DAO
                 cmdText.Append(" ID");
                 cmdText.Append("  from tb_TWTrainParmTimeTable ");
                 cmdText.Append(" Where BatchNumber = '" + thisBatchNumber + "' ");
-                cmdText.Append(" and BeginStaion = " + addParameter(cmd, beginStaion) + " ");
-                cmdText.Append(" and EndStaion = " + addParameter(cmd, endStaion) + " ");
+                cmdText.Append(" and BeginStaion = " + addParameter(cmd, beginStation) + " ");
+                cmdText.Append(" and EndStaion = " + addParameter(cmd, endStation) + " ");
                 cmdText.Append(" and TrainType = " + addParameter(cmd, trainType) + " ");
                 cmdText.Append(" and TrainDate = " + addParameter(cmd, trainDate.ToString()) + " ");
                 cmdText.Append(" and TrainTime = " + addParameter(cmd, trainTime) + " ");
@@ -1306,7 +1306,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public IList<ValueObject.Train> queryTWRailwayTimeTableWebCall(string beginStaion, string endStaion, string trainType, DateTime trainDate, string trainTime)
+        public IList<ValueObject.Train> queryTWRailwayTimeTableWebCall(string beginStation, string endStation, string trainType, DateTime trainDate, string trainTime)
         {
             XmlDocument doc = null;
             XmlNodeList records = null;
@@ -1320,7 +1320,7 @@ namespace TravelLiteLib.DAO
             {
                 items = new List<ValueObject.Train>();
 
-                byte[] beforedecode = TWRailwayService.GetTWTimeTableBinaryV2(getPhoneGUID(), beginStaion, endStaion, trainType, trainDate, trainTime);
+                byte[] beforedecode = TWRailwayService.GetTWTimeTableBinaryV2(getPhoneGUID(), beginStation, endStation, trainType, trainDate, trainTime);
 
                 string xmlstr = (string)ObjectBinaryFormate.ChangeBytesToObject(beforedecode);
 
