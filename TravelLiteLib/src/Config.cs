@@ -81,8 +81,7 @@ namespace TravelLiteLib
                 int iDefault = 20;
                 try
                 {
-                    int i = int.Parse(MobileConfiguration.Settings["VibrateTime"].ToString());
-                    return i;
+                    return int.Parse(MobileConfiguration.Settings["VibrateTime"].ToString());
                 }
                 catch
                 {
@@ -103,8 +102,7 @@ namespace TravelLiteLib
                 int iDefault = 10;
                 try
                 {
-                    int i = int.Parse(MobileConfiguration.Settings["HistoryItemCount"].ToString());
-                    return i;
+                    return int.Parse(MobileConfiguration.Settings["HistoryItemCount"].ToString());
                 }
                 catch
                 {

@@ -49,8 +49,7 @@ namespace TravelLiteLib.DAO
             {
                 if (this.sqlConn == null)
                 {
-                    string _sqliteConn = Config.SqlitConn;
-                    this.sqlConn = new System.Data.SQLite.SQLiteConnection(_sqliteConn);
+                    this.sqlConn = new System.Data.SQLite.SQLiteConnection(Config.SqlitConn);
                 }
                 return this.sqlConn;
             }
@@ -1296,9 +1295,7 @@ namespace TravelLiteLib.DAO
             try
             {
                 string reqGUID = getPhoneGUID();
-                object[] retObj = TWRailwayService.SyncDataSourceFileDownload(reqGUID);
-
-                return retObj;
+                return TWRailwayService.SyncDataSourceFileDownload(reqGUID);
             }
             catch (Exception e)
             {
