@@ -55,11 +55,11 @@ namespace TravelLiteLib.AppCode
             // Builds one TrainOffline per line; every line must hold at least five comma-separated
             // fields, or the indexing below throws.
             string f = filePath;
-            IList<TrainOffline> l = new List<TrainOffline>();
-            TrainOffline a = null;
+            IList<TrainOffline> trains = new List<TrainOffline>();
+            TrainOffline train = null;
 
             string strLine = "";
-            string[] e;
+            string[] fields;
             //打開檔案
             FileStream r = new FileStream(f, FileMode.Open, FileAccess.Read);
             StreamReader b = new StreamReader(File.OpenRead(f), Encoding.Default);//建立StreamRead物件，Encoding.Default 主要是問題編碼集。
@@ -69,21 +69,20 @@ namespace TravelLiteLib.AppCode
                 while ((strLine = b.ReadLine()) != null)
                 {
                     //TYCT300,行憲紀念日（10月24日）紀念列車或一百二因年甲子國慶北上司慶列車,C,2202,Y※常-車站※,常-板橋※,常-龍潭※,常-桃園※,常-新竹※,常-內壢※,常-苗栗※,常-后里※,常-豐原※,常-台中※,常-彰化※,常-泰安※,常-雲林※,常-嘉義※, 常-台南※, 常-新營※, 常-路竹※, 常-左營※, 常-高雄
-                    string str = strLine;
                     //TYCT300
                     //行憲紀念日（10月24日）紀念列車或一百二因年甲子國慶北上司慶列車
                     //C
                     string trainNumber, typeName, trainType, timeTableType, startStationName, endStationName;
 
-                    e = str.Split(new char[] { ',' });
-                    trainNumber = e[0];            //車次
-                    typeName = e[1];               //車種名稱
-                    trainType = e[2];              //車種類別
-                    timeTableType = e[3];          //時刻表類型
-                    startStationName = e[4].ToString();//起始站名稱
+                    fields = strLine.Split(new char[] { ',' });
+                    trainNumber = fields[0];            //車次
+                    typeName = fields[1];               //車種名稱
+                    trainType = fields[2];              //車種類別
+                    timeTableType = fields[3];          //時刻表類型
+                    startStationName = fields[4];//起始站名稱
                     // Takes the third field from the end as the terminus, not the last one, so the
                     // line's layout must keep two trailing fields after the final station.
-                    endStationName = e[e.Length - 3].ToString();//終點站名稱
+                    endStationName = fields[fields.Length - 3];//終點站名稱
 
                     string replaceStr = trainNumber + "," + typeName + "," + trainType + "," + timeTableType + ",";
                     // Replace removes every occurrence of the rebuilt prefix, not only the first one,
@@ -91,15 +90,15 @@ namespace TravelLiteLib.AppCode
                     // "A,B,C,D,X,Y" gives "X,Y".
                     string stationList = strLine.Replace(replaceStr, string.Empty);//站序
 
-                    a = new TrainOffline();
-                    a.TrainNumber = trainNumber;           //車次
-                    a.TypeName = typeName;                 //車種名稱
-                    a.TrainType = trainType;               //車種類別
-                    a.TimeTableType = timeTableType;       //時刻表類型
-                    a.StationList = stationList;           //站序
-                    a.StartStationName = startStationName; //起始站名稱
-                    a.EndStationName = endStationName;     //終點站名稱
-                    l.Add(a);
+                    train = new TrainOffline();
+                    train.TrainNumber = trainNumber;           //車次
+                    train.TypeName = typeName;                 //車種名稱
+                    train.TrainType = trainType;               //車種類別
+                    train.TimeTableType = timeTableType;       //時刻表類型
+                    train.StationList = stationList;           //站序
+                    train.StartStationName = startStationName; //起始站名稱
+                    train.EndStationName = endStationName;     //終點站名稱
+                    trains.Add(train);
                     Console.WriteLine(strLine);
                 }
                 b.DiscardBufferedData();
@@ -107,7 +106,7 @@ namespace TravelLiteLib.AppCode
                 b = null;
                 r.Close();
                 r = null;
-                return l;
+                return trains;
             }
             finally
             {
@@ -134,9 +133,9 @@ namespace TravelLiteLib.AppCode
             StationOffline a = null;
 
             string strLine = "";
-            string[] e;
-            string aa;
-            string bb;
+            string[] fields;
+            string stationName;
+            string trainNumbers;
             //打開檔案
             FileStream r = new FileStream(f, FileMode.Open, FileAccess.Read);
             StreamReader b = new StreamReader(File.OpenRead(f), Encoding.Default);//建立StreamRead物件，Encoding.Default 主要是問題編碼集。
@@ -144,20 +143,19 @@ namespace TravelLiteLib.AppCode
             while ((strLine = b.ReadLine()) != null)
             {
                 //海生館,1131,1150,1160,1161,1170,EG228,EG616,ER96,ER250 -> 為站名加所有有停靠的車次編號
-                string str = strLine;
 
-                e = str.Split(new char[] { ',' });
-                aa = e[0];                   //站名
-                // Removes the station name and its comma, so "S,1,2" leaves "1,2" in bb; a line
-                // with no comma leaves bb equal to the name.
-                bb = strLine.Replace(aa + ",", "");//車次編號(要扣掉站名才是純車次編號)
+                fields = strLine.Split(new char[] { ',' });
+                stationName = fields[0];                   //站名
+                // Removes the station name and its comma, so "S,1,2" leaves "1,2" in trainNumbers; a
+                // line with no comma leaves trainNumbers equal to the name.
+                trainNumbers = strLine.Replace(stationName + ",", "");//車次編號(要扣掉站名才是純車次編號)
 
                 //如果站名=車次編號則不存檔(此為錯誤資料，出現的原因是管理的薪網裡面的空行未清除乾淨)
-                if (aa != bb)
+                if (stationName != trainNumbers)
                 {
                     a = new StationOffline();
-                    a.StationName = aa;            //站名
-                    a.TrainNumber = bb;            //車次編號
+                    a.StationName = stationName;            //站名
+                    a.TrainNumber = trainNumbers;           //車次編號
                     l.Add(a);
                     Console.WriteLine(strLine);
                 }
