@@ -46,7 +46,7 @@ namespace TravelLiteLib.AppCode
         }
 
         /// <summary>
-        /// 把TWRailway.TrainNoteFile拆成單行的資訊
+        /// 把TWRailway.TrainFile拆成單行的資訊
         /// </summary>
         /// <param name="filePath">檔案路徑</param>
         /// <returns>單行資料</returns>
