@@ -424,12 +424,11 @@ namespace TravelLiteLib.DAO
         /// </summary>
         /// <param name="sValue"></param>
         /// <returns></returns>
-        private string ConverToCHTimeSpanStirng(string sValue)
+        private string ConvertToCHTimeSpanString(string sValue)
         {
             // Expects "HH:mm" or longer, such as a TimeSpan string; input with no colon throws on
             // index 1.
-            string sSourceVaule = sValue;
-            string[] arrSourceValue = sSourceVaule.Split(':');
+            string[] arrSourceValue = sValue.Split(':');
             string sH = arrSourceValue[0].ToString();
             string sI = arrSourceValue[1].ToString();
 
@@ -599,7 +598,7 @@ namespace TravelLiteLib.DAO
                                 objATrain.Number = ido_DataReader["TrainNumber"].ToString();
                                 objATrain.StartStation = ido_DataReader["StartStationName"].ToString();
                                 objATrain.StartTime = sStartTime;
-                                objATrain.TrainTime = this.ConverToCHTimeSpanStirng(ts.ToString());
+                                objATrain.TrainTime = this.ConvertToCHTimeSpanString(ts.ToString());
                                 objATrain.Type = ido_DataReader["TrainType"].ToString();
 
                                 // An empty train type is shown as "-" so the display never has a
@@ -658,19 +657,19 @@ namespace TravelLiteLib.DAO
         {
             // Returns station name, arrival and departure for the first match, or null when the
             // train does not stop there.
-            string[] sResul = new string[3];
+            string[] sResult = new string[3];
             for (int i = 0; i < timeTableSource.Length; i++)
             {
                 //逐一檢查站名是否正確
                 string sSource = timeTableSource[i].ToString();
                 if (stationName == sSource)
                 {
-                    sResul[0] = timeTableSource[i].ToString();
+                    sResult[0] = timeTableSource[i].ToString();
                     // A name matched in the last two positions has no full triple and makes i + 1
                     // or i + 2 go past the array end.
-                    sResul[1] = timeTableSource[i + 1].ToString();
-                    sResul[2] = timeTableSource[i + 2].ToString();
-                    return sResul;
+                    sResult[1] = timeTableSource[i + 1].ToString();
+                    sResult[2] = timeTableSource[i + 2].ToString();
+                    return sResult;
                 }
 
             }
