@@ -202,7 +202,7 @@ namespace TravelLiteLib.DAO
         /// </summary>
         /// <param name="dTime"></param>
         /// <returns></returns>
-        private string getWeekChineName(DateTime dTime)
+        private string getWeekDayNumber(DateTime dTime)
         {
             // Unmatched days leave an empty string, but DayOfWeek always matches one of the seven
             // cases.
@@ -460,7 +460,7 @@ namespace TravelLiteLib.DAO
             StringBuilder sbTrainNumber = new StringBuilder();
             IList<Train> lstATrain = new List<Train>();
             Train objATrain = null;
-            string sDay = this.getWeekChineName(trainDate);
+            string sDay = this.getWeekDayNumber(trainDate);
 
             try
             {
@@ -512,7 +512,7 @@ namespace TravelLiteLib.DAO
 
                 // With no matching station row the split gives one empty entry, so the IN list
                 // holds a single empty string and matches nothing.
-                string sPrint = sbTrainNumber.ToString().Substring(0, sbTrainNumber.Length - 1);
+                string sTrainNumberParams = sbTrainNumber.ToString().Substring(0, sbTrainNumber.Length - 1);
 
                 sbSql.Remove(0, sbSql.Length);
                 sbSql.Append(" SELECT ");
@@ -531,7 +531,7 @@ namespace TravelLiteLib.DAO
                 sbSql.Append(" where ");
                 // Example: on Wednesday sDay is "3", so the third character of RunDay must be '1'.
                 sbSql.Append(" substr(IFNULL(noteTB.RunDay,'1111111')," + sDay + ",1) = '1' ");
-                sbSql.Append(" and train.TrainNumber in (" + sPrint + ")  ");
+                sbSql.Append(" and train.TrainNumber in (" + sTrainNumberParams + ")  ");
                 //過濾車種
                 sbSql.Append(" and train.TypeName in (" + this.getTrainTypeValue(trainType) + ") ");
 
@@ -559,15 +559,15 @@ namespace TravelLiteLib.DAO
                     string[] arrStationValue = sStationValue.Split(',');
                     // Lookups go through station names because StationValue stores names; an
                     // unknown code makes the indexer return null and ToString throws.
-                    string[] sbegin = getStationTimeValue(this.TrainStationName[beginStation].ToString(), arrStationValue);
-                    string[] send = getStationTimeValue(this.TrainStationName[endStation].ToString(), arrStationValue);
+                    string[] arrBeginStop = getStationTimeValue(this.TrainStationName[beginStation].ToString(), arrStationValue);
+                    string[] arrEndStop = getStationTimeValue(this.TrainStationName[endStation].ToString(), arrStationValue);
 
-                    if (sbegin != null && send != null)
+                    if (arrBeginStop != null && arrEndStop != null)
                     {
                         // Departure is taken at the start station and arrival at the end station;
                         // "-" marks a time that does not exist there.
-                        string sStartTime = sbegin[2].ToString();
-                        string sEndTime = send[1].ToString();
+                        string sStartTime = arrBeginStop[2].ToString();
+                        string sEndTime = arrEndStop[1].ToString();
 
                         if (sStartTime != "-" && sEndTime != "-")
                         {
