@@ -93,7 +93,7 @@ namespace TravelLiteLib.DAO
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
-            object obj;
+            object storedGUID;
             string sGUID, dtNow, ret;
 
             try
@@ -113,8 +113,8 @@ namespace TravelLiteLib.DAO
                 cmd.CommandType = CommandType.Text;
                 cmd.CommandText = cmdText.ToString();
 
-                obj = cmd.ExecuteScalar();
-                if (obj == null)
+                storedGUID = cmd.ExecuteScalar();
+                if (storedGUID == null)
                 {
                     sGUID = Config.PubMarket + "-" + Config.SoftVer + "-" + Guid.NewGuid().ToString();
                     dtNow = (System.DateTime.Now).ToString("s");
@@ -134,7 +134,7 @@ namespace TravelLiteLib.DAO
                 }
                 else
                 {
-                    ret = obj.ToString();
+                    ret = storedGUID.ToString();
                 }
 
                 return ret;
@@ -1307,7 +1307,7 @@ namespace TravelLiteLib.DAO
         {
             XmlDocument doc = null;
             XmlNodeList records = null;
-            XmlNodeList records2 = null;
+            XmlNodeList iconLists = null;
             IList<ValueObject.Train> items = null;
 
             ValueObject.Train item = null;
@@ -1344,10 +1344,10 @@ namespace TravelLiteLib.DAO
                     item.IconList = new List<ValueObject.TrainIconType>();
 
 
-                    records2 = records[j].SelectNodes("IconList");
-                    for (int k = 0; k < records2.Count; k++)
+                    iconLists = records[j].SelectNodes("IconList");
+                    for (int k = 0; k < iconLists.Count; k++)
                     {
-                        XmlNodeList nodeList = records2[k].SelectNodes("IconItem");
+                        XmlNodeList nodeList = iconLists[k].SelectNodes("IconItem");
                         for (int u = 0; u < nodeList.Count; u++)
                         {
                             iconItem = new ValueObject.TrainIconType();
@@ -1372,7 +1372,7 @@ namespace TravelLiteLib.DAO
             {
                 doc = null;
                 records = null;
-                records2 = null;
+                iconLists = null;
                 items = null;
                 item = null;
                 iconItem = null;
@@ -1387,7 +1387,7 @@ namespace TravelLiteLib.DAO
 
             XmlDocument doc = null;
             XmlNodeList nodeList = null;
-            XmlNodeList nodeList2 = null;
+            XmlNodeList stationLists = null;
 
             ValueObject.StationGroup item = null;
             ValueObject.StationItem childItem = null;
@@ -1411,15 +1411,15 @@ namespace TravelLiteLib.DAO
                     item.AreaName = nodeList[i]["AreaName"].FirstChild.Value;
                     item.StationList = new List<ValueObject.StationItem>();
 
-                    nodeList2 = nodeList[i].SelectNodes("StationList");
-                    for (int j = 0; j < nodeList2.Count; j++)
+                    stationLists = nodeList[i].SelectNodes("StationList");
+                    for (int j = 0; j < stationLists.Count; j++)
                     {
-                        XmlNodeList nodeList3 = nodeList2[j].SelectNodes("StationItem");
-                        for (int k = 0; k < nodeList3.Count; k++)
+                        XmlNodeList stationItems = stationLists[j].SelectNodes("StationItem");
+                        for (int k = 0; k < stationItems.Count; k++)
                         {
                             childItem = new ValueObject.StationItem();
-                            childItem.Name = nodeList3[k]["Name"].FirstChild.Value;
-                            childItem.Value = nodeList3[k]["Value"].FirstChild.Value;
+                            childItem.Name = stationItems[k]["Name"].FirstChild.Value;
+                            childItem.Value = stationItems[k]["Value"].FirstChild.Value;
 
                             item.StationList.Add(childItem);
                         }
@@ -1438,7 +1438,7 @@ namespace TravelLiteLib.DAO
             {
                 doc = null;
                 nodeList = null;
-                nodeList2 = null;
+                stationLists = null;
                 item = null;
                 lt_DataSource = null;
                 childItem = null;
