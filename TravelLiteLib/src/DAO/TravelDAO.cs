@@ -255,7 +255,7 @@ namespace TravelLiteLib.DAO
 
                 return amount;
             }
-            catch (Exception ingore)
+            catch (Exception)
             {
                 return 1;
             }
@@ -563,7 +563,7 @@ namespace TravelLiteLib.DAO
 
                 return amount;
             }
-            catch (Exception ingore)
+            catch (Exception)
             {
                 return 0;
             }
@@ -830,7 +830,7 @@ namespace TravelLiteLib.DAO
 
                 return amount;
             }
-            catch (Exception ingore)
+            catch (Exception)
             {
                 return 1;
             }
@@ -1002,7 +1002,7 @@ namespace TravelLiteLib.DAO
 
                 return amount;
             }
-            catch (Exception ingore)
+            catch (Exception)
             {
                 return 1;
             }
