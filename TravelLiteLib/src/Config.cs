@@ -130,24 +130,24 @@ namespace TravelLiteLib
                 // assembly.
                 string appEntry = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
 
-                string tSqlitConn = MobileConfiguration.Settings["SqlitConn"];
+                string dbFileName = MobileConfiguration.Settings["SqlitConn"];
                 // Example: a setting of "rail.db" with the assembly in "/opt/App" gives
                 // "URI=file:/opt/App/Data/rail.db".
-                string dbFile = System.IO.Path.Combine(System.IO.Path.Combine(appEntry, "Data"), tSqlitConn);
-                string returnUrl = "URI=file:" + dbFile;
+                string dbFile = System.IO.Path.Combine(System.IO.Path.Combine(appEntry, "Data"), dbFileName);
+                string connectionString = "URI=file:" + dbFile;
 
                 // 第一次開啟: 資料庫檔不存在時依 Data/TravelLite.sql 建立資料表
                 if (!System.IO.File.Exists(dbFile))
                 {
                     System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(dbFile));
-                    using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(returnUrl))
+                    using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(connectionString))
                     using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand(System.IO.File.ReadAllText(System.IO.Path.Combine(System.IO.Path.Combine(appEntry, "Data"), "TravelLite.sql")), conn))
                     {
                         conn.Open();
                         cmd.ExecuteNonQuery();
                     }
                 }
-                return returnUrl;
+                return connectionString;
             }
         }
     }
