@@ -57,10 +57,10 @@ namespace TravelLiteLib.WFTravel
             {
                 return;
             }
-            List<string[]> a = new List<string[]>();
-            List<Station> s = new List<Station>();
-            List<Train> t = new List<Train>();
-            List<string[]> f = new List<string[]>();
+            List<string[]> loadedAreas = new List<string[]>();
+            List<Station> loadedStations = new List<Station>();
+            List<Train> loadedTrains = new List<Train>();
+            List<string[]> loadedFares = new List<string[]>();
             using (Stream stream = typeof(TWRailwayService).Assembly.GetManifestResourceStream("TWRailwayData.txt"))
             using (StreamReader reader = new StreamReader(stream, Encoding.UTF8))
             {
@@ -71,33 +71,33 @@ namespace TravelLiteLib.WFTravel
                     {
                         continue;
                     }
-                    string[] p = line.Split('|');
-                    switch (p[0])
+                    string[] fields = line.Split('|');
+                    switch (fields[0])
                     {
                         case "FAREDATE":
-                            newFareDate = p[1];
-                            oldFareDate = p[2];
+                            newFareDate = fields[1];
+                            oldFareDate = fields[2];
                             break;
                         case "FARE":
-                            f.Add(new string[] { p[1], p[2], p[3] });
+                            loadedFares.Add(new string[] { fields[1], fields[2], fields[3] });
                             break;
                         case "AREA":
-                            a.Add(new string[] { p[1], p[2] });
+                            loadedAreas.Add(new string[] { fields[1], fields[2] });
                             break;
                         case "STATION":
-                            s.Add(new Station { Area = a[a.Count - 1][0], Name = p[1], Code = p[2], Line = p[3], Km = int.Parse(p[4]) });
+                            loadedStations.Add(new Station { Area = loadedAreas[loadedAreas.Count - 1][0], Name = fields[1], Code = fields[2], Line = fields[3], Km = int.Parse(fields[4]) });
                             break;
                         case "TRAIN":
-                            t.Add(new Train { Number = p[1], TypeName = p[2], Type = p[3], RunDay = p[4], Memo = p[5],
-                                              Icons = p[6].Length == 0 ? new string[0] : p[6].Split(','), Stops = p[7].Split(',') });
+                            loadedTrains.Add(new Train { Number = fields[1], TypeName = fields[2], Type = fields[3], RunDay = fields[4], Memo = fields[5],
+                                              Icons = fields[6].Length == 0 ? new string[0] : fields[6].Split(','), Stops = fields[7].Split(',') });
                             break;
                     }
                 }
             }
-            areas = a;
-            stations = s;
-            fares = f;
-            trains = t;
+            areas = loadedAreas;
+            stations = loadedStations;
+            fares = loadedFares;
+            trains = loadedTrains;
         }
 
         static Station FindStation(string name, string code)
@@ -283,11 +283,11 @@ namespace TravelLiteLib.WFTravel
         public byte[] GetTrainTicketFeeBinaryV2(string guid, string startStationName, string endStationName, string date)
         {
             XmlDocument doc = NewRoot();
-            Station a = FindStation(startStationName, null);
-            Station b = FindStation(endStationName, null);
-            if (a != null && b != null && a != b)
+            Station start = FindStation(startStationName, null);
+            Station end = FindStation(endStationName, null);
+            if (start != null && end != null && start != end)
             {
-                int km = a.Line == b.Line ? Math.Abs(a.Km - b.Km) : Math.Abs(a.Km) + Math.Abs(b.Km);
+                int km = start.Line == end.Line ? Math.Abs(start.Km - end.Km) : Math.Abs(start.Km) + Math.Abs(end.Km);
                 foreach (string[] fare in fares)
                 {
                     int price = (int)Math.Round(km * double.Parse(fare[1], CultureInfo.InvariantCulture));
