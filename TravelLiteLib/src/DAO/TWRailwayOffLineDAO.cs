@@ -202,7 +202,7 @@ namespace TravelLiteLib.DAO
         /// </summary>
         /// <param name="dTime"></param>
         /// <returns></returns>
-        private string getWeekChineName(DateTime dTime)
+        private string getWeekDayNumber(DateTime dTime)
         {
             // Unmatched days leave an empty string, but DayOfWeek always matches one of the seven
             // cases.
@@ -424,12 +424,11 @@ namespace TravelLiteLib.DAO
         /// </summary>
         /// <param name="sValue"></param>
         /// <returns></returns>
-        private string ConverToCHTimeSpanStirng(string sValue)
+        private string ConvertToCHTimeSpanString(string sValue)
         {
             // Expects "HH:mm" or longer, such as a TimeSpan string; input with no colon throws on
             // index 1.
-            string sSourceVaule = sValue;
-            string[] arrSourceValue = sSourceVaule.Split(':');
+            string[] arrSourceValue = sValue.Split(':');
             string sH = arrSourceValue[0].ToString();
             string sI = arrSourceValue[1].ToString();
 
@@ -445,14 +444,14 @@ namespace TravelLiteLib.DAO
         /// <summary>
         /// 取回台鐵列車時刻表
         /// </summary>
-        /// <param name="beginStaion"></param>
-        /// <param name="endStaion"></param>
+        /// <param name="beginStation"></param>
+        /// <param name="endStation"></param>
         /// <param name="trainType"></param>
         /// <param name="trainDate"></param>
         /// <param name="strainTime"></param>
         /// <param name="etrainTime"></param>
         /// <returns></returns>
-        public IList<Train> getTWTimeTable(string beginStaion, string endStaion, string trainType, DateTime trainDate, string strainTime, string etrainTime)
+        public IList<Train> getTWTimeTable(string beginStation, string endStation, string trainType, DateTime trainDate, string strainTime, string etrainTime)
         {
             IDbCommand ido_Command = null;
             StringBuilder sbSql = new StringBuilder();
@@ -461,7 +460,7 @@ namespace TravelLiteLib.DAO
             StringBuilder sbTrainNumber = new StringBuilder();
             IList<Train> lstATrain = new List<Train>();
             Train objATrain = null;
-            string sDay = this.getWeekChineName(trainDate);
+            string sDay = this.getWeekDayNumber(trainDate);
 
             try
             {
@@ -487,7 +486,7 @@ namespace TravelLiteLib.DAO
                 ido_Command.CommandText = sbSql.ToString();
                 ido_Command.CommandType = CommandType.Text;
                 ido_Command.Connection = (SQLiteConnection)this.conn;
-                this.AddParameter(ido_Command, "@StationCode", beginStaion);
+                this.AddParameter(ido_Command, "@StationCode", beginStation);
 
                 ido_DataReader = ido_Command.ExecuteReader();
 
@@ -513,7 +512,7 @@ namespace TravelLiteLib.DAO
 
                 // With no matching station row the split gives one empty entry, so the IN list
                 // holds a single empty string and matches nothing.
-                string sPrint = sbTrainNumber.ToString().Substring(0, sbTrainNumber.Length - 1);
+                string sTrainNumberParams = sbTrainNumber.ToString().Substring(0, sbTrainNumber.Length - 1);
 
                 sbSql.Remove(0, sbSql.Length);
                 sbSql.Append(" SELECT ");
@@ -532,7 +531,7 @@ namespace TravelLiteLib.DAO
                 sbSql.Append(" where ");
                 // Example: on Wednesday sDay is "3", so the third character of RunDay must be '1'.
                 sbSql.Append(" substr(IFNULL(noteTB.RunDay,'1111111')," + sDay + ",1) = '1' ");
-                sbSql.Append(" and train.TrainNumber in (" + sPrint + ")  ");
+                sbSql.Append(" and train.TrainNumber in (" + sTrainNumberParams + ")  ");
                 //過濾車種
                 sbSql.Append(" and train.TypeName in (" + this.getTrainTypeValue(trainType) + ") ");
 
@@ -560,15 +559,15 @@ namespace TravelLiteLib.DAO
                     string[] arrStationValue = sStationValue.Split(',');
                     // Lookups go through station names because StationValue stores names; an
                     // unknown code makes the indexer return null and ToString throws.
-                    string[] sbegin = getStationTimeValue(this.TrainStationName[beginStaion].ToString(), arrStationValue);
-                    string[] send = getStationTimeValue(this.TrainStationName[endStaion].ToString(), arrStationValue);
+                    string[] arrBeginStop = getStationTimeValue(this.TrainStationName[beginStation].ToString(), arrStationValue);
+                    string[] arrEndStop = getStationTimeValue(this.TrainStationName[endStation].ToString(), arrStationValue);
 
-                    if (sbegin != null && send != null)
+                    if (arrBeginStop != null && arrEndStop != null)
                     {
                         // Departure is taken at the start station and arrival at the end station;
                         // "-" marks a time that does not exist there.
-                        string sStartTime = sbegin[2].ToString();
-                        string sEndTime = send[1].ToString();
+                        string sStartTime = arrBeginStop[2].ToString();
+                        string sEndTime = arrEndStop[1].ToString();
 
                         if (sStartTime != "-" && sEndTime != "-")
                         {
@@ -599,7 +598,7 @@ namespace TravelLiteLib.DAO
                                 objATrain.Number = ido_DataReader["TrainNumber"].ToString();
                                 objATrain.StartStation = ido_DataReader["StartStationName"].ToString();
                                 objATrain.StartTime = sStartTime;
-                                objATrain.TrainTime = this.ConverToCHTimeSpanStirng(ts.ToString());
+                                objATrain.TrainTime = this.ConvertToCHTimeSpanString(ts.ToString());
                                 objATrain.Type = ido_DataReader["TrainType"].ToString();
 
                                 // An empty train type is shown as "-" so the display never has a
@@ -658,19 +657,19 @@ namespace TravelLiteLib.DAO
         {
             // Returns station name, arrival and departure for the first match, or null when the
             // train does not stop there.
-            string[] sResul = new string[3];
+            string[] sResult = new string[3];
             for (int i = 0; i < timeTableSource.Length; i++)
             {
                 //逐一檢查站名是否正確
                 string sSource = timeTableSource[i].ToString();
                 if (stationName == sSource)
                 {
-                    sResul[0] = timeTableSource[i].ToString();
+                    sResult[0] = timeTableSource[i].ToString();
                     // A name matched in the last two positions has no full triple and makes i + 1
                     // or i + 2 go past the array end.
-                    sResul[1] = timeTableSource[i + 1].ToString();
-                    sResul[2] = timeTableSource[i + 2].ToString();
-                    return sResul;
+                    sResult[1] = timeTableSource[i + 1].ToString();
+                    sResult[2] = timeTableSource[i + 2].ToString();
+                    return sResult;
                 }
 
             }

@@ -49,8 +49,7 @@ namespace TravelLiteLib.DAO
             {
                 if (this.sqlConn == null)
                 {
-                    string _sqliteConn = Config.SqlitConn;
-                    this.sqlConn = new System.Data.SQLite.SQLiteConnection(_sqliteConn);
+                    this.sqlConn = new System.Data.SQLite.SQLiteConnection(Config.SqlitConn);
                 }
                 return this.sqlConn;
             }
@@ -72,14 +71,14 @@ namespace TravelLiteLib.DAO
         }
 
         public void CreatePhoneQueryStateWebCall(string sGUID,
-                                                     DateTime stratDateTime,
+                                                     DateTime startDateTime,
                                                      DateTime endDateTime,
                                                      int qryTableTimeCount,
                                                      int qryTickCount)
         {
             try
             {
-                TWRailwayService.CreatePhoneLog(sGUID, stratDateTime, endDateTime, qryTableTimeCount, qryTickCount);
+                TWRailwayService.CreatePhoneLog(sGUID, startDateTime, endDateTime, qryTableTimeCount, qryTickCount);
             }
             catch (Exception e)
             {
@@ -94,7 +93,7 @@ namespace TravelLiteLib.DAO
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
-            object obj;
+            object storedGUID;
             string sGUID, dtNow, ret;
 
             try
@@ -114,8 +113,8 @@ namespace TravelLiteLib.DAO
                 cmd.CommandType = CommandType.Text;
                 cmd.CommandText = cmdText.ToString();
 
-                obj = cmd.ExecuteScalar();
-                if (obj == null)
+                storedGUID = cmd.ExecuteScalar();
+                if (storedGUID == null)
                 {
                     sGUID = Config.PubMarket + "-" + Config.SoftVer + "-" + Guid.NewGuid().ToString();
                     dtNow = (System.DateTime.Now).ToString("s");
@@ -135,7 +134,7 @@ namespace TravelLiteLib.DAO
                 }
                 else
                 {
-                    ret = obj.ToString();
+                    ret = storedGUID.ToString();
                 }
 
                 return ret;
@@ -155,7 +154,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public IList<ValueObject.TrainPriceExcel> queryTWRailwayTrainTicketFeeByDB(string startStationName, string endStationName, string dtDat)
+        public IList<ValueObject.TrainPriceExcel> queryTWRailwayTrainTicketFeeByDB(string startStationName, string endStationName, string dtDate)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -180,7 +179,7 @@ namespace TravelLiteLib.DAO
                 cmdText.Append(" Where BatchNumber = '" + thisBatchNumber + "' ");
                 cmdText.Append(" and StartStation = " + addParameter(cmd, startStationName) + " ");
                 cmdText.Append(" and EndStation = " + addParameter(cmd, endStationName) + " ");
-                cmdText.Append(" and QryDate = " + addParameter(cmd, dtDat) + "; ");
+                cmdText.Append(" and QryDate = " + addParameter(cmd, dtDate) + "; ");
 
                 cmd.Connection = this.conn;
                 cmd.CommandType = CommandType.Text;
@@ -190,11 +189,11 @@ namespace TravelLiteLib.DAO
                 while (reader.Read())
                 {
                     item = new ValueObject.TrainPriceExcel();
-                    item.TickeType = reader.GetString(1);
+                    item.TicketType = reader.GetString(1);
                     item.TrainType = reader.GetString(2);
                     item.OldPrice = reader.GetString(3);
                     item.NewPrice = reader.GetString(4);
-                    item.OldData = reader.GetString(5);
+                    item.OldDate = reader.GetString(5);
                     item.NewDate = reader.GetString(6);
 
                     items.Add(item);
@@ -228,7 +227,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public int querTWRailwayTrainTicketFeeCount(string startStationName, string endStationName, string dtDat)
+        public int queryTWRailwayTrainTicketFeeCount(string startStationName, string endStationName, string dtDate)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -247,7 +246,7 @@ namespace TravelLiteLib.DAO
                 cmdText.Append(" Where BatchNumber = '" + thisBatchNumber + "' ");
                 cmdText.Append(" and StartStation = " + addParameter(cmd, startStationName) + " ");
                 cmdText.Append(" and EndStation = " + addParameter(cmd, endStationName) + " ");
-                cmdText.Append(" and QryDate = " + addParameter(cmd, dtDat) + " ");
+                cmdText.Append(" and QryDate = " + addParameter(cmd, dtDate) + " ");
 
                 cmd.Connection = this.conn;
                 cmd.CommandType = CommandType.Text;
@@ -256,7 +255,7 @@ namespace TravelLiteLib.DAO
 
                 return amount;
             }
-            catch (Exception ingore)
+            catch (Exception)
             {
                 return 1;
             }
@@ -271,7 +270,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public void insertTWRailwayTrainTicketFee(string startStationName, string endStationName, string dtDat, IList<ValueObject.TrainPriceExcel> listSource)
+        public void insertTWRailwayTrainTicketFee(string startStationName, string endStationName, string dtDate, IList<ValueObject.TrainPriceExcel> listSource)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -286,7 +285,7 @@ namespace TravelLiteLib.DAO
                     this.conn.Open();
                 }
 
-                int qryAmount = querTWRailwayTrainTicketFeeCount(startStationName, endStationName, dtDat);
+                int qryAmount = queryTWRailwayTrainTicketFeeCount(startStationName, endStationName, dtDate);
 
                 if (qryAmount > 0)
                 {
@@ -305,12 +304,12 @@ namespace TravelLiteLib.DAO
                     cmdText.Append(" '" + thisBatchNumber + "' ");
                     cmdText.Append(" ," + addParameter(cmd, startStationName) + " ");
                     cmdText.Append(" ," + addParameter(cmd, endStationName) + " ");
-                    cmdText.Append(" ," + addParameter(cmd, dtDat) + " ");
-                    cmdText.Append(" ," + addParameter(cmd, item.TickeType) + " ");
+                    cmdText.Append(" ," + addParameter(cmd, dtDate) + " ");
+                    cmdText.Append(" ," + addParameter(cmd, item.TicketType) + " ");
                     cmdText.Append(" ," + addParameter(cmd, item.TrainType) + " ");
                     cmdText.Append(" ," + addParameter(cmd, item.OldPrice) + " ");
                     cmdText.Append(" ," + addParameter(cmd, item.NewPrice) + " ");
-                    cmdText.Append(" ," + addParameter(cmd, item.OldData) + " ");
+                    cmdText.Append(" ," + addParameter(cmd, item.OldDate) + " ");
                     cmdText.Append(" ," + addParameter(cmd, item.NewDate) + " ");
                     cmdText.Append(" ,'" + dtNow + "' ");
                     cmdText.Append(" ); ");
@@ -343,7 +342,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public IList<ValueObject.TrainPriceExcel> querTWRailwayTrainTicketFeeWebCall(string startStationName, string endStationName, string dtDate)
+        public IList<ValueObject.TrainPriceExcel> queryTWRailwayTrainTicketFeeWebCall(string startStationName, string endStationName, string dtDate)
         {
             XmlDocument doc = null;
             XmlNodeList records = null;
@@ -369,9 +368,9 @@ namespace TravelLiteLib.DAO
                     item = new ValueObject.TrainPriceExcel();
                     item.NewDate = getXMLNodeValue(records[i]["NewDate"]);
                     item.NewPrice = getXMLNodeValue(records[i]["NewPrice"]);
-                    item.OldData = getXMLNodeValue(records[i]["OldData"]);
+                    item.OldDate = getXMLNodeValue(records[i]["OldData"]);
                     item.OldPrice = getXMLNodeValue(records[i]["OldPrice"]);
-                    item.TickeType = getXMLNodeValue(records[i]["TickeType"]);
+                    item.TicketType = getXMLNodeValue(records[i]["TickeType"]);
                     item.TrainType = getXMLNodeValue(records[i]["TrainType"]);
 
                     items.Add(item);
@@ -394,7 +393,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public IList<ValueObject.StationItem> querTWRailwayCommuseStation()
+        public IList<ValueObject.StationItem> queryTWRailwayCommuseStation()
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -481,7 +480,7 @@ namespace TravelLiteLib.DAO
 
         }
 
-        public void insertTWRailwayCommuseStation(string startStationValue, string endStationsValue)
+        public void insertTWRailwayCommuseStation(string startStationValue, string endStationValue)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -508,12 +507,12 @@ namespace TravelLiteLib.DAO
                 cmdText.Append(" ); ");
 
                 cmdText.Append(" Delete from tb_TWCommuseStation ");
-                cmdText.Append(" Where StationValue = " + addParameter(cmd, endStationsValue) + " ;");
+                cmdText.Append(" Where StationValue = " + addParameter(cmd, endStationValue) + " ;");
 
                 cmdText.Append(" INSERT INTO tb_TWCommuseStation ");
                 cmdText.Append(" (StationValue,CreateDateTime) ");
                 cmdText.Append(" VALUES ( ");
-                cmdText.Append(" " + addParameter(cmd, endStationsValue) + " ");
+                cmdText.Append(" " + addParameter(cmd, endStationValue) + " ");
                 cmdText.Append(" ,'" + dtNow + "' ");
                 cmdText.Append(" ); ");
 
@@ -537,7 +536,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public int querTWRailwayTrainNoTimeTableCount(string trainParmURL, string trainNo)
+        public int queryTWRailwayTrainNoTimeTableCount(string trainParmURL, string trainNo)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -564,7 +563,7 @@ namespace TravelLiteLib.DAO
 
                 return amount;
             }
-            catch (Exception ingore)
+            catch (Exception)
             {
                 return 0;
             }
@@ -597,7 +596,7 @@ namespace TravelLiteLib.DAO
 
                 string dtNow = System.DateTime.Now.ToString("s");
 
-                if (querTWRailwayTrainNoTimeTableCount(trainParmURL, trainNo) > 0)
+                if (queryTWRailwayTrainNoTimeTableCount(trainParmURL, trainNo) > 0)
                 {
                     return;
                 }
@@ -805,7 +804,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public int queryStatupGroupCount()
+        public int queryStationGroupCount()
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -831,7 +830,7 @@ namespace TravelLiteLib.DAO
 
                 return amount;
             }
-            catch (Exception ingore)
+            catch (Exception)
             {
                 return 1;
             }
@@ -846,7 +845,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public void insertStatupGroup(IList<ValueObject.StationGroup> oGroupList)
+        public void insertStationGroup(IList<ValueObject.StationGroup> oGroupList)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -863,7 +862,7 @@ namespace TravelLiteLib.DAO
 
                 dtNow = (System.DateTime.Now).ToString("s");
                 thisBatchNumber = (System.DateTime.Now).ToString("yyyyMM");
-                if (queryStatupGroupCount() > 0)
+                if (queryStationGroupCount() > 0)
                 {
                     return;
                 }
@@ -973,7 +972,7 @@ namespace TravelLiteLib.DAO
             return oItem.FirstChild.Value;
         }
 
-        public int querTWRailwayTimeTableCount(string beginStaion, string endStaion, string trainType, DateTime trainDate, string trainTime)
+        public int queryTWRailwayTimeTableCount(string beginStation, string endStation, string trainType, DateTime trainDate, string trainTime)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -990,8 +989,8 @@ namespace TravelLiteLib.DAO
                 cmdText.Remove(0, cmdText.Length);
                 cmdText.Append(" Select Count(*) from tb_TWTrainParmTimeTable ");
                 cmdText.Append(" Where BatchNumber = '" + thisBatchNumber + "' ");
-                cmdText.Append(" and BeginStaion = " + addParameter(cmd, beginStaion) + " ");
-                cmdText.Append(" and EndStaion = " + addParameter(cmd, endStaion) + " ");
+                cmdText.Append(" and BeginStaion = " + addParameter(cmd, beginStation) + " ");
+                cmdText.Append(" and EndStaion = " + addParameter(cmd, endStation) + " ");
                 cmdText.Append(" and TrainType = " + addParameter(cmd, trainType) + " ");
                 cmdText.Append(" and TrainDate = " + addParameter(cmd, trainDate.ToString()) + " ");
                 cmdText.Append(" and TrainTime = " + addParameter(cmd, trainTime) + " ");
@@ -1003,7 +1002,7 @@ namespace TravelLiteLib.DAO
 
                 return amount;
             }
-            catch (Exception ingore)
+            catch (Exception)
             {
                 return 1;
             }
@@ -1018,7 +1017,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public void insertTWRailwayTimeTable(IList<ValueObject.Train> listSource, string beginStaion, string endStaion, string trainType, DateTime trainDate, string trainTime)
+        public void insertTWRailwayTimeTable(IList<ValueObject.Train> listSource, string beginStation, string endStation, string trainType, DateTime trainDate, string trainTime)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -1026,7 +1025,7 @@ namespace TravelLiteLib.DAO
             DateTime dtBatch = System.DateTime.Now;
             string dtNow;
 
-            int trainTimeTableID, ICONTrainTimeTableID;
+            int trainParmID, trainTimeTableID;
 
             thisBatchNumber = dtBatch.ToString("yyyyMMddHH");
 
@@ -1039,7 +1038,7 @@ namespace TravelLiteLib.DAO
 
                 dtNow = System.DateTime.Now.ToString("s");
 
-                if (querTWRailwayTimeTableCount(beginStaion, endStaion, trainType, trainDate, trainTime) > 0)
+                if (queryTWRailwayTimeTableCount(beginStation, endStation, trainType, trainDate, trainTime) > 0)
                 {
                     return;
                 }
@@ -1050,8 +1049,8 @@ namespace TravelLiteLib.DAO
                 cmdText.Append(" (BatchNumber,BeginStaion,EndStaion,TrainType,TrainDate,TrainTime,CreateDateTime) ");
                 cmdText.Append(" VALUES ( ");
                 cmdText.Append(" '" + thisBatchNumber + "' ");
-                cmdText.Append(" ," + addParameter(cmd, beginStaion) + " ");
-                cmdText.Append(" ," + addParameter(cmd, endStaion) + " ");
+                cmdText.Append(" ," + addParameter(cmd, beginStation) + " ");
+                cmdText.Append(" ," + addParameter(cmd, endStation) + " ");
                 cmdText.Append(" ," + addParameter(cmd, trainType) + " ");
                 cmdText.Append(" ," + addParameter(cmd, trainDate.ToString()) + " ");
                 cmdText.Append(" ," + addParameter(cmd, trainTime) + " ");
@@ -1061,7 +1060,7 @@ namespace TravelLiteLib.DAO
                 cmd.Connection = this.conn;
                 cmd.CommandType = CommandType.Text;
                 cmd.CommandText = cmdText.ToString();
-                trainTimeTableID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
+                trainParmID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 
                 foreach (ValueObject.Train item in listSource)
                 {
@@ -1071,7 +1070,7 @@ namespace TravelLiteLib.DAO
                     cmdText.Append(" INSERT INTO tb_TWTrainTimeTable ");
                     cmdText.Append(" (TrainParmID,BatchNumber,TypeName,Number,ParmURL,Type,StartTime,EndTime,StartStation,EndStation,TrainTime,Memo,SEStation,CreatDateTime) ");
                     cmdText.Append(" VALUES ( ");
-                    cmdText.Append(" '" + trainTimeTableID + "' ");
+                    cmdText.Append(" '" + trainParmID + "' ");
                     cmdText.Append(" ,'" + thisBatchNumber + "' ");
                     cmdText.Append(" ," + addParameter(cmd, item.TypeName) + " ");
                     cmdText.Append(" ," + addParameter(cmd, item.Number) + " ");
@@ -1090,7 +1089,7 @@ namespace TravelLiteLib.DAO
                     cmd.Connection = this.conn;
                     cmd.CommandType = CommandType.Text;
                     cmd.CommandText = cmdText.ToString();
-                    ICONTrainTimeTableID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
+                    trainTimeTableID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 
                     foreach (ValueObject.TrainIconType childItem in item.IconList)
                     {
@@ -1100,7 +1099,7 @@ namespace TravelLiteLib.DAO
                         cmdText.Append(" INSERT INTO tb_TWTrainICONTimeTable ");
                         cmdText.Append(" (TrainTimeTableID,BatchNumber,ImageName,Description,ICON,CreateDateTime) ");
                         cmdText.Append(" VALUES ( ");
-                        cmdText.Append(" '" + ICONTrainTimeTableID + "' ");
+                        cmdText.Append(" '" + trainTimeTableID + "' ");
                         cmdText.Append(" ,'" + thisBatchNumber + "' ");
                         cmdText.Append(" ," + addParameter(cmd, childItem.ImageName) + " ");
                         cmdText.Append(" ," + addParameter(cmd, childItem.Description) + " ");
@@ -1141,7 +1140,7 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public IList<ValueObject.Train> queryTWRailwayTimeTableByDB(string beginStaion, string endStaion, string trainType, DateTime trainDate, string trainTime)
+        public IList<ValueObject.Train> queryTWRailwayTimeTableByDB(string beginStation, string endStation, string trainType, DateTime trainDate, string trainTime)
         {
             StringBuilder cmdText = new StringBuilder();
             System.Data.IDbCommand cmd = null;
@@ -1171,8 +1170,8 @@ namespace TravelLiteLib.DAO
                 cmdText.Append(" ID");
                 cmdText.Append("  from tb_TWTrainParmTimeTable ");
                 cmdText.Append(" Where BatchNumber = '" + thisBatchNumber + "' ");
-                cmdText.Append(" and BeginStaion = " + addParameter(cmd, beginStaion) + " ");
-                cmdText.Append(" and EndStaion = " + addParameter(cmd, endStaion) + " ");
+                cmdText.Append(" and BeginStaion = " + addParameter(cmd, beginStation) + " ");
+                cmdText.Append(" and EndStaion = " + addParameter(cmd, endStation) + " ");
                 cmdText.Append(" and TrainType = " + addParameter(cmd, trainType) + " ");
                 cmdText.Append(" and TrainDate = " + addParameter(cmd, trainDate.ToString()) + " ");
                 cmdText.Append(" and TrainTime = " + addParameter(cmd, trainTime) + " ");
@@ -1296,9 +1295,7 @@ namespace TravelLiteLib.DAO
             try
             {
                 string reqGUID = getPhoneGUID();
-                object[] retObj = TWRailwayService.SyncDataSourceFileDownload(reqGUID);
-
-                return retObj;
+                return TWRailwayService.SyncDataSourceFileDownload(reqGUID);
             }
             catch (Exception e)
             {
@@ -1306,11 +1303,11 @@ namespace TravelLiteLib.DAO
             }
         }
 
-        public IList<ValueObject.Train> queryTWRailwayTimeTableWebCall(string beginStaion, string endStaion, string trainType, DateTime trainDate, string trainTime)
+        public IList<ValueObject.Train> queryTWRailwayTimeTableWebCall(string beginStation, string endStation, string trainType, DateTime trainDate, string trainTime)
         {
             XmlDocument doc = null;
             XmlNodeList records = null;
-            XmlNodeList records2 = null;
+            XmlNodeList iconLists = null;
             IList<ValueObject.Train> items = null;
 
             ValueObject.Train item = null;
@@ -1320,7 +1317,7 @@ namespace TravelLiteLib.DAO
             {
                 items = new List<ValueObject.Train>();
 
-                byte[] beforedecode = TWRailwayService.GetTWTimeTableBinaryV2(getPhoneGUID(), beginStaion, endStaion, trainType, trainDate, trainTime);
+                byte[] beforedecode = TWRailwayService.GetTWTimeTableBinaryV2(getPhoneGUID(), beginStation, endStation, trainType, trainDate, trainTime);
 
                 string xmlstr = (string)ObjectBinaryFormate.ChangeBytesToObject(beforedecode);
 
@@ -1347,10 +1344,10 @@ namespace TravelLiteLib.DAO
                     item.IconList = new List<ValueObject.TrainIconType>();
 
 
-                    records2 = records[j].SelectNodes("IconList");
-                    for (int k = 0; k < records2.Count; k++)
+                    iconLists = records[j].SelectNodes("IconList");
+                    for (int k = 0; k < iconLists.Count; k++)
                     {
-                        XmlNodeList nodeList = records2[k].SelectNodes("IconItem");
+                        XmlNodeList nodeList = iconLists[k].SelectNodes("IconItem");
                         for (int u = 0; u < nodeList.Count; u++)
                         {
                             iconItem = new ValueObject.TrainIconType();
@@ -1375,7 +1372,7 @@ namespace TravelLiteLib.DAO
             {
                 doc = null;
                 records = null;
-                records2 = null;
+                iconLists = null;
                 items = null;
                 item = null;
                 iconItem = null;
@@ -1390,7 +1387,7 @@ namespace TravelLiteLib.DAO
 
             XmlDocument doc = null;
             XmlNodeList nodeList = null;
-            XmlNodeList nodeList2 = null;
+            XmlNodeList stationLists = null;
 
             ValueObject.StationGroup item = null;
             ValueObject.StationItem childItem = null;
@@ -1414,15 +1411,15 @@ namespace TravelLiteLib.DAO
                     item.AreaName = nodeList[i]["AreaName"].FirstChild.Value;
                     item.StationList = new List<ValueObject.StationItem>();
 
-                    nodeList2 = nodeList[i].SelectNodes("StationList");
-                    for (int j = 0; j < nodeList2.Count; j++)
+                    stationLists = nodeList[i].SelectNodes("StationList");
+                    for (int j = 0; j < stationLists.Count; j++)
                     {
-                        XmlNodeList nodeList3 = nodeList2[j].SelectNodes("StationItem");
-                        for (int k = 0; k < nodeList3.Count; k++)
+                        XmlNodeList stationItems = stationLists[j].SelectNodes("StationItem");
+                        for (int k = 0; k < stationItems.Count; k++)
                         {
                             childItem = new ValueObject.StationItem();
-                            childItem.Name = nodeList3[k]["Name"].FirstChild.Value;
-                            childItem.Value = nodeList3[k]["Value"].FirstChild.Value;
+                            childItem.Name = stationItems[k]["Name"].FirstChild.Value;
+                            childItem.Value = stationItems[k]["Value"].FirstChild.Value;
 
                             item.StationList.Add(childItem);
                         }
@@ -1441,7 +1438,7 @@ namespace TravelLiteLib.DAO
             {
                 doc = null;
                 nodeList = null;
-                nodeList2 = null;
+                stationLists = null;
                 item = null;
                 lt_DataSource = null;
                 childItem = null;

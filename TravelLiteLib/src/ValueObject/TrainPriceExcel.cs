@@ -9,14 +9,14 @@ namespace TravelLiteLib.ValueObject
 		/// <summary>
 		/// 票別
 		/// </summary>
-        private string _TickeType;
+        private string _TicketType;
         /// <summary>
         /// 票別
         /// </summary>
-        public string TickeType
+        public string TicketType
         {
-            get { return _TickeType; }
-            set { _TickeType = value; }
+            get { return _TicketType; }
+            set { _TicketType = value; }
         }
 
 		/// <summary>
@@ -61,15 +61,14 @@ namespace TravelLiteLib.ValueObject
 		/// <summary>
 		/// 舊票價生效日
 		/// </summary>
-        private string _OldData;
+        private string _OldDate;
         /// <summary>
         /// 舊票價生效日
         /// </summary>
-        public string OldData
+        public string OldDate
         {
-            // Holds the old price's effective date despite the spelling of the name.
-            get { return _OldData; }
-            set { _OldData = value; }
+            get { return _OldDate; }
+            set { _OldDate = value; }
         }
 
 		/// <summary>
