@@ -82,11 +82,11 @@ namespace Next2Me.Classes {
         }
 
         private void PrepareItem(object item) {
-            NotifyItemBase obj = item as NotifyItemBase;
+            NotifyItemBase notifyItem = item as NotifyItemBase;
 
             // Items that do not derive from NotifyItemBase are stored but cannot report their own
             // modifications.
-            if (obj != null) obj.List = this;
+            if (notifyItem != null) notifyItem.List = this;
         }
     }
 }
