@@ -9,7 +9,7 @@ namespace PasswordSafe.Classes
     {
         private static string FileName = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "passwords.pws");
 
-        public static bool DataBaseExits()
+        public static bool DatabaseExists()
         {
             return File.Exists(FileName);
         }

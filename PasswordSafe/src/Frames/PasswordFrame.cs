@@ -19,7 +19,7 @@ namespace PasswordSafe.Frames
 
       public PasswordFrame()
       {
-         bool newSafe = !DataReader.DataBaseExits();
+         bool newSafe = !DataReader.DatabaseExists();
          this.Text = "PasswordSafe";
          this.ClientSize = new Size(240, 120);
          this.FormBorderStyle = FormBorderStyle.FixedDialog;
