@@ -35,28 +35,27 @@ namespace PasswordSafe
          passwordsPage.Control = new PasswordsListBox();
          detailPage.Control = new DetailListBox();
 
-         Image img = Resources.plus;
-         Image imgd = Resources.minus;
+         Image plusImage = Resources.plus;
+         Image minusImage = Resources.minus;
 
-         FluidButton b1 = new FluidButton(img);
-         b1.Click += this.newCategoryButton_Click;
-         categoriesPage.Buttons.Add(b1);
+         FluidButton newCategoryButton = new FluidButton(plusImage);
+         newCategoryButton.Click += this.newCategoryButton_Click;
+         categoriesPage.Buttons.Add(newCategoryButton);
 
-         FluidButton b2 = new FluidButton(img);
-         b2.Click += this.newPasswordButton_Click;
-         passwordsPage.Buttons.Add(b2);
+         FluidButton newPasswordButton = new FluidButton(plusImage);
+         newPasswordButton.Click += this.newPasswordButton_Click;
+         passwordsPage.Buttons.Add(newPasswordButton);
 
-         FluidButton b3 = new FluidButton(imgd);
-         b3.Click += this.delPasswordButton_Click;
-         detailPage.Buttons.Add(b3);
+         FluidButton delPasswordButton = new FluidButton(minusImage);
+         delPasswordButton.Click += this.delPasswordButton_Click;
+         detailPage.Buttons.Add(delPasswordButton);
 
-         FluidButton b4 = new FluidButton();
-         editCategoryBtn = b4;
-         b4.Width = 40;
-         b4.BackColor = Color.Empty;
-         b4.Text = "Edit";
-         categoriesPage.BackButton = b4;
-         b4.Click += editCategoryBtn_Click;
+         editCategoryBtn = new FluidButton();
+         editCategoryBtn.Width = 40;
+         editCategoryBtn.BackColor = Color.Empty;
+         editCategoryBtn.Text = "Edit";
+         categoriesPage.BackButton = editCategoryBtn;
+         editCategoryBtn.Click += editCategoryBtn_Click;
 
          this.Pages.Add(categoriesPage);
          this.Pages.Add(passwordsPage);
