@@ -65,7 +65,7 @@ namespace PasswordSafe
          passwordsListBox = passwordsPage.Control as PasswordsListBox;
          detailListBox = detailPage.Control as DetailListBox;
          categoriesListBox.CategorySelected += new EventHandler(categoriesListBox_CategorySelected);
-         passwordsListBox.PasswordSelected += new EventHandler(categoryListBox_PasswordSelected);
+         passwordsListBox.PasswordSelected += new EventHandler(passwordsListBox_PasswordSelected);
       }
 
       public NotifyList Categories { get { return categoriesListBox.Categories; } }
@@ -122,7 +122,7 @@ namespace PasswordSafe
          panel.ShowMaximized(ShowTransition.Fade);
       }
 
-      void categoryListBox_PasswordSelected(object sender, EventArgs e)
+      void passwordsListBox_PasswordSelected(object sender, EventArgs e)
       {
          selectedPassword = passwordsListBox.SelectedPassword;
          UpdateDetails();
