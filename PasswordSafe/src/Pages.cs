@@ -105,7 +105,7 @@ namespace PasswordSafe
       {
          PasswordCategory cat = categoriesListBox.SelectedCategory;
          PasswordData data = ListBuilder.Instance.CreateNewPassword(cat);
-         selectedPassword = data; ;
+         selectedPassword = data;
          if (data != null)
          {
             detailPage.Title = "Edit New Password";
