@@ -22,8 +22,7 @@ namespace PasswordSafe.Classes
                 using (var fs = new FileStream(filename, FileMode.Open))
                 {
                     var br = new BinaryReader(fs);
-                    var data = br.ReadBytes((int) fs.Length);
-                    return data;
+                    return br.ReadBytes((int) fs.Length);
                 }
             }
             else

@@ -80,8 +80,7 @@ namespace PasswordSafe.Encryption
                   cs.Close();
                }
                byte[] plain = ms.ToArray();
-               string message = Encoding.Unicode.GetString(plain, 0, plain.Length);
-               return message;
+               return Encoding.Unicode.GetString(plain, 0, plain.Length);
             }
          }
          else

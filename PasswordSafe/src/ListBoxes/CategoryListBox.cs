@@ -12,8 +12,7 @@ namespace PasswordSafe.ListBoxes
       {
          base.InitControl();
          this.ItemHeight = 32;
-         SelectCategoryTemplate template = new SelectCategoryTemplate();
-         this.Template = template;
+         this.Template = new SelectCategoryTemplate();
       }
 
       List<CategoryListBoxItem> categories;
