@@ -70,7 +70,6 @@ namespace PasswordSafe.ListBoxes
             item.IsUsed = false;
             this.InvalidateItem(this.SelectedItemIndex);
          }
-         return;
       }
 
       public override void AddItem()
