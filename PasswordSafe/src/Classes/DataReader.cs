@@ -62,10 +62,10 @@ namespace PasswordSafe.Classes
 
         public static void CreateDatabase()
         {
-            var testData = PasswordSafe.Properties.Resources.Categories;
+            var categories = PasswordSafe.Properties.Resources.Categories;
             using (var writer = File.CreateText(FileName))
             {
-                writer.WriteLine(testData);
+                writer.WriteLine(categories);
             }
         }
     }
