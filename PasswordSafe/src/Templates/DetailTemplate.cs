@@ -36,8 +36,8 @@ namespace PasswordSafe.Templates
          valueTb.Font = new Font(FontFamily.GenericSansSerif, 10, FontStyle.Bold);
          valueTb.ShowBorder = false;
          valueTb.BackColor = Color.Transparent;
-         valueTb.TextChanged += new EventHandler(tb_TextChanged);
-         valueTb.Bind += new EventHandler(tb_Bind);
+         valueTb.TextChanged += new EventHandler(valueTb_TextChanged);
+         valueTb.Bind += new EventHandler(valueTb_Bind);
          Controls.Add(valueTb);
       }
 
@@ -65,12 +65,12 @@ namespace PasswordSafe.Templates
          return base.OnClick(p);
       }
 
-      void tb_Bind(object sender, EventArgs e)
+      void valueTb_Bind(object sender, EventArgs e)
       {
          if (ItemIndex != SelectedItemIndex) Bind(SelectedItemIndex);
       }
 
-      void tb_TextChanged(object sender, EventArgs e)
+      void valueTb_TextChanged(object sender, EventArgs e)
       {
          PasswordField field = Item as PasswordField;
          if (binding || field == null || !field.Editable) return;
