@@ -9,7 +9,7 @@ namespace PasswordSafe.Classes
     {
         private static string FileName = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "passwords.pws");
 
-        public static bool DataBaseExits()
+        public static bool DatabaseExists()
         {
             return File.Exists(FileName);
         }
@@ -22,8 +22,7 @@ namespace PasswordSafe.Classes
                 using (var fs = new FileStream(filename, FileMode.Open))
                 {
                     var br = new BinaryReader(fs);
-                    var data = br.ReadBytes((int) fs.Length);
-                    return data;
+                    return br.ReadBytes((int) fs.Length);
                 }
             }
             else
@@ -63,10 +62,10 @@ namespace PasswordSafe.Classes
 
         public static void CreateDatabase()
         {
-            var testData = PasswordSafe.Properties.Resources.Categories;
+            var categories = PasswordSafe.Properties.Resources.Categories;
             using (var writer = File.CreateText(FileName))
             {
-                writer.WriteLine(testData);
+                writer.WriteLine(categories);
             }
         }
     }

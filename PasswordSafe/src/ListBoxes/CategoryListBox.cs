@@ -12,8 +12,7 @@ namespace PasswordSafe.ListBoxes
       {
          base.InitControl();
          this.ItemHeight = 32;
-         SelectCategoryTemplate template = new SelectCategoryTemplate();
-         this.Template = template;
+         this.Template = new SelectCategoryTemplate();
       }
 
       List<CategoryListBoxItem> categories;
@@ -71,7 +70,6 @@ namespace PasswordSafe.ListBoxes
             item.IsUsed = false;
             this.InvalidateItem(this.SelectedItemIndex);
          }
-         return;
       }
 
       public override void AddItem()
