@@ -136,11 +136,11 @@ namespace PocketShopping
                 Category category = form.Category ?? ListBuilder.Instance.CurrentCategory;
                 // A product with the same name in that category is removed first, so adding
                 // it again replaces it instead of duplicating it.
-                Product findedProduct = 
+                Product existingProduct = 
                     category.FindProduct(form.tbName.Text);
-                if (findedProduct != null)
+                if (existingProduct != null)
                 {
-                    ListBuilder.Instance.ShoppingList.RemoveProduct(findedProduct);
+                    ListBuilder.Instance.ShoppingList.RemoveProduct(existingProduct);
                 }
                 product.Name = form.tbName.Text;
                 product.Description = form.tbDescription.Text;
@@ -181,11 +181,11 @@ namespace PocketShopping
                 Shop shop;
                 // An existing shop with the same name is edited in place instead of being
                 // duplicated, and only a new shop is passed to AddShop.
-                Shop finded = ListBuilder.Instance.ShoppingList.FindShop(form.tbName.Text);
+                Shop existingShop = ListBuilder.Instance.ShoppingList.FindShop(form.tbName.Text);
 
-                if (finded != null)
+                if (existingShop != null)
                 {
-                    shop = finded;
+                    shop = existingShop;
                 }
 				else
 				{
@@ -195,7 +195,7 @@ namespace PocketShopping
                     shop.Name = form.tbName.Text;
                     shop.Description = form.tbDescription.Text;
 				
-                if (finded == null)
+                if (existingShop == null)
 				{
                     ListBuilder.Instance.AddShop(shop);
 				}
@@ -214,11 +214,11 @@ namespace PocketShopping
                 Category cat;
                 // An existing category with the same name is updated in place, including its
                 // default unit, and only a new category is passed to AddCategory.
-                Category finded = ListBuilder.Instance.ShoppingList.FindCategory(form.tbName.Text);
+                Category existingCategory = ListBuilder.Instance.ShoppingList.FindCategory(form.tbName.Text);
 
-                if (finded != null)
+                if (existingCategory != null)
                 {
-                    cat = finded;
+                    cat = existingCategory;
                 }
                 else
                 {
@@ -228,7 +228,7 @@ namespace PocketShopping
                     cat.Description = form.tbDescription.Text;
                     cat.DefaultUnitType = form.tbDefaultUnit.Text;
 				
-                if (finded == null)
+                if (existingCategory == null)
 				{
                     ListBuilder.Instance.AddCategory(cat);
 				}

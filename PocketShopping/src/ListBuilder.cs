@@ -29,7 +29,7 @@ namespace PocketShopping
         private ShoppingList.Category currentCategory;
         private NotifyList currentProducts;
         public static ListBuilder Instance;
-        MessageDialog dlgShoppingFinalished;
+        MessageDialog dlgShoppingFinished;
         char[] matrix;
 
         public ShoppingList ShoppingList { get { return list; } }
@@ -269,17 +269,17 @@ namespace PocketShopping
                         }
                         // The null check keeps a second dialog from opening while one is shown.
                         // The result handler clears it.
-                        if (everyBought && dlgShoppingFinalished == null)
+                        if (everyBought && dlgShoppingFinished == null)
                         {
-                            dlgShoppingFinalished = new MessageDialog();
-                            dlgShoppingFinalished.Message = string.Format(
+                            dlgShoppingFinished = new MessageDialog();
+                            dlgShoppingFinished.Message = string.Format(
                                 LangManager.GetString("MsgBox_ShoppingFinalished"),
                                 currentShop.Name).
                                 Replace('|', '\n');
-                            dlgShoppingFinalished.OkText = LangManager.GetString("OK");
-                            dlgShoppingFinalished.CancelText = null;
-                            dlgShoppingFinalished.Result += ShoppingFinalished_Result;
-                            dlgShoppingFinalished.ShowModal(ShowTransition.FlipLeft);
+                            dlgShoppingFinished.OkText = LangManager.GetString("OK");
+                            dlgShoppingFinished.CancelText = null;
+                            dlgShoppingFinished.Result += ShoppingFinished_Result;
+                            dlgShoppingFinished.ShowModal(ShowTransition.FlipLeft);
                         }
                     }
                     MainForm.Instance.UpdateTotalCounters();
@@ -292,14 +292,14 @@ namespace PocketShopping
         /// Disposing and clearing the field lets the finish dialog appear again on a later shopping
         /// run.
         /// </summary>
-        private void ShoppingFinalished_Result(object sender, Fluid.Classes.DialogEventArgs e)
+        private void ShoppingFinished_Result(object sender, Fluid.Classes.DialogEventArgs e)
         {
             MessageDialog d = sender as MessageDialog;
             if (d != null)
             {
                 d.Dispose();
             }
-            dlgShoppingFinalished = null;
+            dlgShoppingFinished = null;
         }
 
         private void OnModifiedChanged()
