@@ -83,7 +83,7 @@ namespace PocketShopping
             // присваиваем обработчики навигации списков
             shopsListBox.ShopSelected += new EventHandler(shopsListBox_ShopSelected);
             categoriesListBox.CategorySelected += new EventHandler(categoriesListBox_CategorySelected);
-            productsListBox.ProductSelected += new EventHandler(categoryListBox_ProductSelected);
+            productsListBox.ProductSelected += new EventHandler(productsListBox_ProductSelected);
 
             // регистрируем обработчик смены языка
             LangManager.Instance.CurrentLanguageChanged += new EventHandler(OnLanguageChanged);
@@ -245,9 +245,8 @@ namespace PocketShopping
                 Forward();
         }
 
-        private void categoryListBox_ProductSelected(object sender, EventArgs e)
+        private void productsListBox_ProductSelected(object sender, EventArgs e)
         {
-            // Handles ProductsListBox.ProductSelected.
             selectedProduct = productsListBox.SelectedProduct;
             UpdateDetails();
         }

@@ -425,7 +425,7 @@ namespace PocketShopping
             {
                 return products;
             }
-            NotifyList categories = new NotifyList();
+            NotifyList withHeaders = new NotifyList();
             string prevHeaderText = "";
             string thisHeaderText;
             foreach (ShoppingList.Product product in products)
@@ -437,11 +437,11 @@ namespace PocketShopping
                 if (prevHeaderText != thisHeaderText)
                 {
                     prevHeaderText = thisHeaderText;
-                    categories.Add(new GroupHeader(thisHeaderText));
+                    withHeaders.Add(new GroupHeader(thisHeaderText));
                 }
-                categories.Add(product);
+                withHeaders.Add(product);
             }
-            return categories;
+            return withHeaders;
         }
 
         /// <summary>

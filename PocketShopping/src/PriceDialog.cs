@@ -167,8 +167,8 @@ namespace PocketShopping
       plusBtn.ForeColor = Theme.Current.TabHeaderButtonForeColor;
       plusBtn.Font = textFont;
       plusBtn.Increment = true;
-      plusBtn.ValueChanged += new EventHandler<ValueChangedEventArgs>(plusBtn_ValueChanged);
-      plusBtn.Click += new EventHandler(plusBtn_Click);
+      plusBtn.ValueChanged += new EventHandler<ValueChangedEventArgs>(spinBtn_ValueChanged);
+      plusBtn.Click += new EventHandler(spinBtn_Click);
 
       minusBtn = new SpinButton("-", 195, 66, 37, 32);
       minusBtn.Anchor = AnchorStyles.Top | AnchorStyles.Right;
@@ -178,8 +178,8 @@ namespace PocketShopping
       minusBtn.Increment = false;
       // Both spin buttons share one pair of handlers, and the Increment flag decides the
       // direction.
-      minusBtn.ValueChanged += new EventHandler<ValueChangedEventArgs>(plusBtn_ValueChanged);
-      minusBtn.Click += new EventHandler(plusBtn_Click);
+      minusBtn.ValueChanged += new EventHandler<ValueChangedEventArgs>(spinBtn_ValueChanged);
+      minusBtn.Click += new EventHandler(spinBtn_Click);
 
       propertiesBtn = new FluidButton();
       propertiesBtn.ImageData = MainForm._getImageDataFromResource("edit");
@@ -493,7 +493,7 @@ namespace PocketShopping
       OnResult(DialogResult.Cancel);
     }
 
-    private void plusBtn_ValueChanged(object sender, ValueChangedEventArgs e)
+    private void spinBtn_ValueChanged(object sender, ValueChangedEventArgs e)
     {
       if (textBoxSelected != null)
       {
@@ -505,7 +505,7 @@ namespace PocketShopping
       }
     }
 
-    private void plusBtn_Click(object sender, EventArgs e)
+    private void spinBtn_Click(object sender, EventArgs e)
     {
       // The pad is cleared with events suppressed, so a new entry starts empty after a spin.
       this.numericPad.Enabled = false;

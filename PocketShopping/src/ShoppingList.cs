@@ -114,9 +114,9 @@ namespace PocketShopping
                     if (Prices.Count> 0)
                     {
                         double lastPrice = 0;
-                        foreach (Shop p in Prices.Keys)
+                        foreach (Shop pricedShop in Prices.Keys)
                         {
-                            double thisPrice = Prices[p];
+                            double thisPrice = Prices[pricedShop];
                             // A lastPrice of 0 or less means no candidate yet, so the first stored
                             // price is always taken.
                             if (lastPrice <= 0 || thisPrice < lastPrice)
@@ -268,9 +268,9 @@ namespace PocketShopping
 
             public Product FindProduct(string name)
             {
-                foreach (Product category in this.Products)
-                    if (category.Name == name)
-                        return category;
+                foreach (Product product in this.Products)
+                    if (product.Name == name)
+                        return product;
                 return null;
             }
 
