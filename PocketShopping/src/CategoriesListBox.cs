@@ -45,7 +45,7 @@ namespace PocketShopping
         {
             // An item whose own Selected flag is set is drawn in sky blue even when it is not the
             // list's current selection. The current selection otherwise uses the theme color.
-            bool s = e.IsSelected;
+            bool selected = e.IsSelected;
             Color backColor = theme.ListSelectedBackColor;
             if (e.Template != null && e.Template.Item != null)
             {
@@ -54,7 +54,7 @@ namespace PocketShopping
                     Shop shop = e.Template.Item as Shop;
                     if (shop.Selected)
                     {
-                        s = shop.Selected;
+                        selected = shop.Selected;
                         backColor = Color.SkyBlue;
                     }
                 }
@@ -63,7 +63,7 @@ namespace PocketShopping
                     Category cat = e.Template.Item as Category;
                     if (cat.Selected)
                     {
-                        s = cat.Selected;
+                        selected = cat.Selected;
                         backColor = Color.SkyBlue;
                     }
                 }
@@ -72,12 +72,12 @@ namespace PocketShopping
                     Product product = e.Template.Item as Product;
                     if (product.Selected)
                     {
-                        s = product.Selected;
+                        selected = product.Selected;
                         backColor = Color.SkyBlue;
                     }
                 }
             }
-            if (s)
+            if (selected)
             {                
                 e.BackColor = backColor;
                 e.ForeColor = theme.ListSelectedForeColor;
@@ -96,7 +96,7 @@ namespace PocketShopping
                 e.PaintDefault();
                 e.Handled = true;
             }
-            else if (s)
+            else if (selected)
             {
                 e.BorderColor = e.BorderColor;
                 // The header background takes the color chosen above, then the template is drawn
@@ -244,9 +244,9 @@ namespace PocketShopping
             }
             // A non-Category entry such as a group header gives null: SelectedCategory becomes
             // null and no event fires, but true is still returned.
-            Category co = categories[SelectedItemIndex] as Category;
-            SelectedCategory = co;
-            if (co != null && CategorySelected != null)
+            Category category = categories[SelectedItemIndex] as Category;
+            SelectedCategory = category;
+            if (category != null && CategorySelected != null)
             {
                 CategorySelected(this, EventArgs.Empty);
             }

@@ -843,12 +843,12 @@ namespace PocketShopping
                 return;
 
             // Modified is captured before the refill and written back afterwards.
-            bool mod = Modified;
-            bool show0 = string.IsNullOrEmpty(text);
+            bool wasModified = Modified;
+            bool showAll = string.IsNullOrEmpty(text);
             List<object> newList = new List<object>();
             foreach (object o in productCopy)
             {
-                bool include = show0;
+                bool include = showAll;
                 if (!include)
                 {
                     ShoppingList.Product p = o as ShoppingList.Product;
@@ -873,7 +873,7 @@ namespace PocketShopping
             }
             currentProducts.RaiseListChangedEvents = true;
             currentProducts.ResetBindings();
-            Modified = mod;
+            Modified = wasModified;
         }
 
         public void UnModified()

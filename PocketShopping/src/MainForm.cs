@@ -64,11 +64,11 @@ namespace PocketShopping
 			// resolution is therefore assumed not to change while the process runs.
 			if (m_imageCache != null && m_imageCache.ContainsKey(resource))
 				return m_imageCache[resource];
-			string rsrc = "PocketShopping.Resources." + resource +
+			string resourceName = "PocketShopping.Resources." + resource +
 		(_isVGA() ? "_vga" : "_qvga") +
 				".png";
 			using (System.IO.Stream resourceStream = Assembly.GetExecutingAssembly().
-				GetManifestResourceStream(rsrc))
+				GetManifestResourceStream(resourceName))
 			using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
 			{
 				// Missing resources are not cached, so each call for one repeats the manifest
@@ -366,21 +366,21 @@ namespace PocketShopping
 				currentShop = ListBuilder.Instance.AllShops;
 			}
 
-			TotalCountersPanel cp = Browser.Instance.TotalCountersPanel;
-			cp.Text = currentShop.Name;	
+			TotalCountersPanel countersPanel = Browser.Instance.TotalCountersPanel;
+			countersPanel.Text = currentShop.Name;	
 			if (shoppingList.Mode == ShoppingList.ModeType.SelectingProducts)
 			{
 				
-				cp.TotalCount = currentShop.GetProductCount();
-				cp.PartialCount = currentShop.GetBuyProductCount();
+				countersPanel.TotalCount = currentShop.GetProductCount();
+				countersPanel.PartialCount = currentShop.GetBuyProductCount();
 			}
 			else
 			{
-				cp.TotalCount = currentShop.GetBuyProductCount();
-				cp.PartialCount = currentShop.GetBoughtProductCount();
+				countersPanel.TotalCount = currentShop.GetBuyProductCount();
+				countersPanel.PartialCount = currentShop.GetBoughtProductCount();
 			}
 			
-			cp.TotalPrice = currentShop.GetBuyPrice(allShops);
+			countersPanel.TotalPrice = currentShop.GetBuyPrice(allShops);
 		}
 		public void NewShopping()
 		{
@@ -582,9 +582,9 @@ namespace PocketShopping
 					productsPage.UpdateTemplate();
 
 					this.UpdateForm();
-					TotalCountersPanel cp = Browser.Instance.TotalCountersPanel;
-					cp.Text = LangManager.GetString("AllStores");
-					cp.TotalPriceVisible = AppSettings.GetValue("ShowPrices", true);
+					TotalCountersPanel countersPanel = Browser.Instance.TotalCountersPanel;
+					countersPanel.Text = LangManager.GetString("AllStores");
+					countersPanel.TotalPriceVisible = AppSettings.GetValue("ShowPrices", true);
 
 					this.Browser.Pages.EditMode = false;
 				}
@@ -1029,10 +1029,10 @@ namespace PocketShopping
 				// Both loops run backwards because removals shrink the lists being indexed.
 				for (int j = this.shoppingList.Shops.Count - 1; j >= 0; j--)
 				{
-					ShoppingList.Shop shop2 = this.shoppingList.Shops[j];
-					if (shop2.Selected)
+					ShoppingList.Shop shop = this.shoppingList.Shops[j];
+					if (shop.Selected)
 					{
-						this.shoppingList.RemoveShop(shop2);
+						this.shoppingList.RemoveShop(shop);
 					}
 				}
 				for (int i = this.shoppingList.Categories.Count - 1; i >= 0; i--)

@@ -327,17 +327,17 @@ namespace PocketShopping
       {
         // The value is split at the culture's last decimal separator, and the fraction is padded
         // to three digits. 2.5 becomes "2" and "500", and a whole 4 becomes "4" and "000".
-        string str = value.ToString(NumberFormatInfo.CurrentInfo);
-        int i = str.LastIndexOf(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
+        string text = value.ToString(NumberFormatInfo.CurrentInfo);
+        int separatorIndex = text.LastIndexOf(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
 
-        if (i >= 0)
+        if (separatorIndex >= 0)
         {
-          qty1TextBox.Text = str.Substring(0, i);
-          qty2TextBox.Text = str.Substring(i + 1);
+          qty1TextBox.Text = text.Substring(0, separatorIndex);
+          qty2TextBox.Text = text.Substring(separatorIndex + 1);
         } 
         else
         {
-          qty1TextBox.Text = str;
+          qty1TextBox.Text = text;
           qty2TextBox.Text = "000";
         }
 
@@ -368,17 +368,17 @@ namespace PocketShopping
       {
         // The price is split at the currency decimal separator and the fraction padded to two
         // digits. 3.5 becomes "3" and "50", and a whole 3 becomes "3" and "00".
-        string str = value.ToString(NumberFormatInfo.CurrentInfo);
-        int i = str.LastIndexOf(NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator);
+        string text = value.ToString(NumberFormatInfo.CurrentInfo);
+        int separatorIndex = text.LastIndexOf(NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator);
 
-        if (i >= 0)
+        if (separatorIndex >= 0)
         {
-          price1TextBox.Text = str.Substring(0, i);
-          price2TextBox.Text = str.Substring(i + 1);
+          price1TextBox.Text = text.Substring(0, separatorIndex);
+          price2TextBox.Text = text.Substring(separatorIndex + 1);
         }
         else
         {
-          price1TextBox.Text = str;
+          price1TextBox.Text = text;
           price2TextBox.Text = "00";
         }
 

@@ -993,13 +993,13 @@ namespace PocketShopping
 
                 // Cyklicky proiterovat a nastavit vlastnosti produktu
                 if (itemList != null)
-                    foreach (XmlNode root in itemList)
+                    foreach (XmlNode productNode in itemList)
                     {
                         // Each entry has its own try, so a bad entry skips only that entry.
                         try
                         {
-                            string category = root.Attributes["category"].Value;
-                            string product = root.Attributes["product"].Value;
+                            string category = productNode.Attributes["category"].Value;
+                            string product = productNode.Attributes["product"].Value;
 
                             Category cat = FindCategory(category);
                             if (cat != null)
@@ -1009,18 +1009,18 @@ namespace PocketShopping
                                 {
                                     // A missing attribute falls back to not buying, the default
                                     // quantity and not bought.
-                                    if (root.Attributes["buy"] != null)
-                                        prod.Buy = Convert.ToBoolean(root.Attributes["buy"].Value);
+                                    if (productNode.Attributes["buy"] != null)
+                                        prod.Buy = Convert.ToBoolean(productNode.Attributes["buy"].Value);
                                     else
                                         prod.Buy = false;
 
-                                    if (root.Attributes["quantity"] != null)
-                                        prod.Quantity = Convert.ToDouble(root.Attributes["quantity"].Value);
+                                    if (productNode.Attributes["quantity"] != null)
+                                        prod.Quantity = Convert.ToDouble(productNode.Attributes["quantity"].Value);
                                     else
                                         prod.Quantity = prod.DefaultQty;
 
-                                    if (root.Attributes["bought"] != null)
-                                        prod.Bought = Convert.ToBoolean(root.Attributes["bought"].Value);
+                                    if (productNode.Attributes["bought"] != null)
+                                        prod.Bought = Convert.ToBoolean(productNode.Attributes["bought"].Value);
                                     else
                                         prod.Bought = false;
 

@@ -126,34 +126,34 @@ namespace PocketShopping
 		{
 			if (inc != 0)
 			{
-				int temp;
+				int newValue;
 
 				if (this._increment)
 				{
-					temp = this._value + inc;
+					newValue = this._value + inc;
 				}
 				else
 				{
-					temp = this._value - inc;
+					newValue = this._value - inc;
 				}
 
-				if ((temp % inc) != 0)
+				if ((newValue % inc) != 0)
 				{
-					if (temp >= this._min)
+					if (newValue >= this._min)
 					{
-						temp = (temp / inc) * inc;   //truncate to a multiple of "increment"
+						newValue = (newValue / inc) * inc;   //truncate to a multiple of "increment"
 						if (!this._increment)
 						{
-							temp += inc;				//round up if we're incrementing by negative numbers.
+							newValue += inc;				//round up if we're incrementing by negative numbers.
 						}
 					}
 					else
 					{
-						temp = (temp / inc) * inc;   //truncate to a multiple of "increment"
+						newValue = (newValue / inc) * inc;   //truncate to a multiple of "increment"
 					}
 				}
 
-				Value = temp;
+				Value = newValue;
 			}
 		}
 

@@ -439,21 +439,21 @@ namespace PocketShopping.Templates
         {
             ShoppingList.Category category = this.Item as ShoppingList.Category;
 
-            MessageDialog m = new MessageDialog();
+            MessageDialog dialog = new MessageDialog();
             // {0} is the category name, and '|' in the localized text becomes a line break.
-            m.Message = String.Format(LangManager.GetString("MsgBox_Delete"), category.Name).Replace('|', '\n');
-            m.OkText = LangManager.GetString("Yes");
-            m.CancelText = LangManager.GetString("No");
-            m.Result += new EventHandler<Fluid.Classes.DialogEventArgs>(this.deleteBtn_Result);
-            m.ShowModal(ShowTransition.FromBottom);
+            dialog.Message = String.Format(LangManager.GetString("MsgBox_Delete"), category.Name).Replace('|', '\n');
+            dialog.OkText = LangManager.GetString("Yes");
+            dialog.CancelText = LangManager.GetString("No");
+            dialog.Result += new EventHandler<Fluid.Classes.DialogEventArgs>(this.deleteBtn_Result);
+            dialog.ShowModal(ShowTransition.FromBottom);
         }
 
         private void deleteBtn_Result(object sender, Fluid.Classes.DialogEventArgs e)
         {
             // The dialog is disposed for either answer, before the result is checked.
-            MessageDialog m = sender as MessageDialog;
-            if (m != null)
-                m.Dispose();
+            MessageDialog dialog = sender as MessageDialog;
+            if (dialog != null)
+                dialog.Dispose();
 
             if (e.Result != DialogResult.OK)
                 return;

@@ -159,35 +159,35 @@ namespace PocketShopping.Templates
             // menu. Menu 1 is for the all-shops view, and menu 2 adds "Remove From This Shop".
             m_ctxMenu1 = new ContextMenu();
             m_ctxMenu2 = new ContextMenu();
-            MenuItem menuitem1 = new MenuItem();
-            menuitem1.Text = "Remove From This Shop";
-            menuitem1.Click += new EventHandler(removeBtn_Click);
-            MenuItem menuitem2 = new MenuItem();
-            menuitem2.Text = "Delete";
-            menuitem2.Click += new EventHandler(deleteBtn_Click);
-            MenuItem menuitem3 = new MenuItem();
-            menuitem3.Text = "Delete";
-            menuitem3.Click += new EventHandler(deleteBtn_Click);
-            MenuItem menuitem4 = new MenuItem();
-            menuitem4.Text = "Properties";
-            menuitem4.Click += new EventHandler(editBtn_Click);
-            MenuItem menuitem5 = new MenuItem();
-            menuitem5.Text = "Properties";
-            menuitem5.Click += new EventHandler(editBtn_Click);
-            m_ctxMenu1.MenuItems.Add(menuitem2);
-            m_ctxMenu1.MenuItems.Add(menuitem4);
-            m_ctxMenu2.MenuItems.Add(menuitem1);
-            m_ctxMenu2.MenuItems.Add(menuitem3);
-            m_ctxMenu2.MenuItems.Add(menuitem5);
+            MenuItem mniRemoveFromShop = new MenuItem();
+            mniRemoveFromShop.Text = "Remove From This Shop";
+            mniRemoveFromShop.Click += new EventHandler(removeBtn_Click);
+            MenuItem mniDelete = new MenuItem();
+            mniDelete.Text = "Delete";
+            mniDelete.Click += new EventHandler(deleteBtn_Click);
+            MenuItem mniDelete2 = new MenuItem();
+            mniDelete2.Text = "Delete";
+            mniDelete2.Click += new EventHandler(deleteBtn_Click);
+            MenuItem mniProperties = new MenuItem();
+            mniProperties.Text = "Properties";
+            mniProperties.Click += new EventHandler(editBtn_Click);
+            MenuItem mniProperties2 = new MenuItem();
+            mniProperties2.Text = "Properties";
+            mniProperties2.Click += new EventHandler(editBtn_Click);
+            m_ctxMenu1.MenuItems.Add(mniDelete);
+            m_ctxMenu1.MenuItems.Add(mniProperties);
+            m_ctxMenu2.MenuItems.Add(mniRemoveFromShop);
+            m_ctxMenu2.MenuItems.Add(mniDelete2);
+            m_ctxMenu2.MenuItems.Add(mniProperties2);
 
             // Without a current language, the English texts above stay.
             if (LangManager.Instance.Current != null)
             {
-                LangManager.Instance.Current.Localize(menuitem1, "RemoveFromThisShop");
-                LangManager.Instance.Current.Localize(menuitem2, "Delete");
-                LangManager.Instance.Current.Localize(menuitem4, "Properties");
-                LangManager.Instance.Current.Localize(menuitem3, "Delete");
-                LangManager.Instance.Current.Localize(menuitem5, "Properties");
+                LangManager.Instance.Current.Localize(mniRemoveFromShop, "RemoveFromThisShop");
+                LangManager.Instance.Current.Localize(mniDelete, "Delete");
+                LangManager.Instance.Current.Localize(mniProperties, "Properties");
+                LangManager.Instance.Current.Localize(mniDelete2, "Delete");
+                LangManager.Instance.Current.Localize(mniProperties2, "Properties");
             }
 		}
 
@@ -336,9 +336,9 @@ namespace PocketShopping.Templates
 					// pixels, X 120 gives 50 and opens the editor. Taps at 9% to 79% (about X 22
 					// to 191) open it, which keeps the left edge and the buttons from x 179 on
 					// outside that range.
-					int x = p.X * 100 / Width;
+					int xPercent = p.X * 100 / Width;
 
-					if (x > 8 && x < 80)
+					if (xPercent > 8 && xPercent < 80)
 					{ // price
 						ShoppingList.Product product = Item as ShoppingList.Product;
 						PriceDialog dlg = new PriceDialog();
