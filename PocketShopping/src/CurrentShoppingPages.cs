@@ -281,8 +281,7 @@ namespace PocketShopping
         /// <returns></returns>
         private NotifyList GetProductList()
         {
-            CategoriesListBox co = categoriesListBox;
-            Category category = co.SelectedCategory;
+            Category category = categoriesListBox.SelectedCategory;
             if (category != null)
             {
                 productsPage.Title = category.Name;
@@ -293,8 +292,7 @@ namespace PocketShopping
 
         private NotifyList GetCategoryList()
         {
-            ShopsListBox co = shopsListBox;
-            Shop shop = co.SelectedShop;
+            Shop shop = shopsListBox.SelectedShop;
             if (shop != null)
             {
                 categoriesPage.Title = shop.Name;
@@ -394,8 +392,7 @@ namespace PocketShopping
         /// </summary>
         private bool UpdateCategories()
         {
-            ShopsListBox co = shopsListBox;
-            Shop shop = co.SelectedShop;
+            Shop shop = shopsListBox.SelectedShop;
             if (shop != null)
             {
                 categoriesPage.Title = shop.Name;
@@ -425,8 +422,7 @@ namespace PocketShopping
         /// </summary>
         private bool UpdateProducts()
         {
-            CategoriesListBox co = categoriesListBox;
-            Category category = co.SelectedCategory;
+            Category category = categoriesListBox.SelectedCategory;
             if (category != null)
             {
                 productsPage.Title = category.Name;

@@ -865,7 +865,7 @@ namespace PocketShopping
             }
             // List-changed events are held back during the refill and replaced by a single reset
             // afterwards.
-            currentProducts.RaiseListChangedEvents = false; ;
+            currentProducts.RaiseListChangedEvents = false;
             currentProducts.Clear();
             foreach (object p in newList)
             {

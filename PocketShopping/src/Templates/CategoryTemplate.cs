@@ -73,8 +73,6 @@ namespace PocketShopping.Templates
             Boolean showDescription = AppSettings.GetValue("ShowCategoryDescription", false);
             Boolean showPrices = AppSettings.GetValue("ShowPrices", true);
 
-            Font f1 = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Bold);
-
             // Positions below assume a 240x32 row. Right-anchored controls keep their distance
             // from the right edge on wider rows.
             Bounds = new Rectangle(0, 0, 240, 32);
@@ -496,8 +494,7 @@ namespace PocketShopping.Templates
             // culture's currency.
             ShoppingList.Shop shop = ListBuilder.Instance.IsAllShops(ListBuilder.Instance.CurrentShop) == true ? null : ListBuilder.Instance.CurrentShop;
             double price = category.GetBuyPrice(shop);
-            String ret = price.ToString("C");
-            return ret;
+            return price.ToString("C");
         }
 
         /// <summary>

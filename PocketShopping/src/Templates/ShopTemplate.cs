@@ -418,10 +418,9 @@ namespace PocketShopping.Templates
 		private string GetPriceLabel(ShoppingList.Shop shop)
 		{
 			bool allshops = ListBuilder.Instance.IsAllShops(shop);
-			double dval = shop.GetBuyPrice(allshops);
+			double price = shop.GetBuyPrice(allshops);
 			// "C" formats with the current culture's currency symbol and decimals.
-			string s = dval.ToString("C");
-			return s;
+			return price.ToString("C");
 		}
 
 		
