@@ -8,8 +8,6 @@ using LocalizeUtil;
 
 namespace PocketShopping
 {
-    using MyLocalizedForm = LocalizedForm;
-
     /// <summary>
     /// Settings dialog with a General tab (language, data folder) and a View tab (display options).
     /// Values are read from AppSettings on Load and written back on OK.
@@ -42,7 +40,7 @@ namespace PocketShopping
         private System.Windows.Forms.CheckBox SortProductsAlphabetically;
         private System.Windows.Forms.Button BrowseFolder;
 
-        protected MyLocalizedForm localizedForm = new MyLocalizedForm();
+        protected LocalizedForm localizedForm = new LocalizedForm();
         public frmConfig()
         {
             InitializeComponent();

@@ -9,8 +9,6 @@ using LocalizeUtil;
 
 namespace PocketShopping
 {
-    using MyLocalizedForm = LocalizedForm;
-
     /// <summary>
     /// Dialog for editing a shop's name and description. Callers read tbName and tbDescription
     /// after it returns an OK result.
@@ -103,7 +101,7 @@ namespace PocketShopping
         }
         #endregion
 
-        protected MyLocalizedForm localizedForm = new MyLocalizedForm();
+        protected LocalizedForm localizedForm = new LocalizedForm();
 
         public frmShop()
         {
