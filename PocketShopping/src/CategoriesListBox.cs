@@ -238,7 +238,7 @@ namespace PocketShopping
         {
             // No list, an empty list or an out-of-range selection means no navigation and a false
             // result.
-            if (categories == null || categories.Count == 0 || categories.Count <= 0 || (SelectedItemIndex < 0 || SelectedItemIndex >= categories.Count))
+            if (categories == null || categories.Count == 0 || SelectedItemIndex < 0 || SelectedItemIndex >= categories.Count)
             {
                 return false;
             }

@@ -580,7 +580,7 @@ namespace PocketShopping
           this.numericPad.Visible = false;
 
           // The position saved when the pad opened is put back, then cleared.
-          if (!_sipOffset.Equals(0))
+          if (_sipOffset != 0)
           {
             Bounds = new Rectangle(0, _sipOffset, Width, Height);
           }
@@ -610,7 +610,7 @@ namespace PocketShopping
 
       // The position is restored the same way as when the pad is closed through the input panel
       // toggle.
-      if (!_sipOffset.Equals(0))
+      if (_sipOffset != 0)
       {
         Bounds = new Rectangle(0, _sipOffset, Width, Height);
       }

@@ -570,7 +570,7 @@ namespace PocketShopping.Templates
 				qtyLabel.Visible = false;
 				priceLabel.Visible = false;
 				ShoppingList.Product product = Item as ShoppingList.Product;
-				chkBtn_checked.Visible = (product == null || !product.Selected) ? false : true;
+				chkBtn_checked.Visible = product != null && product.Selected;
 				chkBtn_unchecked.Visible = product == null || !product.Selected;
 				minusBtn.Visible = false;
 				plusBtn.Visible = false;
