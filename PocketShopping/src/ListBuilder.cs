@@ -628,19 +628,19 @@ namespace PocketShopping
             {
                 return;
             }
-            ShoppingList.Category c = (ShoppingList.Category)currentCategories[index];
+            ShoppingList.Category category = (ShoppingList.Category)currentCategories[index];
             // The target position in the shop's own list comes from the category that held
             // newIndex on screen.
-            ShoppingList.Category cOld = newIndex < currentCategories.Count ? (ShoppingList.Category)currentCategories[newIndex] : null;
+            ShoppingList.Category displacedCategory = newIndex < currentCategories.Count ? (ShoppingList.Category)currentCategories[newIndex] : null;
 
             currentCategories.RemoveAt(index);
             if (newIndex >= currentCategories.Count)
             {
-                currentCategories.Add(c);
+                currentCategories.Add(category);
             }
             else
             {
-                currentCategories.Insert(newIndex, c);
+                currentCategories.Insert(newIndex, category);
             }
             // The selection follows the moved row. Assumes the categories page control is a
             // FluidListBox.
@@ -664,25 +664,25 @@ namespace PocketShopping
             // A,C,B.
             int i;
             int posInd = -1;
-            if (cOld != null)
+            if (displacedCategory != null)
             {
                 for (i = 0; i < shopCategories.Count; i++)
                 {
-                    if (shopCategories[i] == cOld)
+                    if (shopCategories[i] == displacedCategory)
                     {
                         posInd = i;
                         break;
                     }
                 }
             }
-            shopCategories.Remove(c);
+            shopCategories.Remove(category);
             if (posInd >= 0)
             {
-                shopCategories.Insert(posInd, c);
+                shopCategories.Insert(posInd, category);
             }
             else
             {
-                shopCategories.Add(c);
+                shopCategories.Add(category);
             }
         }
 
@@ -706,18 +706,18 @@ namespace PocketShopping
             {
                 return;
             }
-            ShoppingList.Shop c = (ShoppingList.Shop)listBoxShops[index];
-            ShoppingList.Shop cOld = newIndex < listBoxShops.Count ?
+            ShoppingList.Shop shop = (ShoppingList.Shop)listBoxShops[index];
+            ShoppingList.Shop displacedShop = newIndex < listBoxShops.Count ?
                 (ShoppingList.Shop)listBoxShops[newIndex] : null;
 
             listBoxShops.RemoveAt(index);
             if (newIndex >= listBoxShops.Count)
             {
-                listBoxShops.Add(c);
+                listBoxShops.Add(shop);
             }
             else
             {
-                listBoxShops.Insert(newIndex, c);
+                listBoxShops.Insert(newIndex, shop);
             }
             FluidListBox listBox = Browser.Instance.Pages.ShopsPage.Control as FluidListBox;
             listBox.SelectedItemIndex = newIndex;
@@ -728,25 +728,25 @@ namespace PocketShopping
 
             int i;
             int posInd = -1;
-            if (cOld != null)
+            if (displacedShop != null)
             {
                 for (i = 0; i < this.ShoppingList.Shops.Count; i++)
                 {
-                    if (this.ShoppingList.Shops[i] == cOld)
+                    if (this.ShoppingList.Shops[i] == displacedShop)
                     {
                         posInd = i;
                         break;
                     }
                 }
             }
-            this.ShoppingList.Shops.Remove(c);
+            this.ShoppingList.Shops.Remove(shop);
             if (posInd >= 0)
             {
-                this.ShoppingList.Shops.Insert(posInd, c);
+                this.ShoppingList.Shops.Insert(posInd, shop);
             }
             else
             {
-                this.ShoppingList.Shops.Add(c);
+                this.ShoppingList.Shops.Add(shop);
             }
         }
 
@@ -822,10 +822,10 @@ namespace PocketShopping
                 // Codes above 255 are clamped to stay inside the table.
                 if (code > 255)
                     code = 255;
-                char cReal = mat[code];
-                if (cReal != '\0')
+                char keypadKey = mat[code];
+                if (keypadKey != '\0')
                 {
-                    sb.Append(cReal);
+                    sb.Append(keypadKey);
                 }
             }
             return sb.ToString();

@@ -605,30 +605,30 @@ namespace PocketShopping
 		/// </summary>
 		public bool ShowProductProperties(ShoppingList.Product product)
 		{
-			frmProduct prod = new frmProduct();
-			MainForm.Instance.FocusedForm = prod;
-			prod.Category = product.Category;
-			prod.Shops = product.Shops;
-			prod.tbName.Text = product.Name;
-			prod.tbDescription.Text = product.Description;
-			prod.tbUnitType.Text = product.UnitType;
+			frmProduct form = new frmProduct();
+			MainForm.Instance.FocusedForm = form;
+			form.Category = product.Category;
+			form.Shops = product.Shops;
+			form.tbName.Text = product.Name;
+			form.tbDescription.Text = product.Description;
+			form.tbUnitType.Text = product.UnitType;
 
 			bool res = false;
-			if (prod.ShowDialog() == DialogResult.OK)
+			if (form.ShowDialog() == DialogResult.OK)
 			{
 
-				product.Name = prod.tbName.Text;
-				product.Description = prod.tbDescription.Text;
-				product.UnitType = prod.tbUnitType.Text;
+				product.Name = form.tbName.Text;
+				product.Description = form.tbDescription.Text;
+				product.UnitType = form.tbUnitType.Text;
 
-				if (product.Category != prod.Category)
+				if (product.Category != form.Category)
 				{
-					product.Category = prod.Category;					
+					product.Category = form.Category;					
 					// The product no longer belongs to the category on screen, so it is taken off
 					// the visible list.
 					MainForm.Instance.Browser.Products.Remove(product);
 				}
-				List<ShoppingList.Shop> newShops = prod.Shops;
+				List<ShoppingList.Shop> newShops = form.Shops;
 				List<ShoppingList.Shop> deleteShops = new List<ShoppingList.Shop>();
 
 				// A snapshot, so the removal loop does not enumerate product.Shops directly while
@@ -662,7 +662,7 @@ namespace PocketShopping
 			}
 			MainForm.Instance.FocusedForm = null;
 
-			prod.Dispose();
+			form.Dispose();
 
 			return res;
 		}

@@ -130,11 +130,11 @@ namespace PocketShopping
 					// Enter toggles the selected row's check, as tapping its checkbox does.
 					if (products.Count != 0 && SelectedItemIndex >= 0 && SelectedItemIndex < products.Count)
 					{
-						FluidTemplate template = GetTemplate(SelectedItemIndex);
-						if (template != null)
+						FluidTemplate rowTemplate = GetTemplate(SelectedItemIndex);
+						if (rowTemplate != null)
 						{
-							ProductTemplate pTemplate = template as ProductTemplate;
-							pTemplate.Checked = !pTemplate.Checked;
+							ProductTemplate productTemplate = rowTemplate as ProductTemplate;
+							productTemplate.Checked = !productTemplate.Checked;
 						}
 					}
 					break;
