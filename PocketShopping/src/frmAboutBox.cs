@@ -31,7 +31,7 @@ namespace PocketShopping
 	
 		private void frmAboutBox_Load(object sender, System.EventArgs e)
 		{
-			IconImage.Image = (Image)Properties.Resources.PocketShopping;
+			IconImage.Image = Properties.Resources.PocketShopping;
 			// Set at load, replacing the designer resource text with the title, a space and the
 			// version.
 			this.ProductName.Text = ApplicationDetails.ProductTitle + " " + ApplicationDetails.ProductVersion;

@@ -237,8 +237,8 @@ namespace PocketShopping.Templates
 
 			if (frm.ShowDialog() == DialogResult.OK)
 			{
-				shop.Name = (frm.tbName.Text);
-				shop.Description = (frm.tbDescription.Text);
+				shop.Name = frm.tbName.Text;
+				shop.Description = frm.tbDescription.Text;
 				
 				label.Text = shop.Name;
 			}
