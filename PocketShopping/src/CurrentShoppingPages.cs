@@ -83,7 +83,7 @@ namespace PocketShopping
             // присваиваем обработчики навигации списков
             shopsListBox.ShopSelected += new EventHandler(shopsListBox_ShopSelected);
             categoriesListBox.CategorySelected += new EventHandler(categoriesListBox_CategorySelected);
-            productsListBox.ProductSelected += new EventHandler(categoryListBox_ProductSelected);
+            productsListBox.ProductSelected += new EventHandler(productsListBox_ProductSelected);
 
             // регистрируем обработчик смены языка
             LangManager.Instance.CurrentLanguageChanged += new EventHandler(OnLanguageChanged);
@@ -136,11 +136,11 @@ namespace PocketShopping
                 Category category = form.Category ?? ListBuilder.Instance.CurrentCategory;
                 // A product with the same name in that category is removed first, so adding
                 // it again replaces it instead of duplicating it.
-                Product findedProduct = 
+                Product existingProduct = 
                     category.FindProduct(form.tbName.Text);
-                if (findedProduct != null)
+                if (existingProduct != null)
                 {
-                    ListBuilder.Instance.ShoppingList.RemoveProduct(findedProduct);
+                    ListBuilder.Instance.ShoppingList.RemoveProduct(existingProduct);
                 }
                 product.Name = form.tbName.Text;
                 product.Description = form.tbDescription.Text;
@@ -181,11 +181,11 @@ namespace PocketShopping
                 Shop shop;
                 // An existing shop with the same name is edited in place instead of being
                 // duplicated, and only a new shop is passed to AddShop.
-                Shop finded = ListBuilder.Instance.ShoppingList.FindShop(form.tbName.Text);
+                Shop existingShop = ListBuilder.Instance.ShoppingList.FindShop(form.tbName.Text);
 
-                if (finded != null)
+                if (existingShop != null)
                 {
-                    shop = finded;
+                    shop = existingShop;
                 }
 				else
 				{
@@ -195,7 +195,7 @@ namespace PocketShopping
                     shop.Name = form.tbName.Text;
                     shop.Description = form.tbDescription.Text;
 				
-                if (finded == null)
+                if (existingShop == null)
 				{
                     ListBuilder.Instance.AddShop(shop);
 				}
@@ -214,11 +214,11 @@ namespace PocketShopping
                 Category cat;
                 // An existing category with the same name is updated in place, including its
                 // default unit, and only a new category is passed to AddCategory.
-                Category finded = ListBuilder.Instance.ShoppingList.FindCategory(form.tbName.Text);
+                Category existingCategory = ListBuilder.Instance.ShoppingList.FindCategory(form.tbName.Text);
 
-                if (finded != null)
+                if (existingCategory != null)
                 {
-                    cat = finded;
+                    cat = existingCategory;
                 }
                 else
                 {
@@ -228,7 +228,7 @@ namespace PocketShopping
                     cat.Description = form.tbDescription.Text;
                     cat.DefaultUnitType = form.tbDefaultUnit.Text;
 				
-                if (finded == null)
+                if (existingCategory == null)
 				{
                     ListBuilder.Instance.AddCategory(cat);
 				}
@@ -245,9 +245,8 @@ namespace PocketShopping
                 Forward();
         }
 
-        private void categoryListBox_ProductSelected(object sender, EventArgs e)
+        private void productsListBox_ProductSelected(object sender, EventArgs e)
         {
-            // Handles ProductsListBox.ProductSelected.
             selectedProduct = productsListBox.SelectedProduct;
             UpdateDetails();
         }
@@ -282,8 +281,7 @@ namespace PocketShopping
         /// <returns></returns>
         private NotifyList GetProductList()
         {
-            CategoriesListBox co = categoriesListBox;
-            Category category = co.SelectedCategory;
+            Category category = categoriesListBox.SelectedCategory;
             if (category != null)
             {
                 productsPage.Title = category.Name;
@@ -294,8 +292,7 @@ namespace PocketShopping
 
         private NotifyList GetCategoryList()
         {
-            ShopsListBox co = shopsListBox;
-            Shop shop = co.SelectedShop;
+            Shop shop = shopsListBox.SelectedShop;
             if (shop != null)
             {
                 categoriesPage.Title = shop.Name;
@@ -395,8 +392,7 @@ namespace PocketShopping
         /// </summary>
         private bool UpdateCategories()
         {
-            ShopsListBox co = shopsListBox;
-            Shop shop = co.SelectedShop;
+            Shop shop = shopsListBox.SelectedShop;
             if (shop != null)
             {
                 categoriesPage.Title = shop.Name;
@@ -426,8 +422,7 @@ namespace PocketShopping
         /// </summary>
         private bool UpdateProducts()
         {
-            CategoriesListBox co = categoriesListBox;
-            Category category = co.SelectedCategory;
+            Category category = categoriesListBox.SelectedCategory;
             if (category != null)
             {
                 productsPage.Title = category.Name;

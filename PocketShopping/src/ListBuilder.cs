@@ -29,7 +29,7 @@ namespace PocketShopping
         private ShoppingList.Category currentCategory;
         private NotifyList currentProducts;
         public static ListBuilder Instance;
-        MessageDialog dlgShoppingFinalished;
+        MessageDialog dlgShoppingFinished;
         char[] matrix;
 
         public ShoppingList ShoppingList { get { return list; } }
@@ -269,17 +269,17 @@ namespace PocketShopping
                         }
                         // The null check keeps a second dialog from opening while one is shown.
                         // The result handler clears it.
-                        if (everyBought && dlgShoppingFinalished == null)
+                        if (everyBought && dlgShoppingFinished == null)
                         {
-                            dlgShoppingFinalished = new MessageDialog();
-                            dlgShoppingFinalished.Message = string.Format(
+                            dlgShoppingFinished = new MessageDialog();
+                            dlgShoppingFinished.Message = string.Format(
                                 LangManager.GetString("MsgBox_ShoppingFinalished"),
                                 currentShop.Name).
                                 Replace('|', '\n');
-                            dlgShoppingFinalished.OkText = LangManager.GetString("OK");
-                            dlgShoppingFinalished.CancelText = null;
-                            dlgShoppingFinalished.Result += ShoppingFinalished_Result;
-                            dlgShoppingFinalished.ShowModal(ShowTransition.FlipLeft);
+                            dlgShoppingFinished.OkText = LangManager.GetString("OK");
+                            dlgShoppingFinished.CancelText = null;
+                            dlgShoppingFinished.Result += ShoppingFinished_Result;
+                            dlgShoppingFinished.ShowModal(ShowTransition.FlipLeft);
                         }
                     }
                     MainForm.Instance.UpdateTotalCounters();
@@ -292,14 +292,14 @@ namespace PocketShopping
         /// Disposing and clearing the field lets the finish dialog appear again on a later shopping
         /// run.
         /// </summary>
-        private void ShoppingFinalished_Result(object sender, Fluid.Classes.DialogEventArgs e)
+        private void ShoppingFinished_Result(object sender, Fluid.Classes.DialogEventArgs e)
         {
             MessageDialog d = sender as MessageDialog;
             if (d != null)
             {
                 d.Dispose();
             }
-            dlgShoppingFinalished = null;
+            dlgShoppingFinished = null;
         }
 
         private void OnModifiedChanged()
@@ -425,7 +425,7 @@ namespace PocketShopping
             {
                 return products;
             }
-            NotifyList categories = new NotifyList();
+            NotifyList withHeaders = new NotifyList();
             string prevHeaderText = "";
             string thisHeaderText;
             foreach (ShoppingList.Product product in products)
@@ -437,11 +437,11 @@ namespace PocketShopping
                 if (prevHeaderText != thisHeaderText)
                 {
                     prevHeaderText = thisHeaderText;
-                    categories.Add(new GroupHeader(thisHeaderText));
+                    withHeaders.Add(new GroupHeader(thisHeaderText));
                 }
-                categories.Add(product);
+                withHeaders.Add(product);
             }
-            return categories;
+            return withHeaders;
         }
 
         /// <summary>
@@ -628,19 +628,19 @@ namespace PocketShopping
             {
                 return;
             }
-            ShoppingList.Category c = (ShoppingList.Category)currentCategories[index];
+            ShoppingList.Category category = (ShoppingList.Category)currentCategories[index];
             // The target position in the shop's own list comes from the category that held
             // newIndex on screen.
-            ShoppingList.Category cOld = newIndex < currentCategories.Count ? (ShoppingList.Category)currentCategories[newIndex] : null;
+            ShoppingList.Category displacedCategory = newIndex < currentCategories.Count ? (ShoppingList.Category)currentCategories[newIndex] : null;
 
             currentCategories.RemoveAt(index);
             if (newIndex >= currentCategories.Count)
             {
-                currentCategories.Add(c);
+                currentCategories.Add(category);
             }
             else
             {
-                currentCategories.Insert(newIndex, c);
+                currentCategories.Insert(newIndex, category);
             }
             // The selection follows the moved row. Assumes the categories page control is a
             // FluidListBox.
@@ -664,25 +664,25 @@ namespace PocketShopping
             // A,C,B.
             int i;
             int posInd = -1;
-            if (cOld != null)
+            if (displacedCategory != null)
             {
                 for (i = 0; i < shopCategories.Count; i++)
                 {
-                    if (shopCategories[i] == cOld)
+                    if (shopCategories[i] == displacedCategory)
                     {
                         posInd = i;
                         break;
                     }
                 }
             }
-            shopCategories.Remove(c);
+            shopCategories.Remove(category);
             if (posInd >= 0)
             {
-                shopCategories.Insert(posInd, c);
+                shopCategories.Insert(posInd, category);
             }
             else
             {
-                shopCategories.Add(c);
+                shopCategories.Add(category);
             }
         }
 
@@ -706,18 +706,18 @@ namespace PocketShopping
             {
                 return;
             }
-            ShoppingList.Shop c = (ShoppingList.Shop)listBoxShops[index];
-            ShoppingList.Shop cOld = newIndex < listBoxShops.Count ?
+            ShoppingList.Shop shop = (ShoppingList.Shop)listBoxShops[index];
+            ShoppingList.Shop displacedShop = newIndex < listBoxShops.Count ?
                 (ShoppingList.Shop)listBoxShops[newIndex] : null;
 
             listBoxShops.RemoveAt(index);
             if (newIndex >= listBoxShops.Count)
             {
-                listBoxShops.Add(c);
+                listBoxShops.Add(shop);
             }
             else
             {
-                listBoxShops.Insert(newIndex, c);
+                listBoxShops.Insert(newIndex, shop);
             }
             FluidListBox listBox = Browser.Instance.Pages.ShopsPage.Control as FluidListBox;
             listBox.SelectedItemIndex = newIndex;
@@ -728,25 +728,25 @@ namespace PocketShopping
 
             int i;
             int posInd = -1;
-            if (cOld != null)
+            if (displacedShop != null)
             {
                 for (i = 0; i < this.ShoppingList.Shops.Count; i++)
                 {
-                    if (this.ShoppingList.Shops[i] == cOld)
+                    if (this.ShoppingList.Shops[i] == displacedShop)
                     {
                         posInd = i;
                         break;
                     }
                 }
             }
-            this.ShoppingList.Shops.Remove(c);
+            this.ShoppingList.Shops.Remove(shop);
             if (posInd >= 0)
             {
-                this.ShoppingList.Shops.Insert(posInd, c);
+                this.ShoppingList.Shops.Insert(posInd, shop);
             }
             else
             {
-                this.ShoppingList.Shops.Add(c);
+                this.ShoppingList.Shops.Add(shop);
             }
         }
 
@@ -822,10 +822,10 @@ namespace PocketShopping
                 // Codes above 255 are clamped to stay inside the table.
                 if (code > 255)
                     code = 255;
-                char cReal = mat[code];
-                if (cReal != '\0')
+                char keypadKey = mat[code];
+                if (keypadKey != '\0')
                 {
-                    sb.Append(cReal);
+                    sb.Append(keypadKey);
                 }
             }
             return sb.ToString();
@@ -843,12 +843,12 @@ namespace PocketShopping
                 return;
 
             // Modified is captured before the refill and written back afterwards.
-            bool mod = Modified;
-            bool show0 = string.IsNullOrEmpty(text);
+            bool wasModified = Modified;
+            bool showAll = string.IsNullOrEmpty(text);
             List<object> newList = new List<object>();
             foreach (object o in productCopy)
             {
-                bool include = show0;
+                bool include = showAll;
                 if (!include)
                 {
                     ShoppingList.Product p = o as ShoppingList.Product;
@@ -865,7 +865,7 @@ namespace PocketShopping
             }
             // List-changed events are held back during the refill and replaced by a single reset
             // afterwards.
-            currentProducts.RaiseListChangedEvents = false; ;
+            currentProducts.RaiseListChangedEvents = false;
             currentProducts.Clear();
             foreach (object p in newList)
             {
@@ -873,7 +873,7 @@ namespace PocketShopping
             }
             currentProducts.RaiseListChangedEvents = true;
             currentProducts.ResetBindings();
-            Modified = mod;
+            Modified = wasModified;
         }
 
         public void UnModified()

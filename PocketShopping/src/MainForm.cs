@@ -64,11 +64,11 @@ namespace PocketShopping
 			// resolution is therefore assumed not to change while the process runs.
 			if (m_imageCache != null && m_imageCache.ContainsKey(resource))
 				return m_imageCache[resource];
-			string rsrc = "PocketShopping.Resources." + resource +
+			string resourceName = "PocketShopping.Resources." + resource +
 		(_isVGA() ? "_vga" : "_qvga") +
 				".png";
 			using (System.IO.Stream resourceStream = Assembly.GetExecutingAssembly().
-				GetManifestResourceStream(rsrc))
+				GetManifestResourceStream(resourceName))
 			using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
 			{
 				// Missing resources are not cached, so each call for one repeats the manifest
@@ -366,21 +366,21 @@ namespace PocketShopping
 				currentShop = ListBuilder.Instance.AllShops;
 			}
 
-			TotalCountersPanel cp = Browser.Instance.TotalCountersPanel;
-			cp.Text = currentShop.Name;	
+			TotalCountersPanel countersPanel = Browser.Instance.TotalCountersPanel;
+			countersPanel.Text = currentShop.Name;	
 			if (shoppingList.Mode == ShoppingList.ModeType.SelectingProducts)
 			{
 				
-				cp.TotalCount = currentShop.GetProductCount();
-				cp.PartialCount = currentShop.GetBuyProductCount();
+				countersPanel.TotalCount = currentShop.GetProductCount();
+				countersPanel.PartialCount = currentShop.GetBuyProductCount();
 			}
 			else
 			{
-				cp.TotalCount = currentShop.GetBuyProductCount();
-				cp.PartialCount = currentShop.GetBoughtProductCount();
+				countersPanel.TotalCount = currentShop.GetBuyProductCount();
+				countersPanel.PartialCount = currentShop.GetBoughtProductCount();
 			}
 			
-			cp.TotalPrice = currentShop.GetBuyPrice(allShops);
+			countersPanel.TotalPrice = currentShop.GetBuyPrice(allShops);
 		}
 		public void NewShopping()
 		{
@@ -582,9 +582,9 @@ namespace PocketShopping
 					productsPage.UpdateTemplate();
 
 					this.UpdateForm();
-					TotalCountersPanel cp = Browser.Instance.TotalCountersPanel;
-					cp.Text = LangManager.GetString("AllStores");
-					cp.TotalPriceVisible = AppSettings.GetValue("ShowPrices", true);
+					TotalCountersPanel countersPanel = Browser.Instance.TotalCountersPanel;
+					countersPanel.Text = LangManager.GetString("AllStores");
+					countersPanel.TotalPriceVisible = AppSettings.GetValue("ShowPrices", true);
 
 					this.Browser.Pages.EditMode = false;
 				}
@@ -605,30 +605,30 @@ namespace PocketShopping
 		/// </summary>
 		public bool ShowProductProperties(ShoppingList.Product product)
 		{
-			frmProduct prod = new frmProduct();
-			MainForm.Instance.FocusedForm = prod;
-			prod.Category = product.Category;
-			prod.Shops = product.Shops;
-			prod.tbName.Text = product.Name;
-			prod.tbDescription.Text = product.Description;
-			prod.tbUnitType.Text = product.UnitType;
+			frmProduct form = new frmProduct();
+			MainForm.Instance.FocusedForm = form;
+			form.Category = product.Category;
+			form.Shops = product.Shops;
+			form.tbName.Text = product.Name;
+			form.tbDescription.Text = product.Description;
+			form.tbUnitType.Text = product.UnitType;
 
 			bool res = false;
-			if (prod.ShowDialog() == DialogResult.OK)
+			if (form.ShowDialog() == DialogResult.OK)
 			{
 
-				product.Name = prod.tbName.Text;
-				product.Description = prod.tbDescription.Text;
-				product.UnitType = prod.tbUnitType.Text;
+				product.Name = form.tbName.Text;
+				product.Description = form.tbDescription.Text;
+				product.UnitType = form.tbUnitType.Text;
 
-				if (product.Category != prod.Category)
+				if (product.Category != form.Category)
 				{
-					product.Category = prod.Category;					
+					product.Category = form.Category;					
 					// The product no longer belongs to the category on screen, so it is taken off
 					// the visible list.
 					MainForm.Instance.Browser.Products.Remove(product);
 				}
-				List<ShoppingList.Shop> newShops = prod.Shops;
+				List<ShoppingList.Shop> newShops = form.Shops;
 				List<ShoppingList.Shop> deleteShops = new List<ShoppingList.Shop>();
 
 				// A snapshot, so the removal loop does not enumerate product.Shops directly while
@@ -662,7 +662,7 @@ namespace PocketShopping
 			}
 			MainForm.Instance.FocusedForm = null;
 
-			prod.Dispose();
+			form.Dispose();
 
 			return res;
 		}
@@ -1029,10 +1029,10 @@ namespace PocketShopping
 				// Both loops run backwards because removals shrink the lists being indexed.
 				for (int j = this.shoppingList.Shops.Count - 1; j >= 0; j--)
 				{
-					ShoppingList.Shop shop2 = this.shoppingList.Shops[j];
-					if (shop2.Selected)
+					ShoppingList.Shop shop = this.shoppingList.Shops[j];
+					if (shop.Selected)
 					{
-						this.shoppingList.RemoveShop(shop2);
+						this.shoppingList.RemoveShop(shop);
 					}
 				}
 				for (int i = this.shoppingList.Categories.Count - 1; i >= 0; i--)

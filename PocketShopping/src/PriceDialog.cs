@@ -167,8 +167,8 @@ namespace PocketShopping
       plusBtn.ForeColor = Theme.Current.TabHeaderButtonForeColor;
       plusBtn.Font = textFont;
       plusBtn.Increment = true;
-      plusBtn.ValueChanged += new EventHandler<ValueChangedEventArgs>(plusBtn_ValueChanged);
-      plusBtn.Click += new EventHandler(plusBtn_Click);
+      plusBtn.ValueChanged += new EventHandler<ValueChangedEventArgs>(spinBtn_ValueChanged);
+      plusBtn.Click += new EventHandler(spinBtn_Click);
 
       minusBtn = new SpinButton("-", 195, 66, 37, 32);
       minusBtn.Anchor = AnchorStyles.Top | AnchorStyles.Right;
@@ -178,8 +178,8 @@ namespace PocketShopping
       minusBtn.Increment = false;
       // Both spin buttons share one pair of handlers, and the Increment flag decides the
       // direction.
-      minusBtn.ValueChanged += new EventHandler<ValueChangedEventArgs>(plusBtn_ValueChanged);
-      minusBtn.Click += new EventHandler(plusBtn_Click);
+      minusBtn.ValueChanged += new EventHandler<ValueChangedEventArgs>(spinBtn_ValueChanged);
+      minusBtn.Click += new EventHandler(spinBtn_Click);
 
       propertiesBtn = new FluidButton();
       propertiesBtn.ImageData = MainForm._getImageDataFromResource("edit");
@@ -327,17 +327,17 @@ namespace PocketShopping
       {
         // The value is split at the culture's last decimal separator, and the fraction is padded
         // to three digits. 2.5 becomes "2" and "500", and a whole 4 becomes "4" and "000".
-        string str = value.ToString(NumberFormatInfo.CurrentInfo);
-        int i = str.LastIndexOf(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
+        string text = value.ToString(NumberFormatInfo.CurrentInfo);
+        int separatorIndex = text.LastIndexOf(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
 
-        if (i >= 0)
+        if (separatorIndex >= 0)
         {
-          qty1TextBox.Text = str.Substring(0, i);
-          qty2TextBox.Text = str.Substring(i + 1);
+          qty1TextBox.Text = text.Substring(0, separatorIndex);
+          qty2TextBox.Text = text.Substring(separatorIndex + 1);
         } 
         else
         {
-          qty1TextBox.Text = str;
+          qty1TextBox.Text = text;
           qty2TextBox.Text = "000";
         }
 
@@ -368,17 +368,17 @@ namespace PocketShopping
       {
         // The price is split at the currency decimal separator and the fraction padded to two
         // digits. 3.5 becomes "3" and "50", and a whole 3 becomes "3" and "00".
-        string str = value.ToString(NumberFormatInfo.CurrentInfo);
-        int i = str.LastIndexOf(NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator);
+        string text = value.ToString(NumberFormatInfo.CurrentInfo);
+        int separatorIndex = text.LastIndexOf(NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator);
 
-        if (i >= 0)
+        if (separatorIndex >= 0)
         {
-          price1TextBox.Text = str.Substring(0, i);
-          price2TextBox.Text = str.Substring(i + 1);
+          price1TextBox.Text = text.Substring(0, separatorIndex);
+          price2TextBox.Text = text.Substring(separatorIndex + 1);
         }
         else
         {
-          price1TextBox.Text = str;
+          price1TextBox.Text = text;
           price2TextBox.Text = "00";
         }
 
@@ -493,7 +493,7 @@ namespace PocketShopping
       OnResult(DialogResult.Cancel);
     }
 
-    private void plusBtn_ValueChanged(object sender, ValueChangedEventArgs e)
+    private void spinBtn_ValueChanged(object sender, ValueChangedEventArgs e)
     {
       if (textBoxSelected != null)
       {
@@ -505,7 +505,7 @@ namespace PocketShopping
       }
     }
 
-    private void plusBtn_Click(object sender, EventArgs e)
+    private void spinBtn_Click(object sender, EventArgs e)
     {
       // The pad is cleared with events suppressed, so a new entry starts empty after a spin.
       this.numericPad.Enabled = false;
@@ -580,7 +580,7 @@ namespace PocketShopping
           this.numericPad.Visible = false;
 
           // The position saved when the pad opened is put back, then cleared.
-          if (!_sipOffset.Equals(0))
+          if (_sipOffset != 0)
           {
             Bounds = new Rectangle(0, _sipOffset, Width, Height);
           }
@@ -610,7 +610,7 @@ namespace PocketShopping
 
       // The position is restored the same way as when the pad is closed through the input panel
       // toggle.
-      if (!_sipOffset.Equals(0))
+      if (_sipOffset != 0)
       {
         Bounds = new Rectangle(0, _sipOffset, Width, Height);
       }

@@ -73,8 +73,6 @@ namespace PocketShopping.Templates
             Boolean showDescription = AppSettings.GetValue("ShowCategoryDescription", false);
             Boolean showPrices = AppSettings.GetValue("ShowPrices", true);
 
-            Font f1 = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Bold);
-
             // Positions below assume a 240x32 row. Right-anchored controls keep their distance
             // from the right edge on wider rows.
             Bounds = new Rectangle(0, 0, 240, 32);
@@ -439,21 +437,21 @@ namespace PocketShopping.Templates
         {
             ShoppingList.Category category = this.Item as ShoppingList.Category;
 
-            MessageDialog m = new MessageDialog();
+            MessageDialog dialog = new MessageDialog();
             // {0} is the category name, and '|' in the localized text becomes a line break.
-            m.Message = String.Format(LangManager.GetString("MsgBox_Delete"), category.Name).Replace('|', '\n');
-            m.OkText = LangManager.GetString("Yes");
-            m.CancelText = LangManager.GetString("No");
-            m.Result += new EventHandler<Fluid.Classes.DialogEventArgs>(this.deleteBtn_Result);
-            m.ShowModal(ShowTransition.FromBottom);
+            dialog.Message = String.Format(LangManager.GetString("MsgBox_Delete"), category.Name).Replace('|', '\n');
+            dialog.OkText = LangManager.GetString("Yes");
+            dialog.CancelText = LangManager.GetString("No");
+            dialog.Result += new EventHandler<Fluid.Classes.DialogEventArgs>(this.deleteBtn_Result);
+            dialog.ShowModal(ShowTransition.FromBottom);
         }
 
         private void deleteBtn_Result(object sender, Fluid.Classes.DialogEventArgs e)
         {
             // The dialog is disposed for either answer, before the result is checked.
-            MessageDialog m = sender as MessageDialog;
-            if (m != null)
-                m.Dispose();
+            MessageDialog dialog = sender as MessageDialog;
+            if (dialog != null)
+                dialog.Dispose();
 
             if (e.Result != DialogResult.OK)
                 return;
@@ -496,8 +494,7 @@ namespace PocketShopping.Templates
             // culture's currency.
             ShoppingList.Shop shop = ListBuilder.Instance.IsAllShops(ListBuilder.Instance.CurrentShop) == true ? null : ListBuilder.Instance.CurrentShop;
             double price = category.GetBuyPrice(shop);
-            String ret = price.ToString("C");
-            return ret;
+            return price.ToString("C");
         }
 
         /// <summary>
