@@ -224,7 +224,7 @@ namespace SenseSDK.Util
 		    // A label ending in ':' is held here and becomes the caption of the next value control
 		    // rather than its own entry. Only the latest such label is kept, and it is cleared
 		    // once a control uses it.
-		    Label dividerLabel = null;
+		    Label captionLabel = null;
 
 		    foreach (Control ctrl in controlList)
 		    { 
@@ -250,57 +250,57 @@ namespace SenseSDK.Util
 
             //discard labels ending in ':' for ComboBox and TextBoxes
             if (label.Text.Length > 0 && label.Text[label.Text.Length - 1] == ':')
-              dividerLabel = label;
+              captionLabel = label;
             else
               AddLabelItem(label);
           }
 
           if (ctrl is TextBox)
           {
-            AddTextBoxItem(dividerLabel, ctrl as TextBox);
-            dividerLabel = null;
+            AddTextBoxItem(captionLabel, ctrl as TextBox);
+            captionLabel = null;
           }
 
           if (ctrl is CheckBox)
           {
             AddCheckBoxItem(ctrl as CheckBox);
-            dividerLabel = null;
+            captionLabel = null;
           }
 
           if (ctrl is RadioButton)
           {
             AddRadioItem(ctrl as RadioButton);
-            dividerLabel = null;
+            captionLabel = null;
           }
 
           if (ctrl is ComboBox)
           {
-            AddComboBoxItem(dividerLabel, ctrl as ComboBox);
-            dividerLabel = null;
+            AddComboBoxItem(captionLabel, ctrl as ComboBox);
+            captionLabel = null;
           }
 
           if (ctrl is Button)
           {
-            AddButtonItem(dividerLabel, ctrl as Button);
-            dividerLabel = null;
+            AddButtonItem(captionLabel, ctrl as Button);
+            captionLabel = null;
           }
 
           if (ctrl is NumericUpDown)
           {
-            AddNumericItem(dividerLabel, ctrl as NumericUpDown);
-            dividerLabel = null;
+            AddNumericItem(captionLabel, ctrl as NumericUpDown);
+            captionLabel = null;
           }
 
           if (ctrl is TrackBar)
           {
-            AddTrackbarItem(dividerLabel, ctrl as TrackBar);
-            dividerLabel = null;
+            AddTrackbarItem(captionLabel, ctrl as TrackBar);
+            captionLabel = null;
           }
 
           if (ctrl is DateTimePicker)
           {
-            AddDateTimeItem(dividerLabel, ctrl as DateTimePicker);
-            dividerLabel = null;
+            AddDateTimeItem(captionLabel, ctrl as DateTimePicker);
+            captionLabel = null;
           }
           //hide the original controls.
           if (ctrl != senseHeaderCtrl && ctrl != senseListCtrl)
