@@ -434,9 +434,9 @@ namespace SenseSDK.Util
         // Set before the entries exist and overwritten once the copy is done.
         item.SelectedIndex = 1;
         item.Enabled = comboBox.Enabled;
-        foreach (object itemString in comboBox.Items) 
+        foreach (object entry in comboBox.Items) 
         {
-          item.Items.Add(new SensePanelComboItem.Item(itemString.ToString(), itemString));
+          item.Items.Add(new SensePanelComboItem.Item(entry.ToString(), entry));
         }
         // A combo with no selection passes -1 through unchanged.
         item.SelectedIndex = comboBox.SelectedIndex;
@@ -833,9 +833,9 @@ namespace SenseSDK.Util
         }
         else if (item is SensePanelMoreItem)
         {
-          SensePanelMoreItem moreeItem = (item as SensePanelMoreItem);
-          if (moreeItem.Enabled != ctrl.Enabled)
-            moreeItem.Enabled = ctrl.Enabled;
+          SensePanelMoreItem moreItem = (item as SensePanelMoreItem);
+          if (moreItem.Enabled != ctrl.Enabled)
+            moreItem.Enabled = ctrl.Enabled;
         }
         else if (item is SensePanelNumericItem)
         {
@@ -1164,10 +1164,10 @@ namespace SenseSDK.Util
           RadioButton radio = (ctrl as RadioButton);
           if (item is SensePanelRadioItem)
           {
-            SensePanelRadioItem cbItem = (item as SensePanelRadioItem);
+            SensePanelRadioItem radioItem = (item as SensePanelRadioItem);
             ItemStatus status = radio.Checked ? ItemStatus.On : ItemStatus.Off;
-            if (status != cbItem.Status)
-              cbItem.Status = status;
+            if (status != radioItem.Status)
+              radioItem.Status = status;
           }
           return;
         }
@@ -1252,13 +1252,13 @@ namespace SenseSDK.Util
             // Reverses the 0..100 mapping back into the trackbar's range with integer division,
             // e.g. range 10..30 and item value 25 gives 25*20/100 + 10 = 15. The round trip can
             // lose precision on wide ranges.
-            int internalValue = (trackbar.Maximum - trackbar.Minimum);
+            int range = (trackbar.Maximum - trackbar.Minimum);
             // Multiplying before dividing keeps small percentages from truncating to zero, e.g.
             // value 5 on range 0..10 gives 50/100 = 0 here, whereas dividing first would give 0
             // for every value below 100.
-            int intValue = (value * internalValue / 100) + trackbar.Minimum;
-            if (trackbar.Value != intValue)
-              trackbar.Value = intValue;
+            int trackbarValue = (value * range / 100) + trackbar.Minimum;
+            if (trackbar.Value != trackbarValue)
+              trackbar.Value = trackbarValue;
           }
         }
       }
