@@ -279,7 +279,7 @@ namespace SenseSDK.Util
 
 		private void OnNewFileKeyPress(object sender, KeyPressEventArgs e)
 		{
-			if (e.KeyChar == '\r' || e.KeyChar == '\r')
+			if (e.KeyChar == '\r')
 				this.DialogResult = DialogResult.OK;
 		}
 

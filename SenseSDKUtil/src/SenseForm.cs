@@ -220,7 +220,7 @@ namespace SenseSDK.Util
       {
         // Items are added in reading order, top to bottom then left to right, so a caption label
         // comes before the control beside or under it.
-        List<Control> controlList =  SortControls(controls); ;
+        List<Control> controlList = SortControls(controls);
 		    // A label ending in ':' is held here and becomes the caption of the next value control
 		    // rather than its own entry. Only the latest such label is kept, and it is cleared
 		    // once a control uses it.
