@@ -78,7 +78,7 @@ public class TravelLiteUiTests : IDisposable
         Assert.Equal("1319", ((StationItem)Row(form0, 1).ItemValue3).Value);
 
         // the region header follows the region button; the note and button rows pick nothing
-        TWRailwayGroupStationListBox stations = F<TWRailwayGroupStationListBox>(search, "twraiwayGroupStatrionListBox");
+        TWRailwayGroupStationListBox stations = F<TWRailwayGroupStationListBox>(search, "twrailwayGroupStationListBox");
         TapRow(form0, 0);
         Assert.Equal("選擇起程站", search.SelectedPage.Title);
         TapRow(stations, 1, 37 + 55 * 3);
@@ -233,7 +233,7 @@ public class TravelLiteUiTests : IDisposable
         Assert.Equal("票價試算", fare.SelectedPage.Title);
 
         ListBoxBase fareForm = F<ListBoxBase>(fare, "twrailwaySearchTickFeeListBox");
-        ListBoxBase stations = F<ListBoxBase>(fare, "twraiwayGroupStatrionListBox");
+        ListBoxBase stations = F<ListBoxBase>(fare, "twrailwayGroupStationListBox");
         TapWhileInsertFails("tb_TWStationGroup", fareForm, 0);
         Count("drop trigger fail");
         TapRow(fareForm, 0);
@@ -267,7 +267,7 @@ public class TravelLiteUiTests : IDisposable
 
     void PickStations(string start, int startArea, string end, int endArea)
     {
-        TWRailwayGroupStationListBox stations = F<TWRailwayGroupStationListBox>(search, "twraiwayGroupStatrionListBox");
+        TWRailwayGroupStationListBox stations = F<TWRailwayGroupStationListBox>(search, "twrailwayGroupStationListBox");
         foreach (var pick in new[] { Tuple.Create(0, start, startArea), Tuple.Create(1, end, endArea) })
         {
             TapRow(form0, pick.Item1);

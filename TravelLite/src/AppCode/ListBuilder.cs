@@ -48,7 +48,7 @@ namespace TravelLite.AppCode
             return dao.getTWTrainNoTimetable(trainNo);
         }
 
-        public IList<Train> queryTWRailwayTimeTableOffline(string beginStaion, string endStaion, string trainType, DateTime trainDate, string trainTime)
+        public IList<Train> queryTWRailwayTimeTableOffline(string beginStation, string endStation, string trainType, DateTime trainDate, string trainTime)
         {
             TWRailwayOffLineDAO dao = null;
 
@@ -60,7 +60,7 @@ namespace TravelLite.AppCode
             string endTime = trainTime.Split(new char[] { '|' })[1];
             endTime = endTime.Substring(0, 2) + ":" + endTime.Substring(2, 2);
 
-            IList<Train> result = dao.getTWTimeTable(beginStaion, endStaion, trainType, trainDate, startTime, endTime);
+            IList<Train> result = dao.getTWTimeTable(beginStation, endStation, trainType, trainDate, startTime, endTime);
             return result;
         }
 
@@ -191,33 +191,33 @@ namespace TravelLite.AppCode
             return list;
         }
 
-        public int queryTWRailwayTimeTableCountByDB(string beginStaion, string endStaion, string trainType, DateTime trainDate, string trainTime)
+        public int queryTWRailwayTimeTableCountByDB(string beginStation, string endStation, string trainType, DateTime trainDate, string trainTime)
         {
-            return this.travelDAO.queryTWRailwayTimeTableCount(beginStaion, endStaion, trainType, trainDate, trainTime);
+            return this.travelDAO.queryTWRailwayTimeTableCount(beginStation, endStation, trainType, trainDate, trainTime);
         }
 
-        public void insertTWRailwayTimeTable(string beginStaion, string endStaion, string trainType, DateTime trainDate, string trainTime, IList<Train> listSource)
+        public void insertTWRailwayTimeTable(string beginStation, string endStation, string trainType, DateTime trainDate, string trainTime, IList<Train> listSource)
         {
-            this.travelDAO.insertTWRailwayTimeTable(listSource, beginStaion, endStaion, trainType, trainDate, trainTime);
-            this.travelDAO.insertTWRailwayCommuseStation(beginStaion, endStaion);
+            this.travelDAO.insertTWRailwayTimeTable(listSource, beginStation, endStation, trainType, trainDate, trainTime);
+            this.travelDAO.insertTWRailwayCommuseStation(beginStation, endStation);
         }
 
-        public void CreateCommStation(string beginStaion, string endStaion)
+        public void CreateCommStation(string beginStation, string endStation)
         {
-            this.travelDAO.insertTWRailwayCommuseStation(beginStaion, endStaion);
+            this.travelDAO.insertTWRailwayCommuseStation(beginStation, endStation);
         }
 
-        public IList<Train> queryTWRailwayTimeTable(string beginStaion, string endStaion, string trainType, DateTime trainDate, string trainTime)
+        public IList<Train> queryTWRailwayTimeTable(string beginStation, string endStation, string trainType, DateTime trainDate, string trainTime)
         {
             this.queryTimeTableCount++;
             IList<Train> list = null;
-            if (this.travelDAO.queryTWRailwayTimeTableCount(beginStaion, endStaion, trainType, trainDate, trainTime) == 0)
+            if (this.travelDAO.queryTWRailwayTimeTableCount(beginStation, endStation, trainType, trainDate, trainTime) == 0)
             {
-                list = this.travelDAO.queryTWRailwayTimeTableWebCall(beginStaion, endStaion, trainType, trainDate, trainTime);
+                list = this.travelDAO.queryTWRailwayTimeTableWebCall(beginStation, endStation, trainType, trainDate, trainTime);
             }
             else
             {
-                list = this.travelDAO.queryTWRailwayTimeTableByDB(beginStaion, endStaion, trainType, trainDate, trainTime);
+                list = this.travelDAO.queryTWRailwayTimeTableByDB(beginStation, endStation, trainType, trainDate, trainTime);
             }
             return list;
         }

@@ -25,7 +25,7 @@ namespace TravelLite.MPages
 		private KeyValueItem twrailwaySelectedItem = null;
 
 		private PageControl twrailwayGroupStationPage = null;
-		private TWRailwayGroupStationListBox twraiwayGroupStatrionListBox = null;
+		private TWRailwayGroupStationListBox twrailwayGroupStationListBox = null;
 
 		private PageControl twrailwayTrainTypePage = null;
 		private TWRailwayTrainTypeListBox twraiwayTrainTypeListBox = null;
@@ -63,16 +63,16 @@ namespace TravelLite.MPages
 		private string queryTime = string.Empty;
 
 		private BackgroundWorker mBWEventStationGroup = null;
-		private BackgroundWorker mBWEventStaionTimeTable = null;
+		private BackgroundWorker mBWEventStationTimeTable = null;
 		private BackgroundWorker mBWEventTrainNoTimeTable = null;
 		private BackgroundWorker mBWEventTrainTickPrice = null;
-		private BackgroundWorker mBWEventInserTimeTableToDB = null;
+		private BackgroundWorker mBWEventInsertTimeTableToDB = null;
 
-		private BackgroundWorker mBWEventStaionTimeTableOffline = null;
+		private BackgroundWorker mBWEventStationTimeTableOffline = null;
 
 		private BackgroundWorker mBWEventSyncTimeTableOffline = null;
 
-		private ProgressDialog _progressDilog = null;
+		private ProgressDialog _progressDialog = null;
 
 		protected override void InitControl()
 		{
@@ -116,9 +116,9 @@ namespace TravelLite.MPages
 			// 台鐵車站搜尋清單
 			twrailwayGroupStationPage = new PageControl("選擇車站");
 			twrailwayGroupStationPage.Control = new TWRailwayGroupStationListBox();
-			twraiwayGroupStatrionListBox = twrailwayGroupStationPage.Control as TWRailwayGroupStationListBox;
-			twraiwayGroupStatrionListBox.SelectedItemChanged += new EventHandler(twraiwayGroupStatrionListBox_SelectedItemChanged);
-			twraiwayGroupStatrionListBox.ClickCommuseStation += new EventHandler(twraiwayGroupStatrionListBox_ClickCommuseStation);
+			twrailwayGroupStationListBox = twrailwayGroupStationPage.Control as TWRailwayGroupStationListBox;
+			twrailwayGroupStationListBox.SelectedItemChanged += new EventHandler(twrailwayGroupStationListBox_SelectedItemChanged);
+			twrailwayGroupStationListBox.ClickCommuseStation += new EventHandler(twrailwayGroupStationListBox_ClickCommuseStation);
 			this.Pages.Add(twrailwayGroupStationPage);
 
 			// 台鐵車種搜尋清單
@@ -391,16 +391,16 @@ namespace TravelLite.MPages
 
 		}
 
-		private void InitBWEventStaionTimeTableOffline()
+		private void InitBWEventStationTimeTableOffline()
 		{
-			mBWEventStaionTimeTableOffline = new BackgroundWorker();
-			mBWEventStaionTimeTableOffline.RunWorkerCompleted += new RunWorkerCompletedEventHandler(mBWEventStaionTimeTableOffline_RunWorkerCompleted);
-			mBWEventStaionTimeTableOffline.DoWork += new DoWorkEventHandler(mBWEventStaionTimeTableOffline_DoWork);
-			mBWEventStaionTimeTableOffline.WorkerReportsProgress = true;
-			mBWEventStaionTimeTableOffline.WorkerSupportsCancellation = true;
+			mBWEventStationTimeTableOffline = new BackgroundWorker();
+			mBWEventStationTimeTableOffline.RunWorkerCompleted += new RunWorkerCompletedEventHandler(mBWEventStationTimeTableOffline_RunWorkerCompleted);
+			mBWEventStationTimeTableOffline.DoWork += new DoWorkEventHandler(mBWEventStationTimeTableOffline_DoWork);
+			mBWEventStationTimeTableOffline.WorkerReportsProgress = true;
+			mBWEventStationTimeTableOffline.WorkerSupportsCancellation = true;
 		}
 
-		private void mBWEventStaionTimeTableOffline_DoWork(object sender, DoWorkEventArgs e)
+		private void mBWEventStationTimeTableOffline_DoWork(object sender, DoWorkEventArgs e)
 		{
 			// Offline variant. It reads the local copy, saves the station pair as a frequent
 			// station, and returns the count as a string.
@@ -412,13 +412,13 @@ namespace TravelLite.MPages
 			ListBuilder.Instance.CreateCommStation(this.startStationItem.Value, this.endStationItem.Value);
 
 			e.Result = _trainTimeTableList.Count.ToString();
-			if (mBWEventStaionTimeTableOffline.CancellationPending)
+			if (mBWEventStationTimeTableOffline.CancellationPending)
 			{
 				e.Cancel = true;
 			}
 		}
 
-		private void mBWEventStaionTimeTableOffline_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+		private void mBWEventStationTimeTableOffline_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
 			Fluid.Controls.ProgressDialog.CloseShow();
 
@@ -441,8 +441,8 @@ namespace TravelLite.MPages
 				MessageDialog.Show("網路連線錯誤,請確定網路連線", "確定");
 			}
 
-			mBWEventStaionTimeTableOffline.Dispose();
-			mBWEventStaionTimeTableOffline = null;
+			mBWEventStationTimeTableOffline.Dispose();
+			mBWEventStationTimeTableOffline = null;
 		}
 
 		/// <summary>
@@ -453,26 +453,26 @@ namespace TravelLite.MPages
 		{
 			get
 			{
-				if (_progressDilog == null)
+				if (_progressDialog == null)
 				{
-					_progressDilog = new Fluid.Controls.ProgressDialog();
-					_progressDilog.ClickClose += new EventHandler(_progressDilog_ClieckClose);
+					_progressDialog = new Fluid.Controls.ProgressDialog();
+					_progressDialog.ClickClose += new EventHandler(_progressDialog_ClickClose);
 				}
-				return _progressDilog;
+				return _progressDialog;
 			}
 		}
 
-		private void _progressDilog_ClieckClose(object sender, EventArgs e)
+		private void _progressDialog_ClickClose(object sender, EventArgs e)
 		{
-			if (_progressDilog != null)
+			if (_progressDialog != null)
 			{
-				_progressDilog.Close();
+				_progressDialog.Close();
 
 				// Only the station-timetable worker is cancelled here. The other workers use the
 				// static ProgressDialog instead.
-				if (this.mBWEventStaionTimeTable != null)
+				if (this.mBWEventStationTimeTable != null)
 				{
-					this.mBWEventStaionTimeTable.CancelAsync();
+					this.mBWEventStationTimeTable.CancelAsync();
 				}
 				
 			}
@@ -481,20 +481,20 @@ namespace TravelLite.MPages
 
 		// 執行火車時間表儲存程序
 
-		private void InitBWEventInserTimeTableToDB()
+		private void InitBWEventInsertTimeTableToDB()
 		{
 			// Unlike the other workers, this one is created once and then reused.
-			if (mBWEventInserTimeTableToDB == null)
+			if (mBWEventInsertTimeTableToDB == null)
 			{
-				mBWEventInserTimeTableToDB = new BackgroundWorker();
-				mBWEventInserTimeTableToDB.RunWorkerCompleted += new RunWorkerCompletedEventHandler(mBWEventInserTimeTableToDB_RunWorkerCompleted);
-				mBWEventInserTimeTableToDB.DoWork += new DoWorkEventHandler(mBWEventInserTimeTableToDB_DoWork);
-				mBWEventInserTimeTableToDB.WorkerReportsProgress = true;
-				mBWEventInserTimeTableToDB.WorkerSupportsCancellation = true;
+				mBWEventInsertTimeTableToDB = new BackgroundWorker();
+				mBWEventInsertTimeTableToDB.RunWorkerCompleted += new RunWorkerCompletedEventHandler(mBWEventInsertTimeTableToDB_RunWorkerCompleted);
+				mBWEventInsertTimeTableToDB.DoWork += new DoWorkEventHandler(mBWEventInsertTimeTableToDB_DoWork);
+				mBWEventInsertTimeTableToDB.WorkerReportsProgress = true;
+				mBWEventInsertTimeTableToDB.WorkerSupportsCancellation = true;
 			}
 		}
 
-		private void mBWEventInserTimeTableToDB_DoWork(object sender, DoWorkEventArgs e)
+		private void mBWEventInsertTimeTableToDB_DoWork(object sender, DoWorkEventArgs e)
 		{
 			// The argument must be an IList<Train>. It is stored together with the current search
 			// conditions as the key.
@@ -503,13 +503,13 @@ namespace TravelLite.MPages
 			ListBuilder.Instance.insertTWRailwayTimeTable(this.startStationItem.Value, this.endStationItem.Value, this.trainType.ItemValue2, Convert.ToDateTime(this.queryDate), this.queryTime, _trainTimeTableList);
 
 			e.Result = "OK";
-			if (mBWEventInserTimeTableToDB.CancellationPending)
+			if (mBWEventInsertTimeTableToDB.CancellationPending)
 			{
 				e.Cancel = true;
 			}
 		}
 
-		private void mBWEventInserTimeTableToDB_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+		private void mBWEventInsertTimeTableToDB_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
 			if (e.Error == null && e.Result != null && e.Cancelled != true)
 			{
@@ -647,7 +647,7 @@ namespace TravelLite.MPages
 			}
 		}
 
-		private void twraiwayGroupStatrionListBox_ClickCommuseStation(object sender, EventArgs e)
+		private void twrailwayGroupStationListBox_ClickCommuseStation(object sender, EventArgs e)
 		{
 			// 重新查詢常用的站名
 			IList<StationItem> _stationItemList = ListBuilder.Instance.getTWRailwayCommuseStation();
@@ -782,31 +782,31 @@ namespace TravelLite.MPages
 		}
 
 
-		private void InitBWEventStaionTimeTable()
+		private void InitBWEventStationTimeTable()
 		{
-			mBWEventStaionTimeTable = new BackgroundWorker();
-			mBWEventStaionTimeTable.RunWorkerCompleted += new RunWorkerCompletedEventHandler(mBWEventStaionTimeTable_RunWorkerCompleted);
-			mBWEventStaionTimeTable.DoWork += new DoWorkEventHandler(mBWEventStaionTimeTable_DoWork);
-			mBWEventStaionTimeTable.WorkerReportsProgress = true;
-			mBWEventStaionTimeTable.WorkerSupportsCancellation = true;
+			mBWEventStationTimeTable = new BackgroundWorker();
+			mBWEventStationTimeTable.RunWorkerCompleted += new RunWorkerCompletedEventHandler(mBWEventStationTimeTable_RunWorkerCompleted);
+			mBWEventStationTimeTable.DoWork += new DoWorkEventHandler(mBWEventStationTimeTable_DoWork);
+			mBWEventStationTimeTable.WorkerReportsProgress = true;
+			mBWEventStationTimeTable.WorkerSupportsCancellation = true;
 		}
 
 		/// <summary>
 		/// Online station search. Its result is the list itself rather than a count, and the
 		/// completion handler reads the count from it.
 		/// </summary>
-		private void mBWEventStaionTimeTable_DoWork(object sender, DoWorkEventArgs e)
+		private void mBWEventStationTimeTable_DoWork(object sender, DoWorkEventArgs e)
 		{
 			IList<Train> _trainTimeTableList = ListBuilder.Instance.queryTWRailwayTimeTable(this.startStationItem.Value, this.endStationItem.Value, this.trainType.ItemValue2, System.Convert.ToDateTime(this.queryDate), this.queryTime);
 
 			e.Result = _trainTimeTableList;
-			if (mBWEventStaionTimeTable.CancellationPending)
+			if (mBWEventStationTimeTable.CancellationPending)
 			{
 				e.Cancel = true;
 			}
 		}
 
-		private void mBWEventStaionTimeTable_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+		private void mBWEventStationTimeTable_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
 			ProcDialog.Close();
 			// A cancel from the progress dialog skips every message and leaves the user on the
@@ -819,7 +819,7 @@ namespace TravelLite.MPages
 			else
 			{
 				// A null field means the worker was already released, so the result is ignored.
-				if (this.mBWEventStaionTimeTable == null)
+				if (this.mBWEventStationTimeTable == null)
 				{
 					return;
 				}
@@ -844,10 +844,10 @@ namespace TravelLite.MPages
 				MessageDialog.Show("網路連線錯誤,請確定網路連線", "確定");
 			}
 
-			if (this.mBWEventStaionTimeTable != null)
+			if (this.mBWEventStationTimeTable != null)
 			{
-				mBWEventStaionTimeTable.Dispose();
-				mBWEventStaionTimeTable = null;
+				mBWEventStationTimeTable.Dispose();
+				mBWEventStationTimeTable = null;
 			}
 
 
@@ -869,7 +869,7 @@ namespace TravelLite.MPages
 			int nArg = (int)e.Argument;
 
 			IList<StationGroup> _groupList = ListBuilder.Instance.GetTWRailwayGroupStation();
-			this.twraiwayGroupStatrionListBox.SetDataSource(_groupList, nArg);
+			this.twrailwayGroupStationListBox.SetDataSource(_groupList, nArg);
 			e.Result = nArg;
 			if (mBWEventStationGroup.CancellationPending)
 			{
@@ -884,8 +884,8 @@ namespace TravelLite.MPages
 			{
 				// The group list is only bound once loading has finished. It then moves forward to
 				// the station page (index 1).
-				this.twraiwayGroupStatrionListBox.DataBind();
-				this.twraiwayGroupStatrionListBox.Refresh();
+				this.twrailwayGroupStationListBox.DataBind();
+				this.twrailwayGroupStationListBox.Refresh();
 				this.Forward();
 			}
 			else
@@ -952,11 +952,11 @@ namespace TravelLite.MPages
 			{
 				try
 				{
-					InitBWEventStaionTimeTable();
+					InitBWEventStationTimeTable();
 
 					ProcDialog.Message = "資料讀取中...";
 					ProcDialog.Show();
-					mBWEventStaionTimeTable.RunWorkerAsync();
+					mBWEventStationTimeTable.RunWorkerAsync();
 				}
 				catch (Exception ex)
 				{
@@ -1126,17 +1126,17 @@ namespace TravelLite.MPages
 		}
 
 
-		private void twraiwayGroupStatrionListBox_SelectedItemChanged(object sender, EventArgs e)
+		private void twrailwayGroupStationListBox_SelectedItemChanged(object sender, EventArgs e)
 		{
 
-			if (twraiwayGroupStatrionListBox.SelectItem == null)
+			if (twrailwayGroupStationListBox.SelectItem == null)
 			{
 				return;
 			}
 
 			if (twrailwaySelectedItem.ItemValue2 == "StartStation")
 			{
-				this.startStationItem = twraiwayGroupStatrionListBox.SelectItem;
+				this.startStationItem = twrailwayGroupStationListBox.SelectItem;
 				((KeyValueItem)this.twrailwaySearchListBox.DataSource[0]).ItemValue3 = this.startStationItem;
 				this.twrailwaySearchListBox.Refresh();
 				// A plain GoBack here returns to the search page, which is the page before the
@@ -1145,7 +1145,7 @@ namespace TravelLite.MPages
 			}
 			else if (twrailwaySelectedItem.ItemValue2 == "EndStation")
 			{
-				this.endStationItem = twraiwayGroupStatrionListBox.SelectItem;
+				this.endStationItem = twrailwayGroupStationListBox.SelectItem;
 				((KeyValueItem)this.twrailwaySearchListBox.DataSource[1]).ItemValue3 = this.endStationItem;
 				this.twrailwaySearchListBox.Refresh();
 				this.GoBack();
@@ -1165,7 +1165,7 @@ namespace TravelLite.MPages
 			{
 				// A station list that is already loaded is reused. Only the first use downloads it
 				// in the background.
-				if(twraiwayGroupStatrionListBox.DataSourceCount > 0 )
+				if(twrailwayGroupStationListBox.DataSourceCount > 0 )
 				{
 					if (twrailwaySelectedItem.ItemValue2 == "StartStation")
 					{
@@ -1176,8 +1176,8 @@ namespace TravelLite.MPages
 						this.twrailwayGroupStationPage.Title = "選擇到達站";
 					}
 
-					this.twraiwayGroupStatrionListBox.DataBind();
-					this.twraiwayGroupStatrionListBox.Refresh();
+					this.twrailwayGroupStationListBox.DataBind();
+					this.twrailwayGroupStationListBox.Refresh();
 					this.Forward();
 				}
 				else

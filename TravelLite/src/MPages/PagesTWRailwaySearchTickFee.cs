@@ -19,7 +19,7 @@ namespace TravelLite.MPages
         private PageControl twrailwaySearchTickFeePage = null;
         private TWRailwaySearchTickFeeListBox twrailwaySearchTickFeeListBox = null;
         private PageControl twrailwayGroupStationPage = null;
-        private TWRailwayGroupStationListBox twraiwayGroupStatrionListBox = null;
+        private TWRailwayGroupStationListBox twrailwayGroupStationListBox = null;
         private PageControl timeRangePage = null;
         private TimeRangeListBox timeRangeListBox = null;
         private PageControl twTickPricPage = null;
@@ -58,9 +58,9 @@ namespace TravelLite.MPages
             //選擇車站頁
             twrailwayGroupStationPage = new PageControl("選擇車站");
             twrailwayGroupStationPage.Control = new TWRailwayGroupStationListBox();
-            twraiwayGroupStatrionListBox = twrailwayGroupStationPage.Control as TWRailwayGroupStationListBox;
-            twraiwayGroupStatrionListBox.SelectedItemChanged += new EventHandler(twraiwayGroupStatrionListBox_SelectedItemChanged);
-            twraiwayGroupStatrionListBox.ClickCommuseStation += new EventHandler(twraiwayGroupStatrionListBox_ClickCommuseStation);
+            twrailwayGroupStationListBox = twrailwayGroupStationPage.Control as TWRailwayGroupStationListBox;
+            twrailwayGroupStationListBox.SelectedItemChanged += new EventHandler(twrailwayGroupStationListBox_SelectedItemChanged);
+            twrailwayGroupStationListBox.ClickCommuseStation += new EventHandler(twrailwayGroupStationListBox_ClickCommuseStation);
             Pages.Add(twrailwayGroupStationPage);
 
             //選日期頁
@@ -111,7 +111,7 @@ namespace TravelLite.MPages
             IList<StationGroup> stationGSource = ListBuilder.Instance.GetTWRailwayGroupStation();
             // Runs on the worker thread; only data is set here, and binding and refresh wait for
             // the completed handler.
-            twraiwayGroupStatrionListBox.SetDataSource(stationGSource, result);
+            twrailwayGroupStationListBox.SetDataSource(stationGSource, result);
             e.Result = result;
             if (mBWEventStationGroup.CancellationPending)
             {
@@ -127,8 +127,8 @@ namespace TravelLite.MPages
             // reported as a network error.
             if (e.Error == null && e.Result != null && !e.Cancelled)
             {
-                twraiwayGroupStatrionListBox.DataBind();
-                twraiwayGroupStatrionListBox.Refresh();
+                twrailwayGroupStationListBox.DataBind();
+                twrailwayGroupStationListBox.Refresh();
                 this.Forward();
 
             }
@@ -164,13 +164,13 @@ namespace TravelLite.MPages
         private void mBWEventTrainTickPrice_DoWork(object sender, DoWorkEventArgs e)
         {
 
-            string startstion = startStationItem.Name;
-            string endstion = endStationItem.Name;
+            string startStation = startStationItem.Name;
+            string endStation = endStationItem.Name;
             // Row 2 of the form holds the date; only month and day are used as the lookup key,
             // e.g. 2024-03-05 becomes "03/05".
             string searchDay = Convert.ToDateTime(((KeyValueItem)twrailwaySearchTickFeeListBox.DataSource[2]).ItemValue3).ToString("MM/dd");
-            IList<TrainPriceExcel> result = ListBuilder.Instance.GetTrainTicketFee(startstion, endstion, searchDay);
-            twTickPricListBox.SetDataSource(startstion, endstion, searchDay, result);
+            IList<TrainPriceExcel> result = ListBuilder.Instance.GetTrainTicketFee(startStation, endStation, searchDay);
+            twTickPricListBox.SetDataSource(startStation, endStation, searchDay, result);
 
             // The count is passed as a string so the completed handler can tell zero results from
             // a failed fetch.
@@ -289,7 +289,7 @@ namespace TravelLite.MPages
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void twraiwayGroupStatrionListBox_ClickCommuseStation(object sender, EventArgs e)
+        private void twrailwayGroupStationListBox_ClickCommuseStation(object sender, EventArgs e)
         {
 
             // The frequently used list is rebuilt on each visit so it reflects current data.
@@ -303,17 +303,17 @@ namespace TravelLite.MPages
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void twraiwayGroupStatrionListBox_SelectedItemChanged(object sender, EventArgs e)
+        private void twrailwayGroupStationListBox_SelectedItemChanged(object sender, EventArgs e)
         {
             // Selection can fire with no item, for instance when the list is rebound, so null is
             // ignored.
-            if (twraiwayGroupStatrionListBox.SelectItem == null)
+            if (twrailwayGroupStationListBox.SelectItem == null)
             {
                 return;
             }
             if (twrailwaySelectedItem.ItemValue2 == "StartStation")
             {
-                startStationItem = twraiwayGroupStatrionListBox.SelectItem;
+                startStationItem = twrailwayGroupStationListBox.SelectItem;
                 ((KeyValueItem)twrailwaySearchTickFeeListBox.DataSource[0]).ItemValue3 = startStationItem;
                 twrailwaySearchTickFeeListBox.Refresh();
                 // Plain GoBack is enough here because this page is always entered by one Forward
@@ -322,7 +322,7 @@ namespace TravelLite.MPages
             }
             else if (twrailwaySelectedItem.ItemValue2 == "EndStation")
             {
-                endStationItem = twraiwayGroupStatrionListBox.SelectItem;
+                endStationItem = twrailwayGroupStationListBox.SelectItem;
                 ((KeyValueItem)twrailwaySearchTickFeeListBox.DataSource[1]).ItemValue3 = endStationItem;
                 twrailwaySearchTickFeeListBox.Refresh();
                 this.GoBack();
@@ -336,7 +336,7 @@ namespace TravelLite.MPages
             {
                 // Station groups are fetched once; later taps reuse the loaded list and only
                 // change the page title.
-                if (twraiwayGroupStatrionListBox.DataSourceCount > 0)
+                if (twrailwayGroupStationListBox.DataSourceCount > 0)
                 {
                     if (twrailwaySelectedItem.ItemValue2 == "StartStation")
                     {
@@ -348,8 +348,8 @@ namespace TravelLite.MPages
                         twrailwayGroupStationPage.Title = "選擇到達站";
 
                     }
-                    twraiwayGroupStatrionListBox.DataBind();
-                    twraiwayGroupStatrionListBox.Refresh();
+                    twrailwayGroupStationListBox.DataBind();
+                    twrailwayGroupStationListBox.Refresh();
                     this.Forward();
                     return;
                 }
@@ -410,21 +410,21 @@ namespace TravelLite.MPages
                 MessageDialog.Show("請選擇站別資訊", "OK");
                 return;
             }
-            string startstion = startStationItem.Name;
-            string endstion = endStationItem.Name;
+            string startStation = startStationItem.Name;
+            string endStation = endStationItem.Name;
             string searchDay = Convert.ToDateTime(((KeyValueItem)twrailwaySearchTickFeeListBox.DataSource[2]).ItemValue3).ToString("MM/dd");
             // Cached routes are read at once on the UI thread; only a cache miss uses the
             // background worker and progress dialog.
-            bool result = ListBuilder.Instance.IsTrainTicketFeeCacheDB(startstion, endstion, searchDay);
+            bool result = ListBuilder.Instance.IsTrainTicketFeeCacheDB(startStation, endStation, searchDay);
             if (result)
             {
-                IList<TrainPriceExcel> searchresult = ListBuilder.Instance.GetTrainTicketFee(startstion, endstion, searchDay);
+                IList<TrainPriceExcel> searchresult = ListBuilder.Instance.GetTrainTicketFee(startStation, endStation, searchDay);
                 if (searchresult.Count == 0)
                 {
                     MessageDialog.Show("無合適的試算結果", "OK");
                     return;
                 }
-                twTickPricListBox.SetDataSource(startstion, endstion,searchDay,searchresult);                
+                twTickPricListBox.SetDataSource(startStation, endStation,searchDay,searchresult);                
                 this.Forward(4);
             }
             else

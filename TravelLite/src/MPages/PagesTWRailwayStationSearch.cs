@@ -11,7 +11,7 @@ namespace TravelLite.MPages
     public class PagesTWRailwayStationSearch : basePages
     {
         private PageControl twrailwayGroupStationPage;
-        private TWRailwayGroupStationListBox twraiwayGroupStatrionListBox;
+        private TWRailwayGroupStationListBox twrailwayGroupStationListBox;
         private PageControl simpledateTimePage;
         private SimpleDateTimeListBox simpledateTimeListBox;
 

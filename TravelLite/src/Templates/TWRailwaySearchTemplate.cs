@@ -23,7 +23,7 @@ namespace TravelLite.Templates
         private FluidButton btnSearch;
         private FluidButton btnClear;
         private FluidButton btnSync;
-        private FluidButton btnSearchOoffline;
+        private FluidButton btnSearchOffline;
 
         public TWRailwaySearchTemplate()
         {
@@ -65,16 +65,16 @@ namespace TravelLite.Templates
             this.btnSearch.Click += new EventHandler(this.bItemSearch_Click);
             this.btnSearch.ForeColor = Color.White;
             base.Controls.Add(this.btnSearch);
-            this.btnSearchOoffline = new FluidButton("離線查詢", this.btnSearch.Right + 5, 5, 107, 30);
-            this.btnSearchOoffline.Alignment = StringAlignment.Center;
-            this.btnSearchOoffline.LineAlignment = StringAlignment.Center;
-            this.btnSearchOoffline.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            this.btnSearchOoffline.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
-            this.btnSearchOoffline.Visible = false;
-            this.btnSearchOoffline.BackColor = Theme.Current.ButtomSeemore;
-            this.btnSearchOoffline.Click += new EventHandler(this.bItemSearchOff_Click);
-            this.btnSearchOoffline.ForeColor = Color.White;
-            base.Controls.Add(this.btnSearchOoffline);
+            this.btnSearchOffline = new FluidButton("離線查詢", this.btnSearch.Right + 5, 5, 107, 30);
+            this.btnSearchOffline.Alignment = StringAlignment.Center;
+            this.btnSearchOffline.LineAlignment = StringAlignment.Center;
+            this.btnSearchOffline.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.btnSearchOffline.Font = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold);
+            this.btnSearchOffline.Visible = false;
+            this.btnSearchOffline.BackColor = Theme.Current.ButtomSeemore;
+            this.btnSearchOffline.Click += new EventHandler(this.bItemSearchOff_Click);
+            this.btnSearchOffline.ForeColor = Color.White;
+            base.Controls.Add(this.btnSearchOffline);
             // Clear and sync share the same bounds; a row only ever shows one of them.
             this.btnClear = new FluidButton("Clear", 5, 5, 230, 30);
             this.btnClear.Alignment = StringAlignment.Center;
@@ -143,7 +143,7 @@ namespace TravelLite.Templates
             this.btnSearch.Visible = false;
             this.lblSelectData.Visible = false;
             this.btnSync.Visible = false;
-            this.btnSearchOoffline.Visible = false;
+            this.btnSearchOffline.Visible = false;
         }
 
         private void InitMenuTemplateControl()
@@ -156,7 +156,7 @@ namespace TravelLite.Templates
         private void InitButtonSearchTemplateControl()
         {
             this.btnSearch.Visible = true;
-            this.btnSearchOoffline.Visible = true;
+            this.btnSearchOffline.Visible = true;
         }
 
         private void InitButtonClearTemplateControl()
