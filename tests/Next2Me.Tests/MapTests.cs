@@ -10,7 +10,7 @@ using R = Next2Me.Properties.Resources;
 namespace Next2Me.Tests
 {
     /// <summary>
-    /// Issue 8: the map page with its toolbar, the details and the summary pages.
+    /// The map page with its toolbar, the details and the summary pages.
     /// </summary>
     public class MapTests
     {

@@ -12,7 +12,7 @@ using R = Next2Me.Properties.Resources;
 namespace Next2Me.Tests
 {
     /// <summary>
-    /// Issue 7: start, position, category menu and nearby search.
+    /// Start, position, category menu and nearby search.
     /// </summary>
     public class SearchTests
     {

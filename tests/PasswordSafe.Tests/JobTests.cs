@@ -16,7 +16,7 @@ using Xunit;
 namespace PasswordSafe.Tests
 {
    /// <summary>
-   /// The jobs of the issue as a user does them: taps and keys on the main form's host.
+   /// The jobs as a user does them: taps and keys on the main form's host.
    /// </summary>
    public class JobTests : SafeFolder
    {
@@ -93,7 +93,7 @@ namespace PasswordSafe.Tests
       }
 
       [Fact]
-      public void Job1_FirstStartSetsTheMasterPassword_LaterAWrongOneIsToldAndAskedAgain()
+      public void FirstStartSetsTheMasterPassword_LaterAWrongOneIsToldAndAskedAgain()
       {
          string error;
          Assert.False(Frame("", out error));
@@ -108,7 +108,7 @@ namespace PasswordSafe.Tests
       }
 
       [Fact]
-      public void Job2_AddCategoryFromTemplates_OpenIt()
+      public void AddCategoryFromTemplates_OpenIt()
       {
          Start("secret");
          CategoriesListBox categories = Page<CategoriesListBox>(0);
@@ -149,7 +149,7 @@ namespace PasswordSafe.Tests
       }
 
       [Fact]
-      public void Job3_NewEntry_ShowsInTheList_OpenedAgainHasItsValues()
+      public void NewEntry_ShowsInTheList_OpenedAgainHasItsValues()
       {
          Start("secret");
          TapRow(Page<CategoriesListBox>(0), 0);
@@ -188,7 +188,7 @@ namespace PasswordSafe.Tests
       }
 
       [Fact]
-      public void Job4_EditAField_DeleteTheEntry_CancelKeepsIt()
+      public void EditAField_DeleteTheEntry_CancelKeepsIt()
       {
          Start("secret");
          PasswordData data = NewEntry(Category("Web Sites"), "Mail", "me", "old");
@@ -225,7 +225,7 @@ namespace PasswordSafe.Tests
       }
 
       [Fact]
-      public void Job5_EditMode_DeleteACategory()
+      public void EditMode_DeleteACategory()
       {
          Start("secret");
          CategoriesListBox categories = Page<CategoriesListBox>(0);
@@ -245,7 +245,7 @@ namespace PasswordSafe.Tests
       }
 
       [Fact]
-      public void Job6_SearchFiltersTheEntriesOfTheCategory()
+      public void SearchFiltersTheEntriesOfTheCategory()
       {
          Start("secret");
          foreach (string name in new[] { "Bank", "Shop", "Forum" }) NewEntry(Category("Web Sites"), name, name == "Forum" ? "bank-user" : "u", "p");
@@ -262,7 +262,7 @@ namespace PasswordSafe.Tests
       }
 
       [Fact]
-      public void Job7_QuitAndStartAgain_AllIsBack_TheFileIsNotPlainText()
+      public void QuitAndStartAgain_AllIsBack_TheFileIsNotPlainText()
       {
          Start("secret");
          NewEntry(Category("Web Sites"), "Example", "someone", "hunter2");

@@ -27,14 +27,14 @@ namespace PocketShopping.Tests
         {
             using (PocketShoppingApp app = new PocketShoppingApp())
             {
-                // J11: a new store through its dialog.
+                // A new store through its dialog.
                 OnDialog<frmShop>(f => { f.tbName.Text = "Kiosk"; f.tbDescription.Text = "station"; Ok(f); });
                 app.Tap(app.Pages.ShopsPage.Buttons[0]);
                 ShoppingList.Shop kiosk = app.List.FindShop("Kiosk");
                 Assert.Equal("station", kiosk.Description);
                 Assert.Contains(kiosk, app.Pages.Shops.Cast<object>());
 
-                // J2, J3: Market's categories, with "All Products" first.
+                // Market's categories, with "All Products" first.
                 ShoppingList.Shop market = app.List.FindShop("Market");
                 app.TapRow(app.PageList(0), app.Row(app.PageList(0), market));
                 Assert.Equal(1, app.Pages.SelectedIndex);
@@ -48,14 +48,14 @@ namespace PocketShopping.Tests
                 categoriesList.OnKeyDown(new KeyEventArgs(Keys.Right));
                 categoriesList.Categories = shown;
 
-                // J12: a new category in this store, its default unit typed in.
+                // A new category in this store, its default unit typed in.
                 OnDialog<frmCategory>(f => { f.tbName.Text = "Snacks"; f.tbDefaultUnit.Text = "bag"; Ok(f); });
                 app.Tap(app.Pages.CategoriesPage.Buttons[0]);
                 ShoppingList.Category snacks = app.List.FindCategory("Snacks");
                 Assert.Equal("bag", snacks.DefaultUnitType);
                 Assert.Contains(snacks, market.Categories);
 
-                // J13: a new product, sold in the store it is added in, with the category's unit.
+                // A new product, sold in the store it is added in, with the category's unit.
                 app.TapRow(app.PageList(1), app.Row(app.PageList(1), snacks));
                 Assert.Equal(2, app.Pages.SelectedIndex);
                 OnDialog<frmProduct>(f => { Assert.Equal(new[] { market }, f.Shops); f.tbName.Text = "Chips"; Ok(f); });
@@ -64,12 +64,12 @@ namespace PocketShopping.Tests
                 Assert.Equal("bag", chips.UnitType);
                 Assert.Contains(chips, market.Products);
                 Assert.Contains(chips, app.Pages.Products.Cast<object>());
-                // J13: the category and store chosen in the dialog decide, not the page open.
+                // The category and store chosen in the dialog decide, not the page open.
                 OnDialog<frmProduct>(f => { f.tbName.Text = "Pretzel"; f.Category = app.List.FindCategory("Bread"); f.Shops = new System.Collections.Generic.List<ShoppingList.Shop> { kiosk }; Ok(f); });
                 app.Tap(app.Pages.ProductsPage.Buttons[0]);
                 Assert.Equal(new[] { kiosk }, app.List.FindCategory("Bread").FindProduct("Pretzel")?.Shops);
 
-                // J13: its properties: renamed, also sold in the kiosk, moved to Fruit.
+                // Its properties: renamed, also sold in the kiosk, moved to Fruit.
                 OnDialog<frmProduct>(f =>
                 {
                     f.tbName.Text = "Crisps";
@@ -83,7 +83,7 @@ namespace PocketShopping.Tests
                 Assert.Contains(chips, kiosk.Products);
                 Assert.DoesNotContain(chips, app.Pages.Products.Cast<object>());
 
-                // J15: remove a product from this store only; J14: delete one after confirming.
+                // Remove a product from this store only; delete one after confirming.
                 ShoppingList.Category dairy = app.List.FindCategory("Dairy");
                 app.Pages.GoBack();
                 AssertMenuAction(app, app.PageList(1), dairy, "removeBtn_Click");
@@ -131,12 +131,12 @@ namespace PocketShopping.Tests
                 Open(app, 0, market);
                 Open(app, 1, app.List.FindCategory("Dairy"));
 
-                // J4, J19: a tick puts the product on the list and the totals bar follows.
+                // A tick puts the product on the list and the totals bar follows.
                 TapCheckbox(app, 2, milk);
                 Assert.True(milk.Buy);
                 Assert.Equal("1/3 " + (1.5).ToString("C"), Counters(app));
 
-                // J5: the price dialog, its spin button and its numeric pad.
+                // The price dialog, its spin button and its numeric pad.
                 app.TapRow(app.PageList(2), app.Row(app.PageList(2), milk), 120);
                 PriceDialog dlg = FluidHost.Current.FluidControls.OfType<PriceDialog>().Last();
                 app.Tap(Field<FluidControl>(dlg, "plusBtn"));
@@ -150,7 +150,7 @@ namespace PocketShopping.Tests
                 Assert.Equal(2, dlg.Quantity);
                 Assert.Equal(3.5, dlg.Price);   // the typed digits replace the whole part only
 
-                // J6: the product's properties from inside the dialog.
+                // The product's properties from inside the dialog.
                 OnDialog<frmProduct>(f => { f.tbDescription.Text = "fresh"; Ok(f); });
                 app.Tap(Field<FluidControl>(dlg, "propertiesBtn"));
                 Assert.Equal("fresh", milk.Description);
@@ -177,7 +177,7 @@ namespace PocketShopping.Tests
                 TapCheckbox(app, 2, milk);
                 TapCheckbox(app, 2, cheese);
 
-                // J7: only stores and products to buy; a bought product is hidden; the store is done.
+                // Only stores and products to buy; a bought product is hidden; the store is done.
                 Menu(app, "menuItemGoShopping");
                 Assert.Equal(new object[] { market, app.List.FindShop("Bakery") }, app.Pages.Shops.Cast<object>());
                 Open(app, 0, market);
@@ -190,12 +190,12 @@ namespace PocketShopping.Tests
                 TapCheckbox(app, 2, cheese);
                 Assert.Equal("Shopping in Market is finished.", app.AnswerMessage());
 
-                // J8: finishing clears the bought products.
+                // Finishing clears the bought products.
                 Menu(app, "menuItemFinish");
                 Assert.Equal(ShoppingList.ModeType.SelectingProducts, app.List.Mode);
                 Assert.False(milk.Buy || milk.Bought || cheese.Buy);
 
-                // J9: cancelling keeps the ticks.
+                // Cancelling keeps the ticks.
                 ShoppingList.Product roll = app.List.FindCategory("Bread").FindProduct("Roll");
                 roll.Buy = true;
                 Menu(app, "menuItemGoShopping");
@@ -204,7 +204,7 @@ namespace PocketShopping.Tests
                 Assert.Equal(ShoppingList.ModeType.SelectingProducts, app.List.Mode);
                 Assert.True(roll.Buy && roll.Bought);
 
-                // J10: a new shopping for one store from the toolbar, then for all from the menu.
+                // A new shopping for one store from the toolbar, then for all from the menu.
                 milk.Buy = true;
                 Open(app, 0, app.List.FindShop("Bakery"));
                 app.Tap(app.Form.Browser.ButtonPanel.btnNew);
@@ -248,14 +248,14 @@ namespace PocketShopping.Tests
                 app.Tap(app.Form.Browser.ButtonPanel.btnEditMode);
                 Assert.True(app.Pages.EditMode, "edit mode");
 
-                // J16: a store moved down, a category moved up.
+                // A store moved down, a category moved up.
                 app.TapRow(app.PageList(0), app.Row(app.PageList(0), market), 163);
                 Assert.Equal(new[] { bakery, market }, app.Pages.Shops.Cast<object>().OfType<ShoppingList.Shop>().Skip(1));
                 Open(app, 0, bakery);
                 app.TapRow(app.PageList(1), app.Row(app.PageList(1), app.List.FindCategory("Dairy")), 139);
                 Assert.Equal(new object[] { app.List.FindCategory("Dairy"), bread }, app.Pages.Categories.Cast<object>());
 
-                // J17: Bread copied from all stores and pasted into Market, then deleted there.
+                // Bread copied from all stores and pasted into Market, then deleted there.
                 app.Pages.GoBack();
                 Settle();
                 Open(app, 0, ListBuilder.Instance.AllShops);
@@ -354,7 +354,7 @@ namespace PocketShopping.Tests
             {
                 string moved = Path.Combine(app.Folder, "moved");
                 Directory.CreateDirectory(moved);
-                // J20-J22: prices off, the data folder picked in the folder dialog, German.
+                // Prices off, the data folder picked in the folder dialog, German.
                 OnDialog<frmConfig>(f =>
                 {
                     Assert.IsNotType<StedySoft.SenseSDK.SensePanelTextboxItem>(((StedySoft.SenseSDK.SensePanelComboItem)f.FindItem(Field<ComboBox>(f, "cbLanguage"))).Tag);   // a pick list, no typing box
@@ -400,14 +400,14 @@ namespace PocketShopping.Tests
             {
                 frmImportExport dlg = new frmImportExport();
                 string message = null;
-                // J23c: the backup goes to the data folder under the offered name.
+                // The backup goes to the data folder under the offered name.
                 OnDialog<SenseSDK.Util.FileDialog>(d => Ok(d));
                 OnMessageBox(m => message = m);
                 Call(dlg, "OnExportShoppingListFile");
                 Assert.Equal("The file was exported successfully.", message);
                 string backup = Directory.GetFiles(app.Folder, "ShoppingList_*.xml").Single();
 
-                // J23a: restore without merge replaces the list; with merge it adds to it.
+                // Restore without merge replaces the list; with merge it adds to it.
                 ListBuilder.Instance.AddShop(new ShoppingList.Shop { Name = "Kiosk" });
                 Field<CheckBox>(dlg, "MergeShoppingList").Checked = false;
                 OnDialog<SenseSDK.Util.FileDialog>(d => { d.SelectedFolder = app.Folder; d.SelectedFile = backup; Ok(d); });
@@ -417,7 +417,7 @@ namespace PocketShopping.Tests
                 Assert.Equal(DialogResult.Yes, dlg.DialogResult);
                 Assert.Equal(new[] { "Market", "Bakery" }, app.List.Shops.Select(s => s.Name));
 
-                // J23d, J23b: CSV export (Apple in no store: empty cells), then import merged into a list that lost a store.
+                // CSV export (Apple in no store: empty cells), then import merged into a list that lost a store.
                 app.List.FindShop("Market").RemoveProduct(app.List.FindCategory("Fruit").FindProduct("Apple"));
                 string csv = Path.Combine(app.Folder, "list.csv");
                 OnDialog<SenseSDK.Util.FileDialog>(d => { d.SelectedFolder = app.Folder; d.SelectedFile = csv; Ok(d); });
@@ -433,7 +433,7 @@ namespace PocketShopping.Tests
                 Assert.Equal(new[] { "Market", "Bakery" }, app.List.Shops.Select(s => s.Name));
                 Assert.Equal(0.5, app.List.FindCategory("Bread").FindProduct("Roll").GetPrice(app.List.FindShop("Bakery")));
 
-                // J23e: the list is mailed through the e-mail client stand-in.
+                // The list is mailed through the e-mail client stand-in.
                 StringWriter output = new StringWriter();
                 TextWriter stdout = Console.Out;
                 Console.SetOut(output);

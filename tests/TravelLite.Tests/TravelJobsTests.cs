@@ -4,7 +4,7 @@ using System.Linq;
 using TravelLiteLib.ValueObject;
 using Xunit;
 
-/// <summary>One test per data job of TravelLite (issue #4), each on a fresh database.</summary>
+/// <summary>One test per data job of TravelLite, each on a fresh database.</summary>
 public class TravelJobsTests : TravelDataTestBase
 {
     [Fact]

@@ -17,7 +17,7 @@ using TravelLiteLib.ValueObject;
 using Xunit;
 
 /// <summary>
-/// One test per job of issue #5, driven through TravelLite's MainForm as a user would: taps on
+/// One test per job, driven through TravelLite's MainForm as a user would: taps on
 /// the FluidHost at the rows and buttons, on a fresh database in a temporary folder.
 /// </summary>
 public class TravelLiteUiTests : IDisposable
@@ -58,7 +58,7 @@ public class TravelLiteUiTests : IDisposable
     }
 
     [Fact]
-    public void J1_Start_ShowsTheTimetableSearchForm()
+    public void Start_ShowsTheTimetableSearchForm()
     {
         Assert.Equal(new Size(240, 268), hostAtStart);
         Assert.True(search.Visible);
@@ -71,7 +71,7 @@ public class TravelLiteUiTests : IDisposable
     }
 
     [Fact]
-    public void J2_J3_J4_PickStations_SwitchRegion_FrequentStations()
+    public void PickStations_SwitchRegion_FrequentStations()
     {
         PickStations("台北", 0, "台中", 1);
         Assert.Equal("台北", ((StationItem)Row(form0, 0).ItemValue3).Name);
@@ -101,7 +101,7 @@ public class TravelLiteUiTests : IDisposable
     }
 
     [Fact]
-    public void J5_J8_TrainType_Date_TimeRange_Clear()
+    public void TrainType_Date_TimeRange_Clear()
     {
         TapRow(form0, 2);
         Assert.Equal(2, search.SelectedIndex);
@@ -139,7 +139,7 @@ public class TravelLiteUiTests : IDisposable
     }
 
     [Fact]
-    public void J9_OnlineSearch_ListsTheComputedTrains()
+    public void OnlineSearch_ListsTheComputedTrains()
     {
         List<Train> trains = SearchOnline();
         Assert.Equal("台北-台中", search.SelectedPage.Title);
@@ -151,7 +151,7 @@ public class TravelLiteUiTests : IDisposable
     }
 
     [Fact]
-    public void J10_J11_SyncThenOfflineSearch()
+    public void SyncThenOfflineSearch()
     {
         TapWhileInsertFails("tb_twnotedb2temp", form0, 7);   // a failed sync is reported, not shown as done
         Assert.ThrowsAny<Exception>(() => ListBuilder.Instance.RunSyncStationTimeTableOffline());
@@ -172,7 +172,7 @@ public class TravelLiteUiTests : IDisposable
     }
 
     [Fact]
-    public void J12_J13_TrainStops_IconLegend()
+    public void TrainStops_IconLegend()
     {
         SearchOnline();
         TapRow(F<ListBoxBase>(search, "twrailwayTimeTableListBox"), 0);
@@ -189,7 +189,7 @@ public class TravelLiteUiTests : IDisposable
     }
 
     [Fact]
-    public void J14_TicketFees_ForTheSearchedRoute()
+    public void TicketFees_ForTheSearchedRoute()
     {
         SearchOnline();
         Tap(F<PageControl>(search, "twrailwayTimeTablePage").Buttons[0]);   // 票價
@@ -201,7 +201,7 @@ public class TravelLiteUiTests : IDisposable
     }
 
     [Fact]
-    public void J18_J19_J22_About_Back_Exit()
+    public void About_Back_Exit()
     {
         MenuItem about = F<MenuItem>(form, "menuItem1");
         about.PerformClick();
@@ -291,7 +291,7 @@ public class TravelLiteUiTests : IDisposable
         PickStations("台北", 0, "台中", 1);
         TapRow(form0, 2);
         TapRow(F<ListBoxBase>(search, "twraiwayTrainTypeListBox"), 2);   // 所有車種
-        Row(form0, 4).ItemValue3 = "0600|1200";   // as the time-range picker sets it (J7)
+        Row(form0, 4).ItemValue3 = "0600|1200";   // as the time-range picker sets it
         TapRow(form0, 5, 60);   // 查詢
         Until(() => search.SelectedIndex == 3);
         return TimeTable();
